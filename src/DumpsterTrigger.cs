@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Game
+{
+    public class DumpsterTrigger : MonoBehaviour
+    {
+        public DumpsterController DumpsterController;
+
+        private void OnTriggerEnter(Collider other)
+        {
+            DumpsterController.DumpsterList.Add(other.gameObject);
+        }
+    }
+}

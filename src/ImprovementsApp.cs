@@ -1,0 +1,11 @@
+using Game.Data;
+using TMPro;
+using UnityEngine;
+
+namespace Game
+{
+    public class ImprovementsApp : MonoBehaviour
+    {
+        
+    }
+}

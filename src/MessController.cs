@@ -1,0 +1,31 @@
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+namespace Game
+{
+    public class MessController : MonoBehaviour
+    {
+        public static MessController Instance;
+        
+        public int AmountOfDirty;
+        
+        public GameObject[] ListOfDirtPrefabs;
+        [SerializeField] public Transform DirtyContainer;
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        public void SpawnDirt(Transform transform)
+        {
+            var dirty = Instantiate(GetRandomDirtPrefab(), transform.position, Quaternion.identity);
+            dirty.transform.parent = DirtyContainer;
+        }
+
+        private GameObject GetRandomDirtPrefab()
+        {
+            return ListOfDirtPrefabs[Random.Range(0, ListOfDirtPrefabs.Length)];
+        }
+    }
+}
