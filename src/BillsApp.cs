@@ -38,8 +38,10 @@ namespace Game
 
         private void Start()
         {
-
+            attentionOKButton.onClick.AddListener(() => { IsNeedToBeShow = false; ShowAttention(); });
         }
+
+        private void OnEnable() => ShowAttention();
 
         public void LoadExpiredInfo()
         {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using Game.ItemsManager;
 using NodeCanvas.Framework;
 using UnityEngine;
-using UnityEngine.AI;
 using Random = UnityEngine.Random;
 
 namespace Game

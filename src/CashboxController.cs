@@ -69,7 +69,7 @@ namespace Game
                 gameObject.GetComponent<DeletableHook>().ChangeStatement(true);
             }
             
-            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.ObjectPickup", audioOverlap: true);
+            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.ObjectPickup", installAudioMixer: true);
             
             InventoryController.Instance.TryAddItem(ItemData);
             // False keeps the object and its state and only deactivates it.

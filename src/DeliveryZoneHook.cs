@@ -1,5 +1,5 @@
 using UnityEngine;
-using static Game.ItemsManager;
+using Game.ItemsManager;
 
 namespace Game
 {

@@ -521,17 +521,20 @@ namespace Game
 
         #region commands
 
+        [Command]
         private void ShowFPSCommand(int value)
         {
             FPSGameObject.SetActive(value != 0);
         }
 
+        [Command]
         private void ChangeLocalization(string locKey)
         {
             LocalizationManager.CurrentLanguageCode = locKey;
             CurrentLocalizationKey                = GetCurrentLocalizationString;
         }
 
+        [Command]
         public void DayUpdate(int dayValue)
         {
             Day = dayValue;
@@ -543,11 +546,13 @@ namespace Game
             Debug.Log("Day Events Loaded");
         }
 
+        [Command]
         private void HourUpdate(int hourValue)
         {
-            TODSky.Cycle.Day = hourValue;
+            TODSky.Cycle.Hour = hourValue;
         }
 
+        [Command]
         private void TestEnvironmentMethod(bool value)
         {
             TestEnvironment.SetActive(value);

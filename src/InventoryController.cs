@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using DG.Tweening;
+using QFSW.QC;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -99,6 +100,7 @@ namespace Game
             _curSelectedSlot.InventoryImage.gameObject.SetActive(false);
         }
         
+        [Command]
         public void GiveItem(string name)
         {
             foreach (var item in GameManager.Instance.ItemsData.Items)
@@ -113,6 +115,7 @@ namespace Game
             Debug.Log(DebugColorizer.LogHeader("give-items-list") + $" <color=#C0392B>No items with same name founded.</color>");
         }
         
+        [Command("give-items-list")]
         public string GetItemsNames()
         {
             Debug.Log($"{DebugColorizer.LogHeader("give-items-list")} Command called | Amount of items: {GameManager.Instance.ItemsData.Items.Count}");

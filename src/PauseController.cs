@@ -1,4 +1,3 @@
-using ch.sycoforge.Decal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

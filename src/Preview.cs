@@ -43,7 +43,7 @@ namespace Game
 
         public void Place()
         {
-            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.ObjectPlacing", audioOverlap: true);
+            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.ObjectPlacing", installAudioMixer: true);
             var go = Instantiate(Prefab, transform.position, transform.rotation);
             
             Destroy(gameObject);

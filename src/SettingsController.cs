@@ -60,7 +60,9 @@ namespace Game
             
             //Graphics
             fullscreenToggle.onValueChanged.AddListener(SetFullscreen);
+            vsyncToggle.onValueChanged.AddListener(SetVSync);
             resolutionDropdown.onValueChanged.AddListener(SetResolution);
+            qualityDropdown.onValueChanged.AddListener(SetQuality);
         }
 
         private void Start()

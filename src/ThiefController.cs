@@ -6,7 +6,6 @@
  */
 using DG.Tweening;
 using Game.ItemsManager;
-using QFSW.QC.OdinSerializer.Utilities;
 using UnityEngine;
 
 namespace Game
@@ -45,7 +44,7 @@ namespace Game
             {
                 return;
             }
-            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.Punch", audioOverlap: true);
+            AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.Punch", installAudioMixer: true);
             Dead();
         }
 

@@ -112,7 +112,7 @@ namespace Game
                 Instance = this;
 
             // [IF] The instance has already been initialized
-            else if (Instance == this)
+            else if (Instance != this)
             {
                 InventoryController.Instance.TryAddItem(ItemData); // [NOTE] Add a unique item to player's inventory
 

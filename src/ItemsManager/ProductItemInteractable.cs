@@ -1,9 +1,4 @@
 using Game;
-using Game.AudioManager;
-using Game.GameManage;
-using Game.InventorySystem;
-using Game.QuestSystem;
-using Game.UIScripts;
 using UnityEngine;
 
 namespace Game.ItemsManager
