@@ -177,6 +177,8 @@ namespace BuildingCrafter
 					{
 						endLineAfter = lines[i][j + 2];
 					}
+					else if (isLineLoop)
+						endLineAfter = lines[i][1];
 					float startAmount = 0;
 					float endAmount = 0;
 					// Inner joints, and a loop's first joint, get a start extension measured
