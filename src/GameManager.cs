@@ -401,7 +401,7 @@ namespace Game
             {
                 if (!_isStaminaDebuffActive)
                 {
-                    CanSprint = false;
+                    FP.canSprint = false;
                     FP.canJump = false;
                     FP.drawStaminaMeter = false;
                     _isStaminaDebuffActive = true;
@@ -413,7 +413,7 @@ namespace Game
                 WaterValue    >= 11 &&
                 _isStaminaDebuffActive)
             {
-                CanSprint = true;
+                FP.canSprint = true;
                 FP.canJump = true;
                 FP.drawStaminaMeter = true;
                 _isStaminaDebuffActive = false;
@@ -569,6 +569,7 @@ namespace Game
             SaveManager.SaveGame();
         }
 
+        [Command]
         private void LoadGame()
         {
             LoaderManager.LoadLoadingScene();

@@ -21,6 +21,11 @@ public abstract class HostTest : IDisposable
     protected string ReadSave(string name) => File.ReadAllText(Path.Combine(SaveDir, name));
 
     protected string Start() => Host.Start(SaveDir);
+
+    // Starts a new game as the program does: the menu's New Game, the shop name, Start, and the
+    // loading scene's 3 s until both game scenes are in. Returns what was printed.
+    protected string StartGame(string shopName = "Shop") => Start() + Do("press Space", "click Canvas/Menu/New Game",
+        "type Canvas/Shop Name/Name " + shopName, "click Canvas/Shop Name/Start", "wait 3.2");
     protected string Do(params string[] lines) => string.Concat(lines.Select(Host.Do));
     protected string Screen() => Host.Do("screen");
     protected static GameObject Find(string path) => Kit.Find(path);
