@@ -27,7 +27,7 @@ public static class Host
 {
     public static readonly string[] SceneNames = { Scenes.Menu, Scenes.Loading, Scenes.StaticElements, Scenes.GameElements };
 
-    // Turns the player's view onto an object (`look PATH`); the physics/player builder may replace it.
+    // Turns the player's view onto an object (`look PATH`).
     public static Action<GameObject> Look = DefaultLook;
     // Types a line into the debug console (`console LINE`).
     public static Action<string> Console = line =>
@@ -188,12 +188,31 @@ public static class Host
         else throw new ArgumentException($"'{Kit.PathOf(go.transform)}' has no toggle, slider or dropdown");
     }
 
+    // Turns the view onto the object's collider centre as PlayerController casts its ray: the player
+    // first walks up to it (keeping height) when it is beyond the ray's reach, then the camera and the
+    // ray's start turn onto it. Without a player (menu) only the camera turns.
     static void DefaultLook(GameObject target)
     {
         var cam = Camera.main;
         if (cam == null) throw new InvalidOperationException("no main camera");
-        var dir = target.transform.position - cam.transform.position;
+        var col = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
+        var aim = col != null ? col.bounds.center : target.transform.position;
+        var player = UnityEngine.Object.FindObjectOfType<Game.PlayerController>();
+        var ray = player != null ? Kit.Get(player, "rayPosition") as Transform : null;
+        if (ray != null)
+        {
+            float reach = (float)Kit.Get(player, "rayDistance");
+            var flat = aim - ray.position; float dy = flat.y; flat.y = 0;
+            if ((aim - ray.position).magnitude > reach * 0.8f && flat != Vector3.zero)
+            {
+                float ext = col != null ? Math.Max(col.bounds.extents.x, col.bounds.extents.z) : 0f;
+                float h = Math.Max((float)Math.Sqrt(Math.Max(0f, reach * reach * 0.36f - dy * dy)), ext + 0.4f);
+                if (flat.magnitude > h) player.transform.position += flat.normalized * (flat.magnitude - h);
+            }
+        }
+        var dir = aim - cam.transform.position;
         if (dir != Vector3.zero) cam.transform.rotation = Quaternion.LookRotation(dir);
+        if (ray != null && aim != ray.position) ray.rotation = Quaternion.LookRotation(aim - ray.position);
     }
 
     // ---------- screen ----------

@@ -54,7 +54,12 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers { get; set; } = true;
         static readonly Dictionary<(int, int), (Collider a, Collider b, bool trigger)> contacts = new Dictionary<(int, int), (Collider, Collider, bool)>();
-        internal static void ResetState() { contacts.Clear(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; }
+        internal static void ResetState() { contacts.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; }
+        // The project's layer collision matrix (the host sets it as the project settings would).
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        { var k = (Math.Min(layer1, layer2), Math.Max(layer1, layer2)); if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k); }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         static IEnumerable<Collider> Colliders() => Runtime.Live(false).SelectMany(g => g.comps).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
 
@@ -103,7 +108,7 @@ namespace UnityEngine
                 foreach (var b in all)
                 {
                     var rbb = b.attachedRigidbody;
-                    if (a == b || rbb == ra || (rbb != null && b.id < a.id) || !Overlap(ab, b.bounds, 0.01f)) continue;
+                    if (a == b || rbb == ra || (rbb != null && b.id < a.id) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Overlap(ab, b.bounds, 0.01f)) continue;
                     bool trig = a.isTrigger || b.isTrigger;
                     if (!trig && ra.isKinematic && (rbb == null || rbb.isKinematic)) continue;
                     now[(Math.Min(a.id, b.id), Math.Max(a.id, b.id))] = (a, b, trig);
@@ -171,8 +176,9 @@ namespace UnityEngine
                 tmax = Mathf.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
-            if (tmax < 0) return false;
-            t = Mathf.Max(tmin, 0);
+            // As the engine: a collider that holds the ray's origin is not hit.
+            if (tmax < 0 || tmin < 0) return false;
+            t = tmin;
             var n = Vector3.zero; n[axis] = sign; normal = transform.TransformDirection(n).normalized;
             return true;
         }
