@@ -1,0 +1,319 @@
+// Jobs G19–G27 (the computer and its apps) and the rules they rest on, through the host's game scenes.
+using System.Linq;
+using Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ComputerTests : HostTest
+{
+    const string UI = "Computer UI/", Goods = UI + "Goods App/";
+
+    // A new game with the electric box repaired (its own job is G5), the computer opened with the use
+    // key while looking at it, and the welcome slider run out.
+    void OpenComputer(params string[] first)
+    {
+        StartGame();
+        Do(first);
+        Scenes.Game.IsElectricBoxRepaired = true;
+        Do("look Computer", "press E", "wait 4.5");
+    }
+
+    string App(string icon) => Do($"click {UI}Desktop/Icons/{icon}", "wait 0.3");
+
+    static void NextDay() => Scenes.Clock.LoadDayEvents();
+
+    // Two Chips (5$ each, the first card of the "Furniture" catalog) in the cart, with a shipping method.
+    void FillCart(int method)
+    {
+        App("Goods");
+        Do($"click {Goods}Welcome/Furniture", "wait 0.6");
+        Do($"click {Goods}Catalog/Viewport/Cards/Goods Card(Clone)/Buy", $"click {Goods}Catalog/Viewport/Cards/Goods Card(Clone)/Buy");
+        Do($"click {Goods}Tabs/Cart", "wait 0.3", $"set {Goods}Cart/Shipping/Method {method} on");
+    }
+
+    [Fact]
+    public void G19_ComputerOpensToTheDesktopAndCloses()
+    {
+        OpenComputer();
+        var screen = Screen();
+        Assert.True(Scenes.Computer.IsComputerOn);
+        Assert.Contains(UI + "Desktop/Money: 500 $", screen);
+        Assert.Contains(UI + "Desktop/Day: DAY 1", screen);
+        Assert.Contains(UI + "Desktop/Time: 8:0", screen);
+        Assert.DoesNotContain(UI + "Welcome", screen);
+
+        App("Chests");
+        var window = (RectTransform)Find(UI + "Chests App").transform;
+        var before = window.anchoredPosition;
+        Do($"drag {UI}Chests App/Title 40 -20");
+        Assert.Equal(before + new Vector2(40, -20), window.anchoredPosition);
+        Do($"click {UI}Chests App/Close", "wait 0.3");
+        Assert.False(Find(UI + "Chests App").activeSelf);
+
+        Do($"click {UI}Desktop/Power");
+        Assert.False(Scenes.Computer.IsComputerOn);
+        Assert.False(Find("Computer UI").activeSelf);
+        Do("look Computer", "press E", "wait 4.5", "press Escape");
+        Assert.False(Scenes.Computer.IsComputerOn);
+    }
+
+    [Fact]
+    public void G20_OrderedGoodsArriveInTheDeliveryZone()
+    {
+        OpenComputer();
+        App("Goods");
+        Do($"click {Goods}Welcome/Furniture", "wait 0.6");
+        var screen = Screen();
+        Assert.Contains("Cards/Goods Card(Clone)/Name: Chips", screen);
+        Assert.Contains("Cards/Goods Card(Clone)/Price: Price: 5$", screen);
+        Assert.Contains("Cards/Goods Card(Clone)/Locked: Locked", screen);   // Candy needs a second star
+
+        FillCart(3);
+        Assert.Contains(Goods + "Tabs/Cart/Text: Cart(2)", Screen());
+        Do($"click {Goods}Cart/Lines/Cart Line(Clone)/Remove", "wait 0.1");
+        Assert.Contains(Goods + "Tabs/Cart/Text: Cart(1)", Screen());
+        Assert.Contains(Goods + "Cart/Summary/Total: Total price: 30$", Screen());
+        Do($"click {Goods}Cart/Purchase", "wait 0.3");
+        Assert.Equal(500 - 5 - 25, Scenes.Game.Money);
+        Assert.Contains("List/Order(Clone)/Status: Delivery status: Shipping", Screen());
+
+        NextDay();
+        Do("wait 0.5");
+        Assert.Equal("Chips", Scenes.DeliveryZone.GetComponentInChildren<BoxHook>().ItemInBox.Name);
+        Assert.Contains("Notification(Clone)/Text: Your order has arrived", Screen());
+        Assert.Contains("List/Order(Clone)/Status: Delivery status: Delivered", Screen());
+    }
+
+    [Theory]
+    [InlineData(1, 3, 10)]          // Standard: 3 days, free
+    [InlineData(2, 2, 10 + 2 * 10)] // Express: 2 days, 10$ an item
+    [InlineData(3, 1, 10 + 2 * 25)] // Overnight: 1 day, 25$ an item
+    public void AnOrderCostsGoodsPlusShippingPerItemAndArrivesAfterItsDays(int method, int days, int total)
+    {
+        OpenComputer();
+        FillCart(method);
+        Assert.Contains($"Summary/Total: Total price: {total}$", Screen());
+        Do($"click {Goods}Cart/Purchase", "wait 0.3");
+        Assert.Equal(500 - total, Scenes.Game.Money);
+        Assert.Equal(total, GoodsAppOrders.Instance.OrdersList.Single().OrderPrice);
+        for (int d = 1; d < days; d++) { NextDay(); Do("wait 0.1"); }
+        Assert.Empty(Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>());
+        NextDay(); Do("wait 0.1");
+        Assert.Equal(2, Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>().Length);
+        Assert.Empty(GoodsAppOrders.Instance.OrdersList);
+    }
+
+    [Fact]
+    public void G21_BillsComeEveryThirdDayAndArePaid()
+    {
+        OpenComputer();
+        App("Bills");
+        Assert.Contains(UI + "Bills App/Window/Attention/Text", Screen());
+        Do($"click {UI}Bills App/Window/Attention/OK");
+        Assert.DoesNotContain("Attention", Screen());
+
+        Scenes.Bills.GenerateBills();
+        Scenes.Bills.GenerateBills();
+        Assert.Empty(Scenes.Bills.ActiveBillsList);
+        Scenes.Bills.GenerateBills();
+        Do("wait 0.1");
+        Assert.Equal(3, Scenes.Bills.ActiveBillsList.Count);
+        Assert.Contains(UI + "Desktop/Icons/Bills/Icon Tooltip/Text: 3", Screen());
+        Assert.Contains("Bill Card(Clone)/Header: Electricity", Screen());
+
+        var electricity = Scenes.Bills.ActiveBillsList[0];
+        Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
+        Assert.Equal(500 - 45, Scenes.Game.Money);
+        Assert.Equal(2, Scenes.Bills.ActiveBillsList.Count);
+        Assert.Equal(50, Scenes.Game.DebtValue);   // tax 0 and area 50 remain
+
+        Do($"click {UI}Bills App/Close", "wait 0.3");
+        App("Bills");
+        Assert.DoesNotContain("Attention", Screen());   // OK hides it for good
+    }
+
+    [Theory]
+    [InlineData(false, false, false, false, 0, 45, 50, 0)]
+    [InlineData(true, false, false, false, 0, 90, 100, 0)]
+    [InlineData(true, true, false, false, 0, 180, 200, 0)]
+    [InlineData(false, false, true, true, 0, 105, 50, 0)]
+    [InlineData(false, false, false, false, 2000, 45, 50, 100)]
+    [InlineData(false, false, false, false, 100000, 45, 50, 1500)]
+    public void BillAmounts(bool left, bool right, bool cctv, bool turnstile, int income, int electricity, int area, int tax)
+    {
+        StartGame();
+        var g = Scenes.Game;
+        g.AdditionalAreaLeft = left; g.AdditionalAreaRight = right; g.CCTV = cctv; g.Turnstile = turnstile;
+        g.ShopIncome3Days = income; g.DaysBeforeBills = 1;
+        Scenes.Bills.GenerateBills();
+        var bills = Scenes.Bills.ActiveBillsList.ToDictionary(b => b.Bill.BillType, b => b.Bill.Cost);
+        Assert.Equal(electricity, bills[BillType.Electricity]);
+        Assert.Equal(area, bills[BillType.Square]);
+        Assert.Equal(tax, bills[BillType.Tax]);
+        Assert.Equal(0, g.ShopIncome3Days);
+        Assert.Equal(3, g.DaysBeforeBills);
+    }
+
+    [Fact]
+    public void AnExpiredBillDoublesOnceAndPayingNeedsTheMoney()
+    {
+        StartGame();
+        Scenes.Game.DaysBeforeBills = 1;
+        Scenes.Bills.GenerateBills();
+        var electricity = Scenes.Bills.ActiveBillsList[0];   // 45$, 3 days to pay; the first card
+        for (int d = 0; d < 3; d++) NextDay();
+        Assert.True(electricity.Bill.IsBillExpired);
+        Assert.Equal(90, electricity.Bill.Cost);
+        for (int d = 0; d < 3; d++) NextDay();
+        Assert.Equal(90, electricity.Bill.Cost);
+
+        Scenes.Game.Money = 89;
+        Scenes.Game.IsElectricBoxRepaired = true;
+        Do("look Computer", "press E", "wait 4.5");
+        App("Bills");
+        Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
+        Assert.Equal(89, Scenes.Game.Money);
+        Assert.True(electricity != null);
+        Scenes.Game.Money = 90;
+        Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
+        Assert.Equal(0, Scenes.Game.Money);
+        Assert.True(electricity == null);
+    }
+
+    [Fact]
+    public void G22_HireATellerAndDismissHim()
+    {
+        OpenComputer("look Interior/Cashbox", "hold F 1.5", "look Interior/Floor");   // its repair (G6) puts the cashbox in place
+        App("Hire");
+        Assert.Contains(UI + "Hire App/Cards/Anna/Name: Anna, 24 y.o", Screen());
+        Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
+        Assert.Equal("Anna", Scenes.Game.CashboxTeller.TellerName);
+        Assert.Equal(450, Scenes.Game.Money);
+        Assert.Contains(UI + "Hire App/Cards/Anna/Hire/Text: Dismiss", Screen());
+        Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
+        Assert.Null(Scenes.Game.CashboxTeller);
+    }
+
+    [Theory]
+    [InlineData("money", "Not enough money.")]
+    [InlineData("cashbox", "You need a cashbox first.")]
+    [InlineData("taken", "The cashbox already has a teller.")]
+    public void HiringIsRefused(string lacking, string notification)
+    {
+        OpenComputer(lacking == "cashbox" ? new string[0] : new[] { "look Interior/Cashbox", "hold F 1.5", "look Interior/Floor" });
+        if (lacking == "cashbox") { Object.Destroy(Find("Interior/Cashbox")); Do("wait 0.1"); }
+        if (lacking == "money") Scenes.Game.Money = 10;
+        if (lacking == "taken") Scenes.Game.CashboxTeller = Scenes.Game.Tellers[1];
+        App("Hire");
+        Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
+        Assert.False(Scenes.Game.Tellers[0].IsTellerHired);
+        Assert.Contains("Notification(Clone)/Text: " + notification, Screen());
+    }
+
+    [Fact]
+    public void G23_MyShopShowsTheShopAndWithdrawsTheCashbox()
+    {
+        OpenComputer();
+        Scenes.Game.CashboxMoney = 120;
+        App("My Shop");
+        var screen = Screen();
+        Assert.Contains(UI + "My Shop App/Shop Name: Shop", screen);
+        Assert.Contains(UI + "My Shop App/Closed: Closed", screen);
+        Assert.Contains(UI + "My Shop App/Cashbox: 120 $", screen);
+        Assert.Contains(UI + "My Shop App/Income All: 120 $", screen);
+        Assert.Contains(UI + "My Shop App/No Teller: No teller hired", screen);
+        Do($"click {UI}My Shop App/Withdraw");
+        Assert.Equal(620, Scenes.Game.Money);
+        Assert.Equal(0, Scenes.Game.CashboxMoney);
+    }
+
+    [Fact]
+    public void G24_ReviewsKeepTheLastThreeAndTheRating()
+    {
+        OpenComputer();
+        App("Reviewer");
+        Assert.Contains(UI + "Reviewer App/Empty: No reviews yet", Screen());
+        Do($"click {UI}Reviewer App/Close", "wait 0.3");
+        for (int i = 0; i < 4; i++) ReviewerApp.Instance.AddNewReview(1, i);
+        Do("wait 0.1");
+        App("Reviewer");
+        Assert.Equal(3, Find(UI + "Reviewer App/Reviews").transform.childCount);
+        var rating = Scenes.Game.ReviewerSystemData.ShopRating;
+        Assert.InRange(rating, 0.05f + 4 * 0.01f - 0.001f, 0.05f + 4 * 0.03f + 0.001f);
+        Assert.Contains($"{UI}Reviewer App/Rating: Rating: {rating}", Screen());
+        Assert.Contains("Review(Clone)/Value: +", Screen());
+    }
+
+    [Fact]
+    public void G25_PaintingChargesAndRecoloursTheChosenRoom()
+    {
+        OpenComputer();
+        App("Painter");
+        Assert.Contains(UI + "Painter App/Rooms/Left Room/Blocked: Buy this area first", Screen());
+        Assert.False(Find(UI + "Painter App/Rooms/Left Room").GetComponent<Button>().enabled);
+        Do($"click {UI}Painter App/Rooms/Main Room");
+        Assert.Contains(UI + "Painter App/Colours/Room: Room: Main", Screen());
+        Assert.Contains(UI + "Painter App/Colours/Cards/Colour 1/Paint/Text: Used", Screen());
+        Do($"click {UI}Painter App/Colours/Cards/Colour 3/Paint");
+        Assert.Equal(500 - 150, Scenes.Game.Money);
+        Assert.Equal(3, Scenes.Paint.MainRoomWallID);
+        Assert.Equal((Color)new Color32(241, 196, 15, 255), Scenes.Paint.MainRoomMaterial.color);
+        Assert.Equal((Color)new Color32(149, 165, 166, 255), Scenes.Paint.WareHouseMaterial.color);
+        Assert.Contains(UI + "Painter App/Colours/Cards/Colour 3/Paint/Text: Used", Screen());
+        Assert.Contains(UI + "Painter App/Colours/Cards/Colour 1/Paint/Text: PAINT", Screen());
+
+        Scenes.Game.Money = 10;
+        Do($"click {UI}Painter App/Colours/Cards/Colour 2/Paint");
+        Assert.Equal(10, Scenes.Game.Money);
+        Assert.Equal(3, Scenes.Paint.MainRoomWallID);
+    }
+
+    [Theory]
+    [InlineData(true, 50 * 4)]
+    [InlineData(false, 0)]
+    public void G26_AChestWinPaysFourTimesTheBet(bool win, int paid)
+    {
+        OpenComputer();
+        App("Chests");
+        Do($"click {UI}Chests App/Chests/Chest 1");
+        Assert.Equal(0, Scenes.Game.ChestsAppLoses);   // no pick before the shuffle
+        Do($"click {UI}Chests App/Bets/Bet 50");
+        Assert.Equal(450, Scenes.Game.Money);
+        Assert.False(Find(UI + "Chests App/Chests/Chest 1").GetComponent<Button>().enabled);
+        Do("wait 1.6");
+        var chests = Find(UI + "Chests App").GetComponent<ChestsApp>();
+        Assert.Equal(ChestsApp.GameState.Playing, chests.CurGameState);
+        int winner = (int)Kit.Get(chests, "_winChestID");
+        Do($"click {UI}Chests App/Chests/Chest {(win ? winner : winner % 6 + 1)}", "wait 2.1");
+        Assert.Equal(450 + paid, Scenes.Game.Money);
+        Assert.Equal(win ? 1 : 0, Scenes.Game.ChestsAppWins);
+        Assert.Equal(win ? 0 : 1, Scenes.Game.ChestsAppLoses);
+        Assert.Contains($"{UI}Chests App/Win Amount: {(win ? "+200 $" : "-50 $")}", Screen());
+    }
+
+    [Fact]
+    public void G27_UpgradesNeedTheirPrerequisiteAndSwitchTheirObjectsOn()
+    {
+        OpenComputer();
+        Scenes.Game.Money = 10000;
+        App("Upgrades");
+        const string cards = UI + "Upgrades App/Cards/";
+        Assert.Contains(cards + "Area Right/Not Available: Needs the previous upgrade", Screen());
+        Assert.Contains(cards + "Markup 3/Not Available", Screen());
+        Assert.Contains(cards + "CCTV/Buy/Text: 400$", Screen());
+
+        Do($"click {cards}CCTV/Buy", $"click {cards}Area Left/Buy");
+        Assert.Equal(10000 - 400 - 2000, Scenes.Game.Money);
+        Assert.True(Find("Shop/Upgrades/CCTV").activeSelf);
+        Assert.True(Find("Shop/Upgrades/Area Left/Garbage").activeSelf);
+        Assert.False(Find("Shop/Upgrades/Area Left/Blocked").activeSelf);
+        Assert.Contains(cards + "CCTV/Completed: Bought", Screen());
+        Do($"click {UI}Upgrades App/Close", "wait 0.3");
+        App("Upgrades");
+        Assert.DoesNotContain(cards + "Area Right/Not Available", Screen());
+
+        Do($"click {cards}Markup 2/Buy");
+        Assert.Equal(2f, Scenes.Game.CurMarkupLevel);
+    }
+}
