@@ -61,7 +61,10 @@ namespace Game
 
     public enum InfoTheme
     {
-        Welcome
+        Welcome,
+        Cashbox,
+        Computer,
+        ElectricBox
     }
 
     public enum PointType

@@ -1,0 +1,315 @@
+// Jobs G9–G12, G28–G31, G34, G37, G40 (the shop at work) and the rules they rest on, through the game scenes.
+using System;
+using System.Linq;
+using System.Reflection;
+using Game;
+using Game.Data.Reviewer;
+using Game.Data.Task;
+using Game.ItemsManager;
+using NodeCanvas.Framework;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ShopTests : HostTest
+{
+    static GameManager Gm => Scenes.Game;
+    string LastStartLog = "";
+
+    // A new game with the welcome popup closed; then, as asked, a repaired cashbox (as a save loads it),
+    // a teller (as the Hire app's Hire calls it) and the shelf stocked with the items.
+    void Ready(bool cashbox = true, bool teller = true, params string[] stock)
+    {
+        LastStartLog = StartGame();
+        Do("press I");
+        if (cashbox) { Gm.IsCashboxRepaired = true; Scenes.Cashbox.LoadFromSave(); Do("wait 0.1"); }
+        if (teller) Gm.GetTellerById(1);
+        foreach (var i in stock) Scenes.Shelf.AddItem(Object.Instantiate(Kit.Data<Item>("Items/" + i).Prefab));
+        Do("wait 0.1");
+    }
+
+    // The cashbox taken away (as picking it up destroys it).
+    void RemoveCashbox() { Object.Destroy(Gm.CashboxController.gameObject); Do("wait 0.1"); }
+
+    string Open() => Do("look Interior/Main Door", "press E", "wait 1");
+
+    static GameObject[] Live(string prefabName) =>
+        Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith(prefabName) && g.name.EndsWith("(Clone)")).ToArray();
+
+    [Fact]
+    public void G9_OpeningAReadyShopSpawnsABuyer()
+    {
+        Ready(stock: "Chips");
+        Assert.Contains("Canvas/Shop Closed/Text", Screen());
+        var log = Open();
+        Assert.True(Gm.IsShopOpened);
+        Assert.DoesNotContain("Canvas/Shop Closed/Text", Screen());
+        Assert.Contains("Buyer spawned", log);
+        Assert.Single(Live("Buyer"));
+    }
+
+    [Theory]
+    [InlineData("cashbox", "You need a cashbox first.")]
+    [InlineData("teller", "You need a teller at the cashbox.")]
+    [InlineData("shelves", "Stock a shelf with goods first.")]
+    public void OpeningIsRefusedWithoutCashboxTellerOrShelves(string missing, string text)
+    {
+        Ready(teller: missing == "shelves");
+        if (missing == "cashbox") RemoveCashbox();
+        if (missing == "shelves") Scenes.Buyers.shelfPoints.Clear();
+        var log = Open();
+        Assert.Contains("Canvas/Notifications/Notification(Clone)/Text: " + text, Screen());
+        Assert.Contains("Canvas/Shop Closed/Text", Screen());
+        Assert.DoesNotContain("Buyer spawned", log);
+    }
+
+    [Fact]
+    public void G10_BuyerTakesTheCheapestItemAndPaysItsSellPrice()
+    {
+        Ready(stock: new[] { "Chips", "Soda", "Candy" });
+        var candy = Kit.Data<GoodsItem>("Items/Candy");
+        var cheapest = new[] { "Chips", "Soda", "Candy" }.Select(n => Kit.Data<GoodsItem>("Items/" + n)).OrderBy(i => i.BuyPrice).First();
+        Open();
+        var buyer = Live("Buyer")[0].GetComponent<BuyerController>();
+        Do("wait 12");
+        Assert.Equal(new Item[] { cheapest }, buyer.GoodOfPurchase);
+        Assert.Equal(2, Scenes.Shelf.ShelfItems.Count);
+        Assert.True(buyer.BoxObject.activeSelf);
+        Do("wait 8");
+        Assert.Equal(cheapest.SellPrice, Gm.CashboxMoney);
+        Assert.Equal($"+ {cheapest.SellPrice}$", Find("Canvas/Money Popup/Text").GetComponent<TMPro.TMP_Text>().text);
+        Do("wait 12");
+        Assert.True(buyer == null);
+        Assert.Equal(0, Scenes.Buyers.AmountOfBuyers);
+    }
+
+    [Fact]
+    public void BuyerFindingNoGoodsUsesTheVendingMachine()
+    {
+        Ready();
+        var vm = VendingMachineHook.Instance;
+        int bottles = vm.CurAmountOfBottles;
+        Open();
+        Do("wait 25");
+        Assert.Equal(bottles - 1, vm.CurAmountOfBottles);
+        Assert.InRange(Gm.CashboxMoney, 4, 9);
+    }
+
+    [Fact]
+    public void G11_ThiefStealsAndIsPunchedIntoARagdollAndABox()
+    {
+        Ready(stock: "Chips");
+        Scenes.Buyers.TimeBeforeNextThief = 1;
+        Scenes.Buyers.BuyersPrefabs = new GameObject[0];
+        Gm.isShopOpened = true;
+        Do("wait 1.5");
+        var thief = Object.FindObjectOfType<ThiefController>();
+        Do("wait 9");
+        Assert.Equal(Kit.Data<Item>("Items/Chips"), thief.StolenItem);
+        Assert.Empty(Scenes.Shelf.ShelfItems);
+        Assert.True(thief.BoxObject.activeSelf);
+        var at = thief.transform.position;
+        Do("look " + Kit.PathOf(thief.transform), "press E");
+        Assert.True(thief == null);
+        Assert.Single(Live("Thief Ragdoll"));
+        Assert.Equal(Kit.Data<Item>("Items/Chips"), Object.FindObjectsOfType<BoxHook>().Single(b => b.transform.parent == null && (b.transform.position - at).magnitude < 1f).ItemInBox);
+        Do("wait 30.5");
+        Assert.Empty(Live("Thief Ragdoll"));
+    }
+
+    [Theory]
+    [InlineData(true, false, 0, 1200)]
+    [InlineData(false, true, 0, 1200)]
+    [InlineData(false, false, 5, 400)]
+    [InlineData(false, false, 0, 600)]
+    public void ThiefIntervalFollowsCctvTurnstileAndShelves(bool cctv, bool turnstile, int moreShelves, int expected)
+    {
+        Ready(stock: "Chips");
+        Gm.CCTV = cctv; Gm.Turnstile = turnstile;
+        for (int i = 0; i < moreShelves; i++) Scenes.Buyers.shelfPoints.Add(Scenes.Buyers.shelfPoints[0]);
+        Scenes.Buyers.TimeBeforeNextThief = 1;
+        Gm.isShopOpened = true;
+        var log = Do("wait 1.5");
+        Assert.Contains("Thief spawned. Time to spawn next: " + expected, log);
+        Assert.Equal(expected, Scenes.Buyers.TimeBeforeNextThief);
+    }
+
+    [Fact]
+    public void G12_PassersWalkTheirPathsAndFreeThem()
+    {
+        StartGame();
+        var crowd = Scenes.Crowd;
+        Assert.Equal(2, crowd.CurrentActiveHumans.Count);
+        var first = crowd.CurrentActiveHumans[0];
+        Assert.True(first.GetComponent<Animator>().GetBool("Man") || first.GetComponent<Animator>().GetBool("Girl"));
+        Assert.All(crowd.PathsList, p => Assert.False(p.IsPathAvailable));
+        Do("wait 15");
+        Assert.True(first == null);
+        Assert.Empty(crowd.CurrentActiveHumans);
+        Assert.All(crowd.PathsList, p => Assert.True(p.IsPathAvailable));
+    }
+
+    // Finds a seed whose next two rolls (0..99, 0..299) fall as wanted, so the review's topic is known.
+    static void SeedFor(Func<int, int, bool> wanted)
+    {
+        for (int s = 0; ; s++)
+        {
+            UnityEngine.Random.InitState(s);
+            int a = UnityEngine.Random.Range(0, 100), b = UnityEngine.Random.Range(0, 300);
+            if (wanted(a, b)) { UnityEngine.Random.InitState(s); return; }
+        }
+    }
+
+    [Theory]
+    [InlineData("dirt", ReviewType.Negative, 0, 3)]
+    [InlineData("clean", ReviewType.Positive, 0, 3)]
+    [InlineData("dark", ReviewType.Negative, 5, 5)]
+    [InlineData("light", ReviewType.Positive, 5, 5)]
+    [InlineData("slow teller", ReviewType.Negative, 7, 8)]
+    [InlineData("quick teller", ReviewType.Positive, 7, 8)]
+    public void LeavingBuyersReviewDirtLightOrTeller(string topic, ReviewType type, int minId, int maxId)
+    {
+        Ready(cashbox: false, teller: false);
+        Scenes.Mess.AmountOfDirty = topic == "dirt" ? 3 : 0;
+        if (topic == "light") Gm.MainSwitch.IsOn = true;
+        if (topic.EndsWith("teller")) { RemoveCashbox(); Gm.CashboxTeller = Gm.Tellers[0]; }
+        if (topic == "slow teller") Gm.CashboxTeller.SpeedValue = 16f;
+        int lo = topic is "dirt" or "clean" ? 0 : topic is "dark" or "light" ? 101 : 201, hi = lo + 99;
+        SeedFor((a, b) => a > 55 && b >= lo && b <= hi);
+        typeof(BuyerController).GetMethod("PostReview", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(Scenes.BuyerPrefabMale.GetComponent<BuyerController>(), null);
+        var review = Gm.ReviewerApp.LastReviews.Last();
+        Assert.Equal(type, review.ReviewType);
+        Assert.InRange(review.ReviewID, minId, maxId);
+    }
+
+    [Fact]
+    public void G28_SliderTaskCompletesAtItsMaximumAndTheNextFollows()
+    {
+        StartGame();
+        var tasks = Kit.Data<TasksData>("TasksData").TasksList;
+        Gm.ElectricBoxHook.GetComponent<TaskImplementationHook>().CompleteTask();
+        Scenes.LightSwitch.GetComponent<TaskImplementationHook>().CompleteTask();
+        Do("wait 1");
+        Assert.Contains("Canvas/Tasks/Task: Clean up the garbage", Screen());
+        Assert.Contains("Canvas/Tasks/Progress Text: 0/5", Screen());
+        var garbage = Object.FindObjectsOfType<GarbageInteractableHook>().Select(g => g.GetComponent<TaskImplementationHook>()).ToArray();
+        for (int i = 0; i < 4; i++) garbage[i % garbage.Length].CompleteTask();
+        Do("wait 0.1");
+        Assert.Contains("Canvas/Tasks/Progress Text: 4/5", Screen());
+        Assert.False(tasks[2].IsTaskCompleted);
+        garbage[0].CompleteTask();
+        Do("wait 1.5");
+        Assert.True(tasks[2].IsTaskCompleted);
+        Assert.Contains("Canvas/Tasks/Task: Sweep the dirt", Screen());
+        foreach (var t in tasks) TasksController.Instance.UpdateTask(t, 100);
+        Do("wait 1");
+        Assert.DoesNotContain("Canvas/Tasks/", Screen());
+    }
+
+    [Fact]
+    public void G29_NotificationCardShowsTextIconSoundAndLeaves()
+    {
+        StartGame();
+        Scenes.Notifications.ShowNotification("Notification11", 2f);
+        Do("wait 0.1");
+        var card = Find("Canvas/Notifications/Notification(Clone)");
+        Assert.Contains("Canvas/Notifications/Notification(Clone)/Text: Stock a shelf with goods first.", Screen());
+        Assert.Equal("Notification Icon 11", card.transform.Find("Icon").GetComponent<Image>().sprite.name);
+        var source = card.GetComponent<AudioSource>();
+        Assert.Equal("Notification", source.LastPlayedClip.name);
+        Assert.Equal(0.5f, source.LastOneShotVolumeScale);
+        Assert.Equal("SFX", source.outputAudioMixerGroup.name);
+        Do("wait 4");
+        Assert.True(card != null);
+        Do("wait 1.5");
+        Assert.True(card == null);
+    }
+
+    [Fact]
+    public void G30_InfoPopupShowsTheThemeWhereATriggerAllows()
+    {
+        StartGame();
+        Do("press I");
+        Assert.DoesNotContain("Canvas/Info Popup", Screen());
+        Do("press I");
+        Assert.DoesNotContain("Canvas/Info Popup", Screen());
+        Do("look Interior/Electric Box");
+        Assert.Contains("Canvas/Info Hint: Press I for information", Screen());
+        Do("press I");
+        Assert.Contains("Canvas/Info Popup/Scroll/Header: The electric box", Screen());
+        Assert.True(Scenes.Player.controllerPauseState);
+        Do("press I");
+        Assert.DoesNotContain("Canvas/Info Popup", Screen());
+        Assert.False(Scenes.Player.controllerPauseState);
+    }
+
+    [Theory]
+    [InlineData("Hunger", "Hunger", "Eat a sandwich before it runs out.")]
+    [InlineData("Money", "Money", "Withdraw the cashbox's money in the My shop app.")]
+    public void G31_TooltipShowsOnHoverAndHidesOnLeave(string bar, string header, string content)
+    {
+        StartGame();
+        Do("hover Canvas/HUD/" + bar, "wait 0.2");
+        Assert.Contains("Canvas/Tooltip/Header: " + header, Screen());
+        Assert.Contains("Canvas/Tooltip/Content: " + content, Screen());
+        Do("leave Canvas/HUD/" + bar);
+        Assert.DoesNotContain("Canvas/Tooltip", Screen());
+    }
+
+    [Fact]
+    public void G34_MusicPlaysAndTheShopZoneFadesMusicAndStreet()
+    {
+        StartGame();
+        var audio = Scenes.GameAudio;
+        Assert.StartsWith("Music", audio.MusicAudioSource.LastPlayedClip.name);
+        Do("wait 3.5");
+        Assert.Equal(SoundZone.Shop, Gm.PlayerSoundZone);
+        Assert.Equal(audio.MusicSettngs.VolumeIN, audio.MusicAudioSource.volume, 3);
+        Assert.Equal(audio.OutsideSettings.VolumeIN, audio.OutsideAudioSource.volume, 3);
+        Scenes.Player.transform.position = new Vector3(0, 1, -12);
+        Do("wait 1.5");
+        Assert.InRange(audio.MusicAudioSource.volume, audio.MusicSettngs.VolumeOUT + 0.01f, audio.MusicSettngs.VolumeIN - 0.01f);
+        Do("wait 2");
+        Assert.Equal(SoundZone.Outside, Gm.PlayerSoundZone);
+        Assert.Equal(audio.MusicSettngs.VolumeOUT, audio.MusicAudioSource.volume, 3);
+        Assert.Equal(audio.OutsideSettings.VolumeOUT, audio.OutsideAudioSource.volume, 3);
+    }
+
+    [Fact]
+    public void G37_AnAchievementIsUnlockedOnlyOnce()
+    {
+        StartGame();
+        Gm.Money = 1000;
+        Do("wait 0.5");
+        int stored = SteamUserStats.StoredCount;
+        Assert.Contains("Money", SteamUserStats.UnlockedAchievements);
+        Assert.Contains("\"Money\"", ReadSave("SteamAchievements.json"));
+        Do("wait 1");
+        Assert.Equal(stored, SteamUserStats.StoredCount);
+    }
+
+    [Fact]
+    public void G40_LoadingWakesAppsTellerIdlesAndBuyersDropDirtInTheShop()
+    {
+        Ready(stock: "Chips");
+        Assert.Contains("Components Loaded Successfully", LastStartLog);
+        Assert.NotNull(HireApp.Instance);
+        Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
+        var teller = Scenes.Cashbox.GetComponentInChildren<TellerController>();
+        Assert.InRange(teller.GetComponent<Animator>().GetInteger("IdleID"), 1, 3);
+        var dirt = Object.FindObjectOfType<MessController>().DirtyContainer;
+        int before = dirt.childCount;
+        Open();
+        var buyer = Live("Buyer")[0];
+        UnityEngine.Random.InitState(1);
+        Do("wait 8");
+        Assert.Equal(SoundZone.Shop, buyer.GetComponent<BuyerController>().BuyerZone);
+        Assert.True((bool)typeof(BuyerController).GetField("_isDirtySpawned", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(buyer.GetComponent<BuyerController>()));
+        buyer.GetComponent<BuyerController>().SpawnDirty();
+        Assert.True(dirt.childCount > before);
+        Assert.Equal(buyer.transform.position, dirt.GetChild(dirt.childCount - 1).position);
+    }
+}
