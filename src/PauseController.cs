@@ -99,6 +99,7 @@ namespace Game
         private void LoadGame()
         {
             AudioController.Instance.PlayAudioOneShot(GetComponent<AudioSource>(), "SFX.ButtonClick3");
+            Time.timeScale = 1; // paused time would keep the loading scene's wait from ending
             LoaderManager.LoadLoadingScene();
         }
         

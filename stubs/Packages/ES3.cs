@@ -262,8 +262,10 @@ static class ES3Json
 
     static GameObject LoadGameObject(JsonObject o, long prefabId, int depth)
     {
+        // The latest prefab with that id: the one of the scene as built now (a host that builds its
+        // scenes again leaves older prefab copies behind, which scripts may have changed).
         var prefab = Resources.FindObjectsOfTypeAll<ES3Prefab>()
-            .FirstOrDefault(p => p != null && p.prefabId == prefabId && Engine.IsPrefab(p.gameObject));
+            .LastOrDefault(p => p != null && p.prefabId == prefabId && Engine.IsPrefab(p.gameObject));
         if (prefab == null)
         {
             Debug.LogWarning($"ES3: no prefab with prefabId {prefabId} to load \"{o["name"]}\".");

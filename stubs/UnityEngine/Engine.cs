@@ -74,6 +74,10 @@ namespace UnityEngine
         }
         public static bool IsPrefab(GameObject go) => go != null && go.sceneData == SceneManager.prefabs; // host-only
 
+        // host-only: a script's place in the project's Script Execution Order settings (as DefaultExecutionOrder);
+        // set it before the scene that adds the script is built.
+        public static void SetExecutionOrder(Type script, int order) => Runtime.orderSettings[script] = order;
+
         // host-only: exceptions thrown by scripts (the engine logs them and goes on); cleared by Reset.
         public static IReadOnlyList<Exception> Errors => Runtime.errors;
     }
@@ -106,7 +110,8 @@ namespace UnityEngine
             d.order = t.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
             return types[t] = d;
         }
-        internal static int Order(Component c) => Data(c.GetType()).order;
+        internal static readonly Dictionary<Type, int> orderSettings = new Dictionary<Type, int>();
+        internal static int Order(Component c) => orderSettings.TryGetValue(c.GetType(), out var o) ? o : Data(c.GetType()).order;
 
         // argc: number of parameters, or -1 for a method taking none or one.
         internal static MethodInfo FindMethod(Type t, string name, int argc)
@@ -150,7 +155,7 @@ namespace UnityEngine
             var d = Data(c.GetType());
             if (!d.loops) return;
             int i = behaviours.Count;
-            while (i > 0 && Order(behaviours[i - 1]) > d.order) i--;
+            while (i > 0 && Order(behaviours[i - 1]) > Order(c)) i--;
             behaviours.Insert(i, c);
         }
 
