@@ -130,6 +130,7 @@ namespace Game
             ES3.Save("MarkupLevelFour", GameManager.Instance.MarkupLevelFour, GameDataFile);
 
             ES3.Save("BarkerWorker", GameManager.Instance.BarkerWorker, GameDataFile);
+            if (VendingMachineHook.Instance != null) ES3.Save("VendingMachine", VendingMachineHook.Instance.CurAmountOfBottles, GameDataFile);
 
             #region Inventory
 

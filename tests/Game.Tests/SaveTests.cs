@@ -63,6 +63,7 @@ public class SaveTests : HostTest
         Object.Instantiate(Item("Shelf").Prefab, new Vector3(2f, 0f, 8f), Quaternion.Euler(0f, 90f, 0f));
         var box = Object.Instantiate(Item("Soda").BoxPrefab, new Vector3(-2f, 0.25f, 8f), Quaternion.identity);
         box.GetComponent<BoxHook>().ItemInBox = Item("Soda");
+        VendingMachineHook.Instance.CurAmountOfBottles = 120;
         Do("wait 0.1");
         var boxName = box.name;
         SaveFromPause();
@@ -106,6 +107,7 @@ public class SaveTests : HostTest
         Assert.Equal(90f, shelf.transform.eulerAngles.y, 1);
         var loadedBox = Object.FindObjectsOfType<BoxHook>().Single(b => b.name == boxName);
         Assert.Same(Item("Soda"), loadedBox.ItemInBox);
+        Assert.Equal(120, VendingMachineHook.Instance.CurAmountOfBottles);
         Assert.Empty(Engine.Errors);
     }
 
