@@ -1,6 +1,5 @@
 // Stands in for the engine's legacy Animation (clips played by name, queued, reversed with a negative speed; each clip's
 // AnimationEvents are sent to the object's scripts as its time passes them) and the Animator (keeps its parameters).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,10 +12,6 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
     public class AnimationClip : Object
@@ -25,7 +20,7 @@ namespace UnityEngine
         public float length { get; set; } // setter host-only: the engine reads a clip's length from its curves
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
-        public AnimationEvent[] events { get => evs.ToArray(); set { evs.Clear(); if (value != null) evs.AddRange(value); } }
+        public AnimationEvent[] events => evs.ToArray();
         public void AddEvent(AnimationEvent e) { evs.Add(e); evs.Sort((a, b) => a.time.CompareTo(b.time)); }
     }
 
@@ -55,7 +50,6 @@ namespace UnityEngine
             states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
         }
         public bool isPlaying => states.Any(s => s.enabled);
-        public bool IsPlaying(string name) => this[name]?.enabled ?? false;
 
         void OnEnable() { if (playAutomatically && clip != null && !isPlaying) Play(); }
 
@@ -79,7 +73,6 @@ namespace UnityEngine
             return s;
         }
         public void Stop() { queue.Clear(); foreach (var s in states) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 
         internal static void AdvanceAll() { foreach (var a in Runtime.animations.ToArray()) if (a.live && !a.destroyed) a.Advance(Time.deltaTime); }
 
@@ -112,24 +105,14 @@ namespace UnityEngine
         }
 
         // Events in [from, to) going forward, (to, from] going back; the clip's end is included when it is reached.
+        // A receiver taking a parameter gets the AnimationEvent.
         void Fire(AnimationState s, float from, float to, bool reachedEnd)
         {
             foreach (var e in s.clip.events)
             {
                 bool hit = from <= to ? e.time >= from && (e.time < to || reachedEnd && e.time <= to) : e.time <= from && (e.time > to || reachedEnd && e.time >= to);
                 if (!hit || !gameObject.activeInHierarchy) continue;
-                bool any = false;
-                foreach (var c in gameObject.comps.OfType<MonoBehaviour>().ToArray())
-                {
-                    var m = Runtime.FindMethod(c.GetType(), e.functionName, -1);
-                    if (m == null || c.destroyed) continue;
-                    any = true;
-                    var ps = m.GetParameters();
-                    object arg = ps.Length == 0 ? null : ps[0].ParameterType == typeof(string) ? e.stringParameter : ps[0].ParameterType == typeof(float) ? e.floatParameter
-                        : ps[0].ParameterType == typeof(int) ? e.intParameter : ps[0].ParameterType == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-                    Runtime.Invoke(m, c, ps.Length == 0 ? null : new[] { arg });
-                }
-                if (!any)
+                if (!Runtime.SendMessage(gameObject, e.functionName, e))
                     Debug.LogError($"'{name}' AnimationEvent '{e.functionName}' on animation '{s.name}' has no receiver! Are you missing a component?");
             }
         }
@@ -139,22 +122,10 @@ namespace UnityEngine
     {
         readonly Dictionary<int, object> values = new Dictionary<int, object>();
         public static int StringToHash(string name) { unchecked { uint h = 2166136261; foreach (char c in name) h = (h ^ c) * 16777619; return (int)h; } }
-        T Get<T>(int id) => values.TryGetValue(id, out var v) && v is T t ? t : default;
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        T Get<T>(string name) => values.TryGetValue(StringToHash(name), out var v) && v is T t ? t : default;
         public void SetTrigger(int id) => values[id] = true;
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => values[id] = false;
-        public void SetBool(string name, bool v) => values[StringToHash(name)] = v;
-        public void SetBool(int id, bool v) => values[id] = v;
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public bool GetBool(int id) => Get<bool>(id);
         public void SetInteger(string name, int v) => values[StringToHash(name)] = v;
-        public void SetInteger(int id, int v) => values[id] = v;
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
-        public int GetInteger(int id) => Get<int>(id);
-        public void SetFloat(string name, float v) => values[StringToHash(name)] = v;
-        public void SetFloat(int id, float v) => values[id] = v;
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
-        public float GetFloat(int id) => Get<float>(id);
+        public bool GetBool(string name) => Get<bool>(name);
+        public int GetInteger(string name) => Get<int>(name);
     }
 }

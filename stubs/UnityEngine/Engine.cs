@@ -57,12 +57,8 @@ namespace UnityEngine
         // host-only: run frames for that many unscaled seconds.
         public static void Run(float seconds) { int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); for (int i = 0; i < n; i++) Step(); }
 
-        // host-only: the builder creates the scene's objects when the scene loads; the order of registration is the build index.
-        public static void RegisterScene(string name, Action builder)
-        {
-            if (!SceneManager.builders.ContainsKey(name)) SceneManager.buildOrder.Add(name);
-            SceneManager.builders[name] = builder;
-        }
+        // host-only: the builder creates the scene's objects when the scene loads.
+        public static void RegisterScene(string name, Action builder) => SceneManager.builders[name] = builder;
 
         // host-only: moves go (and children) out of any scene: it never wakes and Find* does not see it.
         // Mark a prefab before adding components at run time (inside a scene builder the order does not matter).
@@ -92,7 +88,7 @@ namespace UnityEngine
         internal static readonly List<Animation> animations = new List<Animation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly List<(Object obj, float due)> pendingDestroy = new List<(Object, float)>();
+        internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Exception> errors = new List<Exception>();
         internal static SceneData building;
         internal static List<GameObject> buildCreated;
@@ -194,34 +190,36 @@ namespace UnityEngine
         internal static IEnumerable<Object> Find(Type t, bool all)
         {
             var gos = all ? objects.Where(g => !g.destroyed).ToList() : Live(false).ToList();
-            var found = typeof(GameObject).IsAssignableFrom(t) ? gos.Cast<Object>() : gos.SelectMany(g => g.comps).Where(c => !c.destroyed && t.IsInstanceOfType(c)).Cast<Object>();
+            var found = typeof(GameObject).IsAssignableFrom(t) ? gos.Cast<Object>() : gos.SelectMany(g => Comps(g, t)).Cast<Object>();
             return found.Concat(assets.Where(a => !a.destroyed && t.IsInstanceOfType(a))).ToList();
         }
+        // g's live components of type t.
+        internal static IEnumerable<Component> Comps(GameObject g, Type t) => g.comps.Where(c => !c.destroyed && t.IsInstanceOfType(c));
         internal static IEnumerable<Component> InChildren(GameObject g, Type t, bool inactive)
         {
             if (!inactive && !g.activeInHierarchy) yield break;
-            foreach (var c in g.comps) if (t.IsInstanceOfType(c) && !c.destroyed) yield return c;
+            foreach (var c in Comps(g, t)) yield return c;
             foreach (var k in g.tf.kids.ToArray()) foreach (var c in InChildren(k.go, t, inactive)) yield return c;
         }
         internal static IEnumerable<Component> InParent(GameObject g, Type t, bool inactive)
         {
             for (var x = g.tf; x != null; x = x.p)
-                if (inactive || x.go.activeInHierarchy) foreach (var c in x.go.comps) if (t.IsInstanceOfType(c) && !c.destroyed) yield return c;
+                if (inactive || x.go.activeInHierarchy) foreach (var c in Comps(x.go, t)) yield return c;
         }
 
-        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options)
+        // Calls the method of that name (taking none or one parameter, given value) on each script of g; false when none has it.
+        internal static bool SendMessage(GameObject g, string name, object value)
         {
             bool any = false;
-            if (g.activeInHierarchy)
-                foreach (var c in g.comps.ToArray())
-                {
-                    if (!(c is MonoBehaviour) || c.destroyed) continue;
-                    var m = FindMethod(c.GetType(), name, -1);
-                    if (m == null) continue;
-                    any = true;
-                    Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
-                }
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {name} has no receiver!");
+            foreach (var c in g.comps.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.destroyed) continue;
+                var m = FindMethod(c.GetType(), name, -1);
+                if (m == null) continue;
+                any = true;
+                Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { value });
+            }
+            return any;
         }
 
         internal static void RunLife(int i)
@@ -322,12 +320,11 @@ namespace UnityEngine
         }
         internal static void ProcessDestroys()
         {
-            for (int n = 0; n < 100; n++)
+            for (int n = 0; n < 100 && pendingDestroy.Count > 0; n++)
             {
-                var due = pendingDestroy.Where(x => x.due <= Time.time).ToList();
-                if (due.Count == 0) break;
-                pendingDestroy.RemoveAll(x => x.due <= Time.time);
-                foreach (var x in due) Kill(x.obj);
+                var due = pendingDestroy.ToList();
+                pendingDestroy.Clear();
+                foreach (var o in due) Kill(o);
             }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(c => c.destroyed);

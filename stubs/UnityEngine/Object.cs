@@ -1,5 +1,5 @@
 // Stands in for the engine's object model: Object (null rule, Instantiate, Destroy, Find), GameObject, Component,
-// Behaviour, MonoBehaviour (coroutines, Invoke, SendMessage) and ScriptableObject.
+// Behaviour, MonoBehaviour (coroutines, Invoke) and ScriptableObject.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,8 +9,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Object
     {
         static int nextId;
@@ -28,19 +26,13 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !Dead(o);
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, false, default, default, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation, true);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation, true);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, default, default, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, false, default, default, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation, true);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) { if (!Dead(obj)) Runtime.pendingDestroy.Add((obj, Time.time + t)); }
+        public static void Destroy(Object obj) { if (!Dead(obj)) Runtime.pendingDestroy.Add(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -81,7 +73,6 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && (tf.p == null || tf.p.go.activeInHierarchy);
-        public Scene scene => new Scene(sceneData);
         public bool CompareTag(string t) => tagName == t;
         public void SetActive(bool value)
         {
@@ -97,7 +88,7 @@ namespace UnityEngine
             if (t == typeof(RectTransform)) { if (!(tf is RectTransform)) ReplaceTransform(); return tf; }
             if (t.IsAbstract || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError("Cannot add component of type " + t.Name); return null; }
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var req in new[] { r.m_Type0, r.m_Type1 })
                     if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = this; comps.Add(c);
@@ -113,15 +104,12 @@ namespace UnityEngine
             comps[0] = rt; tf = rt; old.destroyed = true;
         }
 
-        public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.destroyed) return t; return default; }
-        public Component GetComponent(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
-        public T[] GetComponents<T>() => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type t) => Runtime.Comps(this, t).FirstOrDefault();
+        public T[] GetComponents<T>() => Runtime.Comps(this, typeof(T)).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Runtime.InChildren(this, typeof(T), includeInactive).Cast<T>().ToArray();
         public T GetComponentInParent<T>(bool includeInactive = false) => Runtime.InParent(this, typeof(T), includeInactive).Cast<T>().FirstOrDefault();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Runtime.SendMessage(this, methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public static GameObject Find(string name)
         {
@@ -152,8 +140,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
     }
 
     public class Behaviour : Component
@@ -166,15 +152,12 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Runtime.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            var m = Runtime.FindMethod(GetType(), methodName, 0);
             if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-            return Runtime.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
+            return Runtime.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Runtime.coroutines) if (c.owner == this && c.stack.Count > 0 && c.stack.First() == routine) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
@@ -183,7 +166,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Runtime.invokes.Add((this, methodName, Time.time + time));
         public void CancelInvoke() => Runtime.invokes.RemoveAll(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Runtime.invokes.Exists(i => i.owner == this && i.method == methodName);
     }
 
     public class ScriptableObject : Object

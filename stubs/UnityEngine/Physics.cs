@@ -15,7 +15,6 @@ namespace UnityEngine
         public int value { get => m; set => m = value; }
         public static implicit operator int(LayerMask mask) => mask.m;
         public static implicit operator LayerMask(int v) => new LayerMask { m = v };
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         // Unknown names get the next free user layer, so every name resolves to its own number.
         public static int NameToLayer(string name)
         {
@@ -33,28 +32,22 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~4, AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~4, AllLayers = ~0;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers { get; set; } = true;
         static readonly Dictionary<(int, int), (Collider a, Collider b, bool trigger)> contacts = new Dictionary<(int, int), (Collider, Collider, bool)>();
-        internal static void ResetState() { contacts.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; }
+        internal static void ResetState() { contacts.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); }
         // The project's layer collision matrix (the host sets it as the project settings would).
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -65,13 +58,13 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        // The nearest hit among enabled colliders of active objects on the mask's layers (triggers too while queriesHitTriggers).
+        // The nearest hit among enabled colliders (triggers too) of active objects on the mask's layers.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             var ray = new Ray(origin, direction); hitInfo = default; bool any = false;
             foreach (var c in Colliders())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger) && c.Cast(ray, out var t, out var n) && t <= maxDistance && (!any || t < hitInfo.distance))
-                { hitInfo = new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t), normal = n }; any = true; }
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Cast(ray, out var t) && t <= maxDistance && (!any || t < hitInfo.distance))
+                { hitInfo = new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) }; any = true; }
             return any;
         }
 
@@ -128,15 +121,9 @@ namespace UnityEngine
                 if (!self || !self.gameObject.activeInHierarchy) return;
                 object arg = p.trigger ? (object)other : new Collision { collider = other };
                 var name = (p.trigger ? "OnTrigger" : "OnCollision") + what;
-                var targets = new List<GameObject> { self.gameObject };
                 var rb = self.attachedRigidbody;
-                if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
-                foreach (var g in targets)
-                    foreach (var c in g.comps.OfType<MonoBehaviour>().ToArray())
-                    {
-                        var m = Runtime.FindMethod(c.GetType(), name, -1);
-                        if (m != null && !c.destroyed) Runtime.Invoke(m, c, m.GetParameters().Length == 0 ? null : new[] { arg });
-                    }
+                Runtime.SendMessage(self.gameObject, name, arg);
+                if (rb != null && rb.gameObject != self.gameObject) Runtime.SendMessage(rb.gameObject, name, arg);
             }
             To(p.a, p.b); To(p.b, p.a);
         }
@@ -161,25 +148,24 @@ namespace UnityEngine
             }
         }
         // Ray against the local box: the transform's inverse is affine, so the ray parameter stays a world distance.
-        internal virtual bool Cast(Ray ray, out float t, out Vector3 normal)
+        internal bool Cast(Ray ray, out float t)
         {
-            var l = Local; t = 0; normal = Vector3.zero;
+            var l = Local; t = 0;
             var o = transform.InverseTransformPoint(ray.origin); var d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; int axis = 0; float sign = 1;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
                 float mn = l.min[i], mx = l.max[i];
                 if (Mathf.Abs(d[i]) < 1e-9f) { if (o[i] < mn || o[i] > mx) return false; continue; }
-                float t1 = (mn - o[i]) / d[i], t2 = (mx - o[i]) / d[i], s = -1;
-                if (t1 > t2) { (t1, t2) = (t2, t1); s = 1; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                float t1 = (mn - o[i]) / d[i], t2 = (mx - o[i]) / d[i];
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                tmin = Mathf.Max(tmin, t1);
                 tmax = Mathf.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
             // As the engine: a collider that holds the ray's origin is not hit.
             if (tmax < 0 || tmin < 0) return false;
             t = tmin;
-            var n = Vector3.zero; n[axis] = sign; normal = transform.TransformDirection(n).normalized;
             return true;
         }
     }
@@ -207,8 +193,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float aspect => Screen.width / (float)Screen.height;
         public static Camera main => Runtime.Live(false).Where(g => g.CompareTag("MainCamera")).SelectMany(g => g.comps).OfType<Camera>().FirstOrDefault(c => c.enabled);
         public Ray ViewportPointToRay(Vector3 p)
@@ -217,6 +201,5 @@ namespace UnityEngine
             float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Ray(t.position, t.rotation * new Vector3((p.x - 0.5f) * 2 * h * aspect, (p.y - 0.5f) * 2 * h, 1));
         }
-        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
     }
 }

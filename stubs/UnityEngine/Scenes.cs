@@ -24,8 +24,8 @@ namespace UnityEngine.SceneManagement
     internal class SceneData
     {
         static int next;
-        internal readonly string name; internal readonly int buildIndex, handle = ++next; internal bool loaded;
-        internal SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        internal readonly string name; internal readonly int handle = ++next; internal bool loaded;
+        internal SceneData(string name) { this.name = name; }
     }
 
     public struct Scene : IEquatable<Scene>
@@ -34,9 +34,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData d) { this.d = d; }
         public string name => d?.name;
         public bool isLoaded => d != null && d.loaded;
-        public int buildIndex => d?.buildIndex ?? -1;
-        public bool IsValid() => d != null;
-        public GameObject[] GetRootGameObjects() => d == null ? new GameObject[0] : Runtime.Roots(d).ToArray();
         public bool Equals(Scene o) => d == o.d;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => d?.handle ?? 0;
@@ -47,7 +44,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        internal static readonly List<string> buildOrder = new List<string>();
         internal static readonly List<SceneData> loaded = new List<SceneData>();
         internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         internal static SceneData active, ddol, prefabs;
@@ -55,14 +51,13 @@ namespace UnityEngine.SceneManagement
         internal static void ResetState()
         {
             loaded.Clear(); pending.Clear();
-            ddol = new SceneData("DontDestroyOnLoad", -1) { loaded = true };
-            prefabs = new SceneData("", -1);
-            active = new SceneData("Untitled", -1) { loaded = true };
+            ddol = new SceneData("DontDestroyOnLoad") { loaded = true };
+            prefabs = new SceneData("");
+            active = new SceneData("Untitled") { loaded = true };
             loaded.Add(active);
         }
 
         public static Scene GetActiveScene() => new Scene(active);
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; active = scene.d; return true; }
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name));
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
@@ -71,10 +66,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) => Queue(sceneName, LoadSceneMode.Single, true);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, true);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NameOf(sceneBuildIndex), mode, true);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode, false);
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded || loaded.Count < 2) { Debug.LogError("Unloading the last loaded scene or an invalid scene is not supported."); return null; }
@@ -83,7 +75,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        static string NameOf(int i) => i >= 0 && i < buildOrder.Count ? buildOrder[i] : "#" + i;
         static AsyncOperation Queue(string name, LoadSceneMode mode, bool sync)
         {
             if (!builders.ContainsKey(name))
@@ -114,7 +105,7 @@ namespace UnityEngine.SceneManagement
         static void Load(string name, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) foreach (var s in loaded.ToArray()) Unload(s);
-            var sd = new SceneData(name, buildOrder.IndexOf(name));
+            var sd = new SceneData(name);
             loaded.Add(sd);
             if (mode == LoadSceneMode.Single || !active.loaded) active = sd;
             var (pb, pc) = (Runtime.building, Runtime.buildCreated);

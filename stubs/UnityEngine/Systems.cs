@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
@@ -19,7 +18,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup => (float)unscaled;
         public static int frameCount { get; private set; }
         public static float deltaTime => inFixed ? fixedDeltaTime : frameCount > 0 ? Engine.FrameTime * timeScale : 0f;
-        public static float unscaledDeltaTime => frameCount > 0 ? Engine.FrameTime : 0f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         internal static void Advance() { frameCount++; unscaled += Engine.FrameTime; t += (double)Engine.FrameTime * timeScale; }
@@ -51,64 +49,47 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
         {
             ["Fire1"] = new[] { KeyCode.Mouse0, KeyCode.LeftControl }, ["Fire2"] = new[] { KeyCode.Mouse1, KeyCode.LeftAlt },
             ["Fire3"] = new[] { KeyCode.Mouse2, KeyCode.LeftShift }, ["Jump"] = new[] { KeyCode.Space },
             ["Submit"] = new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space }, ["Cancel"] = new[] { KeyCode.Escape },
         };
-        static Vector3 mouse; static Vector2 scroll;
 
         public static void SetKey(KeyCode key, bool isHeld) // host-only
         {
             if (isHeld && held.Add(key)) down.Add(key);
             else if (!isHeld && held.Remove(key)) up.Add(key);
         }
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value; // host-only
-        public static void SetMousePosition(Vector3 position) => mouse = position;           // host-only
-        public static void SetMouseScroll(Vector2 delta) => scroll = delta;                   // host-only: lasts one frame
-        internal static void EndFrame() { down.Clear(); up.Clear(); scroll = Vector2.zero; }
-        internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mouse = Vector3.zero; scroll = Vector2.zero; }
+        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         static KeyCode[] Button(string name) => buttons.TryGetValue(name, out var k) ? k : throw new ArgumentException($"Input Button {name} is not setup.");
-        public static bool GetButton(string name) => Button(name).Any(GetKey);
         public static bool GetButtonDown(string name) => Button(name).Any(GetKeyDown);
-        public static bool GetButtonUp(string name) => Button(name).Any(GetKeyUp);
+        // The mouse does not move and its wheel does not turn: the host turns the view and clicks objects directly.
         public static float GetAxis(string name)
         {
-            if (axes.TryGetValue(name, out var v)) return v;
             float Keys(KeyCode p, KeyCode p2, KeyCode n, KeyCode n2) => (GetKey(p) || GetKey(p2) ? 1f : 0f) - (GetKey(n) || GetKey(n2) ? 1f : 0f);
             switch (name)
             {
                 case "Horizontal": return Keys(KeyCode.D, KeyCode.RightArrow, KeyCode.A, KeyCode.LeftArrow);
                 case "Vertical": return Keys(KeyCode.W, KeyCode.UpArrow, KeyCode.S, KeyCode.DownArrow);
-                case "Mouse ScrollWheel": return scroll.y;
-                case "Mouse X": case "Mouse Y": return 0f;
+                case "Mouse ScrollWheel": case "Mouse X": case "Mouse Y": return 0f;
                 default: throw new ArgumentException($"Input Axis {name} is not setup.");
             }
         }
-        public static float GetAxisRaw(string name) => GetAxis(name);
-        public static Vector3 mousePosition => mouse;
-        public static Vector2 mouseScrollDelta => scroll;
-        public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
+        public static Vector3 mousePosition => Vector3.zero;
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Log(message);
-        public static void LogWarning(object message, Object context) => Log(message);
         public static void LogError(object message) => Log(message);
-        public static void LogError(object message, Object context) => Log(message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
     }
@@ -118,34 +99,20 @@ namespace UnityEngine
         static readonly string DefaultData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
         public static string persistentDataPath { get; set; } = DefaultData;     // setter host-only
         public static string version { get; set; } = "1.0";                      // setter host-only
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
         public static event Action quitting;
-        public static bool QuitRequested { get; private set; }   // host-only: Quit was called
         public static string LastOpenedURL { get; private set; } // host-only: the last URL passed to OpenURL
-        public static void Quit() { QuitRequested = true; quitting?.Invoke(); }
+        public static void Quit() => quitting?.Invoke();
         public static void OpenURL(string url) => LastOpenedURL = url;
-        internal static void ResetState() { persistentDataPath = DefaultData; QuitRequested = false; LastOpenedURL = null; targetFrameRate = -1; }
+        internal static void ResetState() { persistentDataPath = DefaultData; LastOpenedURL = null; }
     }
 
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
-    }
     public static class Screen
     {
-        static Resolution cur = Res(1920, 1080);
-        static Resolution Res(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
-        internal static void ResetState() { cur = Res(1920, 1080); fullScreen = true; }
-        public static int width => cur.width;
-        public static int height => cur.height;
+        internal static void ResetState() { width = 1920; height = 1080; fullScreen = true; }
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static Resolution currentResolution => cur;
-        public static Resolution[] resolutions => new[] { Res(1280, 720), Res(1366, 768), Res(1440, 900), Res(1536, 864), Res(1600, 900), Res(1920, 1080), Res(2560, 1440) };
-        public static void SetResolution(int width, int height, bool fullscreen) { cur = Res(width, height); fullScreen = fullscreen; }
+        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
 
     public static class QualitySettings
@@ -209,15 +176,8 @@ namespace UnityEngine
                 ti.Properties.Add(p);
             }
         }
-        public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Opts);
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, Opts);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (!(JsonNode.Parse(json) is JsonObject o)) return;
-            foreach (var f in Serialized(objectToOverwrite.GetType()))
-                if (o.TryGetPropertyValue(f.Name, out var v)) f.SetValue(objectToOverwrite, v == null ? null : v.Deserialize(f.FieldType, Opts));
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -232,7 +192,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type a, Type b = null, Type c = null) { m_Type0 = a; m_Type1 = b; m_Type2 = c; }
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type a, Type b = null) { m_Type0 = a; m_Type1 = b; }
     }
 }

@@ -70,16 +70,9 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100, 100), pivot = new Vector2(0.5f, 0.5f), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
+        // Anchors stay together at the centre, so the rect is sizeDelta around the pivot.
+        public Vector2 sizeDelta = new Vector2(100, 100), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set { lp.x = value.x; lp.y = value.y; } }
-        Vector2 ParentSize => p is RectTransform r ? r.rect.size : new Vector2(Screen.width, Screen.height);
-        public Rect rect
-        {
-            get
-            {
-                var s = sizeDelta + Vector2.Scale(ParentSize, anchorMax - anchorMin);
-                return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
-            }
-        }
+        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }
