@@ -4,7 +4,6 @@
 // game's scripts call: DOScale, DOLocalRotate, DOAnchorPos, DOFade (UI graphic), OnComplete,
 // SetAutoKill and DOTween.IsTweening.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,73 +15,41 @@ namespace DG.Tweening
     {
         internal object target;
         internal float duration, elapsed;
+        internal Action begin;
+        internal Action<float> apply;
         internal TweenCallback onComplete;
         internal bool started, killed;
-
-        internal abstract void Begin();
-        internal abstract void Apply(float t);
 
         internal void Advance(float dt)
         {
             if (killed) return;
             if (target is UnityEngine.Object uo && uo == null) { killed = true; return; }
-            if (!started) { started = true; Begin(); }
+            if (!started) { started = true; begin(); }
             elapsed += dt;
             float r = duration <= 0f ? 1f : Math.Clamp(elapsed / duration, 0f, 1f);
-            Apply(1f - (1f - r) * (1f - r));
+            apply(1f - (1f - r) * (1f - r));
             if (r < 1f) return;
             killed = true;
             onComplete?.Invoke();
         }
     }
 
-    public class Tweener : Tween
-    {
-        internal Action begin;
-        internal Action<float> apply;
-        internal override void Begin() => begin?.Invoke();
-        internal override void Apply(float t) => apply(t);
-    }
+    public class Tweener : Tween { }
 
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
-        static bool hooked;
-
-        static void Hook()
-        {
-            if (hooked) return;
-            hooked = true;
-            Engine.FrameTick += Tick;
-            Engine.Resetting += Clear;
-        }
-
-        static void Clear()
-        {
-            tweens.Clear();
-            Engine.FrameTick -= Tick;
-            Engine.Resetting -= Clear;
-            hooked = false;
-        }
-
-        static void Tick()
-        {
-            float dt = Time.deltaTime;
-            foreach (var t in tweens.ToArray()) t.Advance(dt);
-            tweens.RemoveAll(t => t.killed);
-        }
+        static readonly TweenRunner<Tween> runner = new TweenRunner<Tween>((t, dt) => t.Advance(dt), t => t.killed);
 
         internal static Tweener Add(object target, float duration, Action begin, Action<float> apply)
         {
-            Hook();
             var t = new Tweener { target = target, duration = duration, begin = begin, apply = apply };
-            tweens.Add(t);
+            runner.Add(t);
             return t;
         }
 
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
         {
-            foreach (var t in tweens) if (!t.killed && Equals(t.target, targetOrId)) return true;
+            foreach (var t in runner.Tweens) if (!t.killed && Equals(t.target, targetOrId)) return true;
             return false;
         }
     }

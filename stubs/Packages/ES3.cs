@@ -1,18 +1,18 @@
 // Stands in for the Easy Save 3 package: ES3 (Save, Load with and without default, KeyExists,
 // FileExists, DeleteFile), ES3File (GetKeys, Load) and ES3Internal.ES3Prefab.
 // A save file is a JSON object of key -> value in Application.persistentDataPath.
-// Values: primitives, strings, enums (by name), arrays/lists, structs and plain classes (public and
-// [SerializeField] fields). Engine objects are kept by reference: a ScriptableObject by its name
-// and type, found again among the live ones (Resources.FindObjectsOfTypeAll) with its saved plain
-// fields written back into that same instance; a GameObject by its ES3Prefab.prefabId, name,
-// parent path and transform, and loading it instantiates that prefab (an object Engine.IsPrefab)
-// again; any other engine object by name and type, found again among the live ones.
+// Values: primitives, strings, enums (by name), arrays/lists, structs and plain classes (the fields
+// JsonUtility serializes: public and [SerializeField] ones). Engine objects are kept by reference:
+// a ScriptableObject by its name and type, found again among the live ones
+// (Resources.FindObjectsOfTypeAll) with its saved plain fields written back into that same
+// instance; a GameObject by its ES3Prefab.prefabId, name, parent path and transform, and loading it
+// instantiates that prefab (an object Engine.IsPrefab) again; any other engine object by name and
+// type, found again among the live ones.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -119,13 +119,6 @@ static class ES3Json
         if (value is bool b) return JsonValue.Create(b);
         if (value is char ch) return JsonValue.Create(ch.ToString());
         if (type.IsPrimitive || value is decimal) return JsonNode.Parse(JsonSerializer.Serialize(value, type));
-        if (value is IDictionary dict)
-        {
-            var o = new JsonObject();
-            var vt = type.IsGenericType ? type.GetGenericArguments()[1] : typeof(object);
-            foreach (DictionaryEntry e in dict) o[Convert.ToString(e.Key, System.Globalization.CultureInfo.InvariantCulture)] = Write(e.Value, vt, depth + 1);
-            return o;
-        }
         if (value is IEnumerable list)
         {
             var a = new JsonArray();
@@ -141,7 +134,7 @@ static class ES3Json
     static JsonObject WriteFields(object value, Type type, bool skipEngineRefs, int depth)
     {
         var o = new JsonObject();
-        foreach (var f in Fields(type))
+        foreach (var f in JsonUtility.Serialized(type))
         {
             if (skipEngineRefs && RefersToEngineObjects(f.FieldType)) continue;
             o[f.Name] = Write(f.GetValue(value), f.FieldType, depth + 1);
@@ -187,7 +180,6 @@ static class ES3Json
         if (type == typeof(string)) return node.GetValue<string>();
         if (type == typeof(char)) { var str = node.GetValue<string>(); return str.Length > 0 ? str[0] : '\0'; }
         if (type.IsPrimitive || type == typeof(decimal)) return node.Deserialize(type);
-        if (type == typeof(object)) return node.ToJsonString();
         if (type.IsArray)
         {
             var a = node.AsArray();
@@ -195,17 +187,6 @@ static class ES3Json
             var arr = Array.CreateInstance(et, a.Count);
             for (int i = 0; i < a.Count; i++) arr.SetValue(Read(a[i], et, depth + 1), i);
             return arr;
-        }
-        if (typeof(IDictionary).IsAssignableFrom(type) && type.IsGenericType)
-        {
-            var args = type.GetGenericArguments();
-            var d = (IDictionary)Activator.CreateInstance(type);
-            foreach (var kv in node.AsObject())
-            {
-                object k = args[0].IsEnum ? Enum.Parse(args[0], kv.Key) : Convert.ChangeType(kv.Key, args[0], System.Globalization.CultureInfo.InvariantCulture);
-                d[k] = Read(kv.Value, args[1], depth + 1);
-            }
-            return d;
         }
         if (typeof(IList).IsAssignableFrom(type))
         {
@@ -229,7 +210,7 @@ static class ES3Json
 
     static void ReadFields(JsonObject o, object target, Type type, bool skipEngineRefs, int depth)
     {
-        foreach (var f in Fields(type))
+        foreach (var f in JsonUtility.Serialized(type))
         {
             if (!o.TryGetPropertyValue(f.Name, out var n)) continue;
             if (skipEngineRefs && RefersToEngineObjects(f.FieldType)) continue;
@@ -286,35 +267,11 @@ static class ES3Json
         return go;
     }
 
-    static IEnumerable<UnityEngine.Object> LiveObjects(Type type)
-    {
-        var m = typeof(Resources).GetMethods(BindingFlags.Public | BindingFlags.Static)
-            .First(x => x.Name == "FindObjectsOfTypeAll" && x.IsGenericMethodDefinition);
-        var all = (IEnumerable)m.MakeGenericMethod(type).Invoke(null, null);
-        return all.Cast<UnityEngine.Object>().Where(x => x != null);
-    }
+    static IEnumerable<UnityEngine.Object> LiveObjects(Type type) => Runtime.Find(type, true).Where(x => x != null);
 
     // ---- shared ----
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-
-    static IEnumerable<FieldInfo> Fields(Type type)
-    {
-        var seen = new HashSet<string>();
-        for (var t = type; t != null && t != typeof(object) && t != typeof(UnityEngine.Object)
-             && t != typeof(ScriptableObject) && t != typeof(ValueType); t = t.BaseType)
-        {
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-                bool backing = f.Name.StartsWith("<") && f.Name.EndsWith(">k__BackingField")
-                               && t.GetProperty(f.Name.Substring(1, f.Name.IndexOf('>') - 1))?.SetMethod?.IsPublic == true;
-                if (!f.IsPublic && !backing && !f.IsDefined(typeof(SerializeField))) continue;
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType) || !seen.Add(f.Name)) continue;
-                yield return f;
-            }
-        }
-    }
 
     static bool RefersToEngineObjects(Type t)
     {

@@ -21,8 +21,7 @@ namespace I2.Loc
         static int current;
         static bool hooked;
 
-        // Host-only: where the terms are read from (default data/Localization.csv beside the program).
-        public static string CsvPath = Path.Combine(AppContext.BaseDirectory, "data", "Localization.csv");
+        static readonly string csvPath = Path.Combine(AppContext.BaseDirectory, "data", "Localization.csv");
 
         static void Ensure()
         {
@@ -32,8 +31,8 @@ namespace I2.Loc
             codes = new List<string>();
             terms = new Dictionary<string, string[]>();
             current = 0;
-            if (!File.Exists(CsvPath)) return;
-            var rows = ParseCsv(File.ReadAllText(CsvPath));
+            if (!File.Exists(csvPath)) return;
+            var rows = ParseCsv(File.ReadAllText(csvPath));
             if (rows.Count == 0) return;
             var cols = new List<int>();
             for (int i = 1; i < rows[0].Count; i++)

@@ -1,17 +1,14 @@
 // Stands in for the LeanTween package: LeanTween (scale, alphaCanvas, delayedCall, cancel),
-// LTDescr (setOnComplete, setEase, setEasePunch, setLoopPingPong, uniqueId) and
-// LeanTweenType. Tweens advance on the engine's frame loop in scaled time, set the animated value
-// each frame and run their completion callback at the end; a tween whose object was destroyed
-// stops silently.
+// LTDescr (setOnComplete, setEase, setEasePunch, setLoopPingPong, uniqueId) and the LeanTweenType
+// eases the scripts use (linear, easeOutExpo, punch). Tweens advance on the engine's frame loop in
+// scaled time, set the animated value each frame and run their completion callback at the end; a
+// tween whose object was destroyed stops silently.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-    easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-    easeInBack, easeOutBack, easeInOutBack, punch
+    linear, easeOutExpo, punch
 }
 
 public class LTDescr
@@ -71,26 +68,11 @@ public class LTDescr
         onComplete?.Invoke();
     }
 
-    internal static float Ease(LeanTweenType e, float t)
+    static float Ease(LeanTweenType e, float t)
     {
-        const float c = 1.70158f;
         switch (e)
         {
-            case LeanTweenType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-            case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case LeanTweenType.easeInCubic: return t * t * t;
-            case LeanTweenType.easeOutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-            case LeanTweenType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-            case LeanTweenType.easeInSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-            case LeanTweenType.easeOutSine: return MathF.Sin(t * MathF.PI / 2f);
-            case LeanTweenType.easeInOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-            case LeanTweenType.easeInExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * t - 10f);
             case LeanTweenType.easeOutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-            case LeanTweenType.easeInOutExpo: return t <= 0f ? 0f : t >= 1f ? 1f : t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
-            case LeanTweenType.easeInBack: return (c + 1f) * t * t * t - c * t * t;
-            case LeanTweenType.easeOutBack: { float u = t - 1f; return 1f + (c + 1f) * u * u * u + c * u * u; }
-            case LeanTweenType.easeInOutBack: return t < 0.5f ? Ease(LeanTweenType.easeInBack, 2f * t) / 2f : 0.5f + Ease(LeanTweenType.easeOutBack, 2f * t - 1f) / 2f;
             // Punch: out to the end value and back, dying away, ending where it started.
             case LeanTweenType.punch: return t >= 1f ? 0f : MathF.Sin(t * MathF.PI * 3f) * (1f - t);
             default: return t;
@@ -100,37 +82,12 @@ public class LTDescr
 
 public static class LeanTween
 {
-    static readonly List<LTDescr> tweens = new List<LTDescr>();
-    static bool hooked;
-
-    static void Hook()
-    {
-        if (hooked) return;
-        hooked = true;
-        Engine.FrameTick += Tick;
-        Engine.Resetting += Clear;
-    }
-
-    static void Clear()
-    {
-        tweens.Clear();
-        Engine.FrameTick -= Tick;
-        Engine.Resetting -= Clear;
-        hooked = false;
-    }
-
-    static void Tick()
-    {
-        float dt = Time.deltaTime;
-        foreach (var t in tweens.ToArray()) t.Advance(dt);
-        tweens.RemoveAll(t => t.done);
-    }
+    static readonly TweenRunner<LTDescr> runner = new TweenRunner<LTDescr>((t, dt) => t.Advance(dt), t => t.done);
 
     static LTDescr Add(UnityEngine.Object owner, float time, Action begin, Action<float> apply)
     {
-        Hook();
         var d = new LTDescr { owner = owner, hasOwner = owner is object, time = time, begin = begin, apply = apply };
-        tweens.Add(d);
+        runner.Add(d);
         return d;
     }
 
@@ -160,6 +117,6 @@ public static class LeanTween
 
     public static void cancel(int uniqueId)
     {
-        foreach (var t in tweens) if (t.uniqueId == uniqueId) t.done = true;
+        foreach (var t in runner.Tweens) if (t.uniqueId == uniqueId) t.done = true;
     }
 }

@@ -9,7 +9,6 @@ namespace NodeCanvas.Framework
 {
     public class Variable
     {
-        public string name { get; internal set; }
         public object value { get; set; }
     }
 
@@ -19,7 +18,7 @@ namespace NodeCanvas.Framework
 
         public Variable GetVariable(string varName, Type ofType = null)
         {
-            if (!variables.TryGetValue(varName, out var v)) variables[varName] = v = new Variable { name = varName };
+            if (!variables.TryGetValue(varName, out var v)) variables[varName] = v = new Variable();
             return v;
         }
     }

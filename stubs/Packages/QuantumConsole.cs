@@ -5,8 +5,8 @@
 // words), converted to the parameter types (numbers, bool, enums, strings). A static command runs
 // once; an instance command runs on every live object of its declaring type (FindObjectsOfType).
 // A command's return value is logged.
-// Host-only: QuantumConsole.Submit(line) on a console, or QuantumConsole.SubmitLine(line), which
-// uses the first console (active or not) found among live objects.
+// Host-only: QuantumConsole.SubmitLine(line), which uses the first console (active or not) found
+// among live objects.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,8 +40,8 @@ namespace QFSW.QC
             return console != null ? console.Submit(line) : null;
         }
 
-        // Host-only: runs a typed line if this console's GameObject is active; returns what it printed, or null.
-        public string Submit(string line)
+        // Runs a typed line if this console's GameObject is active; returns what it printed, or null.
+        string Submit(string line)
         {
             if (!gameObject.activeInHierarchy || string.IsNullOrWhiteSpace(line)) return null;
             var words = Split(line);

@@ -1,8 +1,8 @@
 // Stands in for the Time of Day package: TOD_Sky (its Cycle: Hour, Minute, Day) and TOD_Time, the
 // day clock. Put both on one GameObject (TOD_Time reads the TOD_Sky beside it, else
-// TOD_Sky.Instance). While ProgressTime is on, Cycle.Hour advances in scaled time so that 24 game
-// hours last DayLengthInMinutes real minutes. Each game minute passed raises OnMinute; midnight
-// raises OnDay after Cycle.Day went up by one; 06:00 raises OnSunrise and 18:00 OnSunset.
+// TOD_Sky.Instance). Cycle.Hour advances in scaled time so that 24 game hours last
+// DayLengthInMinutes real minutes. Each game minute passed raises OnMinute; midnight raises OnDay
+// after Cycle.Day went up by one; 06:00 raises OnSunrise and 18:00 OnSunset.
 // LoadDayEvents() raises the day events (OnDay) for the day just set.
 using System;
 using UnityEngine;
@@ -44,7 +44,6 @@ public class TOD_Sky : MonoBehaviour
 public class TOD_Time : MonoBehaviour
 {
     public float DayLengthInMinutes = 30f;
-    public bool ProgressTime = true;
 
     public event Action OnMinute;
     public event Action OnDay;
@@ -68,7 +67,7 @@ public class TOD_Time : MonoBehaviour
     private void Update()
     {
         var sky = Sky;
-        if (!ProgressTime || sky == null || DayLengthInMinutes <= 0f) return;
+        if (sky == null || DayLengthInMinutes <= 0f) return;
         var cycle = sky.Cycle;
         double before = cycle.Hour;
         double after = before + Time.deltaTime * 24.0 / (DayLengthInMinutes * 60.0);

@@ -14,18 +14,14 @@ namespace UnityEngine.Events
         private readonly List<Delegate> _calls = new List<Delegate>();
 
         protected void Add(Delegate call) { if (call != null) _calls.Add(call); }
-        protected void Remove(Delegate call) { int i = _calls.LastIndexOf(call); if (i >= 0) _calls.RemoveAt(i); }
-        // Listeners added or removed while invoking take effect on the next Invoke, as in the engine.
+        // Listeners added while invoking take effect on the next Invoke, as in the engine.
         protected Delegate[] Snapshot() => _calls.ToArray();
-
-        public void RemoveAllListeners() => _calls.Clear();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (var c in Snapshot()) ((UnityAction)c)(); }
     }
 
@@ -33,7 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (var c in Snapshot()) ((UnityAction<T0>)c)(arg0); }
     }
 }

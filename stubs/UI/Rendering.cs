@@ -1,5 +1,6 @@
-// Stands in for UnityEngine's rendering classes: Renderer/MeshRenderer/SkinnedMeshRenderer, Material, Shader,
-// Texture/Texture2D, Sprite, Mesh/MeshFilter, Light and ParticleSystem. Nothing is drawn; they keep what is set.
+// Stands in for UnityEngine's rendering classes: Renderer/MeshRenderer, Material, Shader,
+// Texture/Texture2D, Sprite, Mesh/MeshFilter, Light and ParticleSystem. Nothing is drawn; materials keep their
+// colours and keywords.
 using System;
 using System.Collections.Generic;
 
@@ -8,42 +9,26 @@ namespace UnityEngine
     public class Shader : Object
     {
         private static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
-        private static readonly Dictionary<string, Shader> Found = new Dictionary<string, Shader>();
-        static Shader() { Engine.Resetting += Found.Clear; }
 
         public static int PropertyToID(string name)
         {
             if (!Ids.TryGetValue(name, out int id)) Ids[name] = id = Ids.Count + 1;
             return id;
         }
-
-        public static Shader Find(string name)
-        {
-            if (!Found.TryGetValue(name, out var s) || s == null) Found[name] = s = new Shader { name = name };
-            return s;
-        }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object
     {
         private Sprite() { }
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public class Material : Object
@@ -52,22 +37,18 @@ namespace UnityEngine
         private readonly Dictionary<int, Color> _colors = new Dictionary<int, Color>();
         private readonly HashSet<string> _keywords = new HashSet<string>();
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
             _keywords.UnionWith(source._keywords);
         }
 
-        public Shader shader { get; set; }
         public Color color { get => GetColor(ColorId); set => SetColor(ColorId, value); }
 
-        public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) => _colors[nameID] = value;
-        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int nameID) => _colors.TryGetValue(nameID, out var c) ? c : Color.white;
 
         public void EnableKeyword(string keyword) => _keywords.Add(keyword);
@@ -81,8 +62,6 @@ namespace UnityEngine
     {
         private Material[] _materials = new Material[0];
         [NonSerialized] private HashSet<Material> _own = new HashSet<Material>();
-
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -105,7 +84,6 @@ namespace UnityEngine
         public Material[] materials
         {
             get { for (int i = 0; i < _materials.Length; i++) Own(i); return (Material[])_materials.Clone(); }
-            set => sharedMaterials = value;
         }
 
         private Material Own(int i)
@@ -121,8 +99,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer { }
-
     public class Mesh : Object { }
 
     public class MeshFilter : Component
@@ -130,24 +106,11 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
     }
 
-    public class Light : Behaviour
-    {
-        public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-    }
+    public class Light : Behaviour { }
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] private bool _playing;
-        public bool isPlaying => _playing;
-
-        public void Play(bool withChildren = true) => SetPlaying(true, withChildren);
-        public void Stop(bool withChildren = true) => SetPlaying(false, withChildren);
-
-        private void SetPlaying(bool on, bool withChildren)
-        {
-            if (!withChildren) { _playing = on; return; }
-            foreach (var ps in GetComponentsInChildren<ParticleSystem>(true)) ps._playing = on;
-        }
+        public void Play() { }
+        public void Stop() { }
     }
 }

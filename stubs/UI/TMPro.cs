@@ -56,15 +56,12 @@ namespace TMPro
         public class OptionData
         {
             public string text { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
         private int _value;
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public List<OptionData> options { get; set; } = new List<OptionData>();
-        // The caption shows the chosen option's text.
-        public TMP_Text captionText { get; set; }
 
         // As the engine: with no options the value stays; otherwise it is clamped to the options.
         public int value
@@ -74,14 +71,8 @@ namespace TMPro
             {
                 if (value == _value || options.Count == 0) return;
                 _value = Mathf.Clamp(value, 0, options.Count - 1);
-                RefreshShownValue();
                 onValueChanged.Invoke(_value);
             }
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText != null && _value >= 0 && _value < options.Count) captionText.text = options[_value].text;
         }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform ?? GetComponent<RectTransform>();
     }
 
@@ -28,7 +27,7 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
 
-        // As the engine: interactable and every CanvasGroup above (up to one ignoring its parents) allows it.
+        // As the engine: interactable and every CanvasGroup above allows it.
         public virtual bool IsInteractable()
         {
             if (!interactable) return false;
@@ -37,7 +36,6 @@ namespace UnityEngine.UI
                 var g = t.GetComponent<CanvasGroup>();
                 if (g == null || !g.enabled) continue;
                 if (!g.interactable) return false;
-                if (g.ignoreParentGroups) break;
             }
             return true;
         }
@@ -51,7 +49,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
             if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
@@ -85,7 +82,7 @@ namespace UnityEngine.UI
             if (_isOn == value) return;
             _isOn = value;
             if (_group != null && _group.IsActive() && IsActive()
-                && (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff)))
+                && (_isOn || !_group.AnyTogglesOn()))
             {
                 _isOn = true;
                 _group.NotifyToggleOn(this);
@@ -95,7 +92,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
             if (!IsActive() || !IsInteractable()) return;
             isOn = !isOn;
         }
@@ -104,9 +100,8 @@ namespace UnityEngine.UI
     public class ToggleGroup : UIBehaviour
     {
         internal readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff { get; set; }
 
-        public bool AnyTogglesOn() => toggles.Exists(t => t != null && t.isOn);
+        internal bool AnyTogglesOn() => toggles.Exists(t => t != null && t.isOn);
 
         internal void NotifyToggleOn(Toggle on)
         {
@@ -120,18 +115,15 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
         private float _min, _max = 1f, _value;
-        private bool _wholeNumbers;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float minValue { get => _min; set { if (_min == value) return; _min = value; Set(_value); } }
         public float maxValue { get => _max; set { if (_max == value) return; _max = value; Set(_value); } }
-        public bool wholeNumbers { get => _wholeNumbers; set { if (_wholeNumbers == value) return; _wholeNumbers = value; Set(_value); } }
-        public float value { get => _wholeNumbers ? Mathf.Round(_value) : _value; set => Set(value); }
+        public float value { get => _value; set => Set(value); }
 
         private void Set(float input)
         {
             float v = Mathf.Clamp(input, _min, _max);
-            if (_wholeNumbers) v = Mathf.Round(v);
             if (_value == v) return;
             _value = v;
             onValueChanged.Invoke(v);
@@ -150,7 +142,6 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
         public float scaleFactor { get; set; } = 1f;
     }
 
@@ -159,7 +150,5 @@ namespace UnityEngine
         private float _alpha = 1f;
         public float alpha { get => _alpha; set => _alpha = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }
