@@ -1,5 +1,5 @@
 // Host-only: plays the engine's part. Registers the scenes, runs the frames and turns the user's
-// actions (one a line, DESIGN.md's table) into input, pointer events and control changes.
+// actions (one a line, README.md's table) into input, pointer events and control changes.
 // Program.cs and the tests drive the same Host.
 using System;
 using System.Collections.Generic;
@@ -27,13 +27,6 @@ public static class Host
 {
     public static readonly string[] SceneNames = { Scenes.Menu, Scenes.Loading, Scenes.StaticElements, Scenes.GameElements };
 
-    // Turns the player's view onto an object (`look PATH`).
-    public static Action<GameObject> Look = DefaultLook;
-    // Types a line into the debug console (`console LINE`).
-    public static Action<string> Console = line =>
-    {
-        if (QFSW.QC.QuantumConsole.SubmitLine(line) == null) System.Console.WriteLine("[host] no console is open");
-    };
     public static bool Echo = true;
     public static bool Quit { get; private set; }
 
@@ -61,7 +54,7 @@ public static class Host
         Frames(1);
     });
 
-    static void OnQuit() { Quit = true; System.Console.WriteLine("[host] application quit"); }
+    static void OnQuit() { Quit = true; Console.WriteLine("[host] application quit"); }
 
     // Reads actions until the input ends or the application quits.
     public static void Run(TextReader input)
@@ -92,9 +85,12 @@ public static class Host
             case "hover": Send<IPointerEnterHandler>(Obj(rest.Trim()), true, (h, e) => h.OnPointerEnter(e)); Frames(1); break;
             case "leave": Send<IPointerExitHandler>(Obj(rest.Trim()), true, (h, e) => h.OnPointerExit(e)); Frames(1); break;
             case "drag": Drag(rest.Trim()); Frames(1); break;
-            case "console": Console(rest); Frames(1); break;
-            case "screen": foreach (var s in Screen()) System.Console.WriteLine(s); break;
-            default: System.Console.WriteLine($"error: unknown action '{verb}'"); break;
+            case "console":
+                if (QFSW.QC.QuantumConsole.SubmitLine(rest) == null) Console.WriteLine("[host] no console is open");
+                Frames(1);
+                break;
+            case "screen": foreach (var s in Screen()) Console.WriteLine(s); break;
+            default: Console.WriteLine($"error: unknown action '{verb}'"); break;
         }
     });
 
@@ -114,7 +110,7 @@ public static class Host
             bool now = SceneManager.GetSceneByName(name).isLoaded;
             if (now == loaded.Contains(name)) continue;
             if (now) loaded.Add(name); else loaded.Remove(name);
-            System.Console.WriteLine($"[host] scene {(now ? "loaded" : "unloaded")}: {name}");
+            Console.WriteLine($"[host] scene {(now ? "loaded" : "unloaded")}: {name}");
         }
     }
 
@@ -143,7 +139,7 @@ public static class Host
     static T Control<T>(GameObject go) where T : Component =>
         go.GetComponent<T>() ?? throw new ArgumentException($"'{Kit.PathOf(go.transform)}' has no {typeof(T).Name}");
 
-    static PointerEventData Pointer() => new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+    static PointerEventData Pointer() => new PointerEventData(EventSystem.current);
 
     static bool Live(Component c) => !(c is Behaviour b) || b.isActiveAndEnabled;
 
@@ -165,9 +161,9 @@ public static class Host
     static void Click(GameObject go)
     {
         var sel = go.GetComponentInParent<Selectable>();
-        if (sel != null && !sel.IsInteractable()) System.Console.WriteLine($"[host] {Kit.PathOf(go.transform)} is not interactable");
+        if (sel != null && !sel.IsInteractable()) Console.WriteLine($"[host] {Kit.PathOf(go.transform)} is not interactable");
         if (Send<IPointerClickHandler>(go, false, (h, e) => h.OnPointerClick(e)) == 0)
-            System.Console.WriteLine($"[host] nothing to click at {Kit.PathOf(go.transform)}");
+            Console.WriteLine($"[host] nothing to click at {Kit.PathOf(go.transform)}");
     }
 
     static void Drag(string s)
@@ -176,7 +172,7 @@ public static class Host
         float dx = float.Parse(parts[parts.Length - 2], CultureInfo.InvariantCulture), dy = float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
         var go = Obj(string.Join(" ", parts.Take(parts.Length - 2)));
         Send<IPointerDownHandler>(go, false, (h, e) => h.OnPointerDown(e));
-        Send<IDragHandler>(go, false, (h, e) => h.OnDrag(e), new PointerEventData(EventSystem.current) { position = Input.mousePosition, delta = new Vector2(dx, dy) });
+        Send<IDragHandler>(go, false, (h, e) => h.OnDrag(e), new PointerEventData(EventSystem.current) { delta = new Vector2(dx, dy) });
     }
 
     static void SetValue(GameObject go, string v)
@@ -191,7 +187,7 @@ public static class Host
     // Turns the view onto the object's collider centre as PlayerController casts its ray: the player
     // first walks up to it (keeping height) when it is beyond the ray's reach, then the camera and the
     // ray's start turn onto it. Without a player (menu) only the camera turns.
-    static void DefaultLook(GameObject target)
+    static void Look(GameObject target)
     {
         var cam = Camera.main;
         if (cam == null) throw new InvalidOperationException("no main camera");
@@ -228,7 +224,7 @@ public static class Host
     static void Show(Transform t, List<string> lines)
     {
         if (!t.gameObject.activeInHierarchy) return;
-        string path = null, text = null;
+        string text = null;
         if (t.GetComponent<TMP_Text>() is TMP_Text tx && tx != null && tx.enabled && !string.IsNullOrEmpty(tx.text))
         {
             var sel = t.GetComponentInParent<Selectable>();
@@ -239,7 +235,7 @@ public static class Host
         else if (t.GetComponent<Slider>() is Slider s && s != null) text = "[" + s.value.ToString("0.##", CultureInfo.InvariantCulture) + "]";
         else if (t.GetComponent<TMP_Dropdown>() is TMP_Dropdown d && d != null)
             text = $"[{d.value}{(d.value < d.options.Count ? ": " + d.options[d.value].text : "")}]";
-        if (text != null) lines.Add((path ?? Kit.PathOf(t)) + ": " + text);
+        if (text != null) lines.Add(Kit.PathOf(t) + ": " + text);
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), lines);
     }
 
@@ -247,16 +243,16 @@ public static class Host
 
     static string Capture(Action a)
     {
-        var prev = System.Console.Out;
+        var prev = Console.Out;
         var tee = new Tee(prev);
-        System.Console.SetOut(tee);
+        Console.SetOut(tee);
         try { a(); }
         catch (Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            System.Console.WriteLine("error: " + e.Message);
+            Console.WriteLine("error: " + e.Message);
         }
-        finally { System.Console.SetOut(prev); }
+        finally { Console.SetOut(prev); }
         return tee.Text.ToString();
     }
 

@@ -4,7 +4,6 @@
 // with data/AudioData.json, and the cursor (MouseController). Art is blank.
 using Game;
 using Game.Data;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -85,8 +84,6 @@ public static partial class Scenes
     static void Audio()
     {
         var audio = Kit.Obj("Audio");
-        var mixer = Kit.Blank<AudioMixer>("Main Mixer");
-        foreach (var group in new[] { "Master", "SFX", "Music", "Outside" }) Kit.Blank<AudioMixerGroup>(group).audioMixer = mixer;
         AudioSource Source(string name, string group, float volume)
         {
             var s = Kit.Obj(name, audio).AddComponent<AudioSource>();

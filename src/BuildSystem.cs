@@ -34,9 +34,7 @@ namespace Game
 
         public void CancelBuild()
         {
-            if (_preview != null)
-                Destroy(_preview.gameObject);
-
+            Destroy(_preview.gameObject);
             BuildManager.Instance.previewGameObject = null;
             EndBuild();
         }
@@ -44,12 +42,6 @@ namespace Game
         private void Update()
         {
             if (!isBuilding) return;
-
-            if (_preview == null)
-            {
-                EndBuild();
-                return;
-            }
 
             if (Input.GetKeyDown(GameManager.Instance.InputData.ItemCancelPlacement))
             {
