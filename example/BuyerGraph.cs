@@ -25,7 +25,8 @@ public abstract class AIGraph : MonoBehaviour
             var to = point.transform.position - transform.position;
             float step = Speed * Time.deltaTime;
             if (to.magnitude <= step) { transform.position = point.transform.position; break; }
-            transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z) == Vector3.zero ? transform.forward : new Vector3(to.x, 0, to.z));
+            var flat = new Vector3(to.x, 0, to.z);
+            if (flat != Vector3.zero) transform.rotation = Quaternion.LookRotation(flat);
             transform.position += to.normalized * step;
             yield return null;
         }

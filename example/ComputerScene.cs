@@ -1,6 +1,6 @@
 // Host-only: the computer and its apps in `Game Elements`, as the scene file would hold them (builder
-// orders 20..29): the computer on the shop's desk (ComputerInteraction), ComputerManager and
-// ComputerController with the welcome screen, slider, desktop and power button; one CompAppOpener per
+// orders 20..29): the computer on the shop's desk (ComputerInteraction, its info popup trigger), ComputerManager
+// and ComputerController with the welcome screen, slider, desktop and power button; one CompAppOpener per
 // app with its draggable window and the scene's UnityEvents; the apps (goods with cart and orders, bills,
 // hire, my shop, reviews, painter, chests, upgrades) with their prefabs; the delivery zone; PaintController
 // with the room materials. A ComponentsLoadingManager wakes the app windows on load (as the scene's does)
@@ -12,7 +12,6 @@ using System.Text.Json.Nodes;
 using Game;
 using Game.Data;
 using Game.Data.Reviewer;
-using Game.ItemsManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,27 +23,27 @@ public static partial class Scenes
     public static DeliveryZoneHook DeliveryZone; // "Delivery Zone"
     public static PaintController Paint;        // "Paint Controller"
 
-    static Transform _cui;
-    static readonly List<GameObject> _windows = new List<GameObject>();
+    static readonly List<GameObject> appWindows = new List<GameObject>();
 
     [SceneBuilder(GameElements, 20)]
     static void BuildComputer()
     {
-        _windows.Clear();
+        appWindows.Clear();
         // ---------- the desk computer ----------
         var pc = Kit.Obj("Computer");
         pc.transform.position = new Vector3(2f, 1.2f, 4f);
         pc.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.4f, 0.1f);
         pc.layer = LayerMask.NameToLayer("Interact");
         Kit.Add<ComputerInteraction>(pc, ("itemName", "Computer"), ("interactionButtons", InteractionButtons.Use));
+        Kit.Add<InfoPopupTrigger>(pc, ("InfoTheme", InfoTheme.Computer));
 
         // ---------- the screen ----------
         var canvas = Kit.Canvas("Computer UI");
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
-        _cui = ComputerUI = canvas.transform;
-        var welcome = Kit.UI("Welcome", _cui);
+        ComputerUI = canvas.transform;
+        var welcome = Kit.UI("Welcome", ComputerUI);
         welcome.AddComponent<CanvasGroup>();
-        var desktop = Kit.UI("Desktop", _cui, false);
+        var desktop = Kit.UI("Desktop", ComputerUI, false);
         var icons = Kit.UI("Icons", desktop.transform).transform;
 
         var mgr = Kit.Obj("Computer Manager");
@@ -56,7 +55,7 @@ public static partial class Scenes
             ("timeText", Kit.Text("Time", desktop.transform)), ("dayText", Kit.Text("Day", desktop.transform)),
             ("moneyText", Kit.Text("Money", desktop.transform)));
         Computer = Kit.Add<ComputerManager>(mgr, ("computerUIContent", canvas.gameObject), ("computerController", ctl),
-            ("playerController", Live<PlayerController>()), ("inventoryController", Live<InventoryController>()));
+            ("playerController", PlayerRay), ("inventoryController", Inventory));
 
         GoodsAppWindow(icons);
         BillsWindow(icons);
@@ -72,28 +71,25 @@ public static partial class Scenes
         var loading = mgr.AddComponent<ComponentsLoadingManager>();
         loading.OnEnableEvent = new UnityEngine.Events.UnityEvent();
         loading.OnDisableEvent = new UnityEngine.Events.UnityEvent();
-        foreach (var w in _windows.ToArray())
+        foreach (var w in appWindows)
         {
             loading.OnEnableEvent.AddListener(() => w.SetActive(true));
             loading.OnDisableEvent.AddListener(() => w.SetActive(false));
         }
     }
 
-    static T Live<T>() where T : Component =>
-        Resources.FindObjectsOfTypeAll<T>().FirstOrDefault(c => !Engine.IsPrefab(c.gameObject));
-
     // A draggable app window under the computer's canvas with its title and close button, and the desktop
     // icon whose CompAppOpener opens it. Windows are built inactive; the loading manager wakes them.
     static (GameObject window, CompAppOpener opener) Window(Transform icons, string name, string title, GameObject existing = null)
     {
-        var w = existing ?? Kit.UI(name, _cui);
-        if (existing != null) { w.transform.SetParent(_cui, false); }
+        var w = existing ?? Kit.UI(name, ComputerUI);
+        if (existing != null) w.transform.SetParent(ComputerUI, false);
         ((RectTransform)w.transform).sizeDelta = new Vector2(1000, 700);
         Kit.Text("Title", w.transform, title);
         var close = Kit.Btn("Close", w.transform, "X");
         w.AddComponent<CompDragWindow>();
         w.SetActive(false);
-        _windows.Add(w);
+        appWindows.Add(w);
         var icon = Kit.Btn(name.Replace(" App", ""), icons, title);
         var opener = Kit.Add<CompAppOpener>(icon.gameObject, ("appWindow", w), ("openButton", icon), ("closeButton", close));
         opener.OnAppOpened = new UnityEngine.Events.UnityEvent();
@@ -196,6 +192,7 @@ public static partial class Scenes
             ("categoriesParent", cards), ("deliveryZoneTransform", zone.transform), ("goodsAppCart", w));
         Kit.Fill(app, DataJson("GoodsApp"));
         opener.OnAppOpened.AddListener(app.OnAppEnabled);
+        Hook(w, 6);
     }
 
     // ---------- bills (BillsApp is the core's; its object becomes this window) ----------
@@ -292,7 +289,7 @@ public static partial class Scenes
         var walls = Kit.Obj("Walls", pcGo);
         Material Room3D(string name)
         {
-            var m = Kit.Asset(new Material((Shader)null) { name = name + " Walls" });
+            var m = Kit.Mat(name + " Walls");
             Kit.Obj(name, walls).AddComponent<MeshRenderer>().sharedMaterial = m;
             return m;
         }

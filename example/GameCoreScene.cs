@@ -23,7 +23,6 @@ public static partial class Scenes
     public static Transform Shop;                 // "Shop": the building's root
     public static TextMeshPro ShopSign;           // "Shop/Sign/Name"
     public static UpgradesController Upgrades;    // "Shop/Upgrades"
-    public static StreetLightController StreetLights; // "Street"
     // Game Elements
     public static GameManager Game;               // "Game Manager"
     public static FirstPersonAIO Player;          // "Player"
@@ -32,8 +31,6 @@ public static partial class Scenes
     public static UIController HUD;               // on "Canvas"
     public static NotificationController Notifications; // "Notification Controller", cards under "Canvas/Notifications"
     public static TasksController Tasks;          // "Tasks Controller", UI "Canvas/Tasks"
-    public static InfoPopupController InfoPopup;  // "Info Popup Controller", UI "Canvas/Info Popup"
-    public static UIDayChangerController DayChanger; // "Day Changer", UI "Canvas/Day Banner"
     public static CrowdController Crowd;          // "Crowd"
     public static BuyersController Buyers;        // "Buyers"
     public static BillsApp Bills;                 // "Bills App"
@@ -54,16 +51,13 @@ public static partial class Scenes
         ShopSign = Kit.Obj("Name", sign).AddComponent<TextMeshPro>();
 
         var up = Kit.Obj("Upgrades", Shop);
-        GameObject Part(string path, bool active)
-        {
-            var parts = path.Split('/');
-            var parent = up.transform.Find(parts[0])?.gameObject ?? Kit.Obj(parts[0], up);
-            return parts.Length == 1 ? Kit.Obj(path, up, active) : Kit.Obj(parts[1], parent, active);
-        }
+        var left = Kit.Obj("Area Left", up);
+        var right = Kit.Obj("Area Right", up);
         Upgrades = Kit.Add<UpgradesController>(up,
-            ("areaLeftObjects", Part("Area Left/Blocked", true)), ("areaLeftGarbage", Part("Area Left/Garbage", false)),
-            ("areaRightObjects", Part("Area Right/Blocked", true)), ("areaRightGarbage", Part("Area Right/Garbage", false)),
-            ("cctv", Part("CCTV", false)), ("turnstile", Part("Turnstile", false)), ("barkerElephantObject", Part("Barker", false)));
+            ("areaLeftObjects", Kit.Obj("Blocked", left)), ("areaLeftGarbage", Kit.Obj("Garbage", left, false)),
+            ("areaRightObjects", Kit.Obj("Blocked", right)), ("areaRightGarbage", Kit.Obj("Garbage", right, false)),
+            ("cctv", Kit.Obj("CCTV", up, false)), ("turnstile", Kit.Obj("Turnstile", up, false)),
+            ("barkerElephantObject", Kit.Obj("Barker", up, false)));
 
         var street = Kit.Obj("Street");
         var lamps = new StreetLampHook[2];
@@ -71,14 +65,14 @@ public static partial class Scenes
         for (int i = 0; i < 2; i++)
         {
             var lamp = Kit.Obj("Lamp " + (i + 1), street);
-            lamp.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) { name = "Pole" }, new Material((Shader)null) { name = "Lamp Glass" } };
+            lamp.AddComponent<MeshRenderer>().sharedMaterials = new[] { Kit.Mat("Pole"), Kit.Mat("Lamp Glass") };
             Kit.Obj("Light", lamp).AddComponent<Light>();
             lamps[i] = lamp.AddComponent<StreetLampHook>();
             var window = Kit.Obj("Window " + (i + 1), street);
-            window.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) { name = "Wall" }, new Material((Shader)null) { name = "Frame" }, new Material((Shader)null) { name = "Window Glass" } };
+            window.AddComponent<MeshRenderer>().sharedMaterials = new[] { Kit.Mat("Wall"), Kit.Mat("Frame"), Kit.Mat("Window Glass") };
             windows[i] = window.AddComponent<WindowLightHook>();
         }
-        StreetLights = Kit.Add<StreetLightController>(street, ("StreetLampHooks", lamps), ("WindowLightHooks", windows));
+        Kit.Add<StreetLightController>(street, ("StreetLampHooks", lamps), ("WindowLightHooks", windows));
     }
 
     [SceneBuilder(GameElements, 0)]
@@ -94,7 +88,7 @@ public static partial class Scenes
         player.transform.position = new Vector3(0f, 1f, 0f);
         PlayerCamera = MainCamera("Main Camera", player.transform);
         PlayerCamera.transform.localPosition = new Vector3(0f, 0.8f, 0f);
-        Player = Kit.Add<FirstPersonAIO>(player, ("playerCamera", PlayerCamera));
+        Player = Kit.Add<FirstPersonAIO>(player);
 
         QConsole = Kit.Obj("Quantum Console").AddComponent<QuantumConsole>();
 
@@ -158,7 +152,7 @@ public static partial class Scenes
         // ---------- info popup ----------
         var info = Kit.UI("Info Popup", canvas, false);
         var scroll = Kit.UI("Scroll", info.transform).AddComponent<ScrollRect>();
-        InfoPopup = Kit.Add<InfoPopupController>(Kit.Obj("Info Popup Controller"),
+        Kit.Add<InfoPopupController>(Kit.Obj("Info Popup Controller"),
             ("InfoData", Kit.Data<InfoData>("InfoData")), ("contentUIGO", info), ("scrollRect", scroll),
             ("image", Kit.Img("Image", info.transform)), ("headerText", Kit.Text("Header", scroll.transform)),
             ("descriptionText", Kit.Text("Description", scroll.transform)),
@@ -168,7 +162,7 @@ public static partial class Scenes
         var banner = Kit.UI("Day Banner", canvas, false);
         Kit.Clip(banner, "DayChange", 5f);
         banner.GetComponent<Animation>().playAutomatically = false;
-        DayChanger = Kit.Add<UIDayChangerController>(Kit.Obj("Day Changer"),
+        Kit.Add<UIDayChangerController>(Kit.Obj("Day Changer"),
             ("contentGO", banner), ("animation", banner.GetComponent<Animation>()),
             ("prevDayText", Kit.Text("Previous Day", banner.transform)), ("nextDayText", Kit.Text("Day", banner.transform)));
 

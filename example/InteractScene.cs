@@ -4,12 +4,12 @@
 // position. On the canvas: crosshair, interaction hints, inventory slots, trash meter. In the world
 // ("Interior", "Yard"): electric box, cashbox (broken/repaired), light switch with lamps and LightDetector,
 // doors, shelf, boxes, product display, garbage, dirt, day skip, vending machine, blocked zone, dumpster,
-// floor. The items' prefabs (ES3Prefab ids 5001..) are set on data/Items here. Art is blank.
+// floor; with their buyer points, info popup triggers and task hooks. The items' prefabs (ES3Prefab ids
+// 5001..) are set on data/Items here. Art is blank.
 using System.Linq;
 using Game;
 using Game.Data.Task;
 using Game.ItemsManager;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,19 +23,15 @@ public static partial class Scenes
     public static CashboxRepairHook Cashbox;       // "Interior/Cashbox" (with CashboxController; models "Broken"/"Repaired")
     public static LightSwitchController LightSwitch; // "Interior/Light Switch"
     public static ShelfController Shelf;           // "Interior/Shelf"
-    public static DoorController MainDoor;         // "Interior/Main Door"
     public static MessController Mess;             // "Mess Controller"
-
-    static Material Mat(string name) => Kit.Asset(new Material((Shader)null) { name = name });
 
     static GameObject Thing(string name, Transform parent, Vector3 pos, Vector3 size, string layer = "Interact", bool trigger = false)
     {
         var go = Kit.Obj(name, parent);
         go.transform.position = pos;
-        var c = go.AddComponent<BoxCollider>();
-        c.size = size; c.isTrigger = trigger;
+        Kit.Box(go, Vector3.zero, size, trigger);
         go.layer = LayerMask.NameToLayer(layer);
-        if (!trigger) go.AddComponent<MeshRenderer>().sharedMaterial = Mat(name);
+        if (!trigger) go.AddComponent<MeshRenderer>().sharedMaterial = Kit.Mat(name);
         return go;
     }
 
@@ -47,8 +43,12 @@ public static partial class Scenes
 
     static GameObject Ids(GameObject go, long id) { go.AddComponent<ES3Internal.ES3Prefab>().prefabId = id; return go; }
 
-    static TaskData Task(int n) => Kit.Data<TasksData>("TasksData").TasksList[n - 1];
-    static void Hook(GameObject go, int task) => Kit.Add<TaskImplementationHook>(go, ("TaskData", Task(task)), ("TaskProgressValue", 1));
+    // The task (01..12) the object's interaction completes.
+    static GameObject Hook(GameObject go, int task)
+    {
+        Kit.Add<TaskImplementationHook>(go, ("TaskData", Kit.Data<TasksData>("TasksData").TasksList[task - 1]), ("TaskProgressValue", 1));
+        return go;
+    }
 
     [SceneBuilder(GameElements, 10)]
     static void BuildInteractPlayer()
@@ -103,31 +103,24 @@ public static partial class Scenes
         InventorySlot Slot(int n)
         {
             var border = Kit.Btn("Slot " + n, inv.transform);
-            PointerFeedback(border.gameObject);
+            border.gameObject.AddComponent<MouseTrigger>();      // the hand cursor over it
+            border.gameObject.AddComponent<UIButtonTriggers>();  // its scale on hover/click
             return new InventorySlot { InventoryBorder = border.GetComponent<Image>(), InventoryImage = Kit.Img("Icon", border.transform, null, false) };
         }
         Inventory = Kit.Add<InventoryController>(inv, ("InventorySlotFirst", Slot(1)), ("InventorySlotSecond", Slot(2)), ("InventorySlotThird", Slot(3)),
             ("selectedSlotBorderColor", new Color32(255, 200, 0, 255)), ("deselectedSlotBorderColor", new Color32(255, 255, 255, 120)),
             ("ThrowPosition", throwPos.transform));
-        Kit.UI("Throw", canvas, false);
-        HUD.ThrowValue.transform.SetParent(Kit.Find("Canvas/Throw").transform, false);
+        HUD.ThrowValue.transform.SetParent(Kit.UI("Throw", canvas, false).transform, false);
 
         var mess = Kit.UI("Mess", canvas);
         Kit.Add<MessUIController>(mess, ("TrashFillImage", Kit.Img("Trash", mess.transform)), ("BroomImage", Kit.Img("Broom", mess.transform)),
             ("broomGO", broom));
     }
 
-    // Pointer feedback of a clickable: the hand cursor over it and its scale on hover/click.
-    public static void PointerFeedback(GameObject button)
-    {
-        button.AddComponent<MouseTrigger>();
-        button.AddComponent<UIButtonTriggers>();
-    }
-
     [SceneBuilder(GameElements, 11)]
     static void BuildInteractItems()
     {
-        var good = Mat("Preview Good"); var bad = Mat("Preview Bad");
+        var good = Kit.Mat("Preview Good"); var bad = Kit.Mat("Preview Bad");
         GameObject Preview(string name, GameObject prefab, string layer)
         {
             var p = Thing(name + " Preview", null, Vector3.zero, prefab.GetComponent<BoxCollider>().size, "Default");
@@ -136,7 +129,7 @@ public static partial class Scenes
         }
         var box = Ids(Body(Thing("Box", null, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f))), 5001);
         Kit.Add<BoxHook>(box, ("interactionButtons", InteractionButtons.Take));
-        Kit.Prefab(box);
+        Kit.Prefab(Hook(box, 7));
 
         long id = 5002;
         foreach (var item in Game.ItemsData.Items)
@@ -144,7 +137,10 @@ public static partial class Scenes
             GameObject prefab;
             if (item.Type == ItemType.Furniture)
             {
-                prefab = item.Name == "Shelf" ? BuildShelf(null, Vector3.zero) : item.Name == "Cashbox" ? BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f))) : BuildVending(null, Vector3.zero);
+                // The bought cashbox completes "Hire a teller" (08); the shop's own carries the repair's task (05).
+                prefab = item.Name == "Shelf" ? BuildShelf(null, Vector3.zero)
+                    : item.Name == "Cashbox" ? Hook(BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f))), 8)
+                    : BuildVending(null, Vector3.zero);
                 item.PreviewPrefab = Preview(item.Name, Ids(prefab, id++), "Floor");
                 item.BoxPrefab = box;
             }
@@ -165,8 +161,7 @@ public static partial class Scenes
         var shelf = Kit.Obj("Shelf", parent);
         shelf.transform.position = pos;
         shelf.layer = LayerMask.NameToLayer("Interact");
-        var c = shelf.AddComponent<BoxCollider>();
-        c.center = new Vector3(0f, 0.4f, 0f); c.size = new Vector3(1.5f, 0.8f, 0.5f);
+        Kit.Box(shelf, new Vector3(0f, 0.4f, 0f), new Vector3(1.5f, 0.8f, 0.5f));
         shelf.AddComponent<MeshRenderer>();
         Kit.Obj("Products Holder", shelf);
         var board = Thing("Shelf Trigger", shelf.transform, pos + new Vector3(0f, 0.85f, 0f), new Vector3(1.5f, 0.1f, 0.5f), "Shelf");
@@ -185,6 +180,8 @@ public static partial class Scenes
         teller.transform.localPosition = new Vector3(0f, -0.5f, 1f);
         Kit.Add<CashboxController>(cb, ("ItemData", Kit.Data<Item>("Items/Cashbox")), ("TellerPoint", teller.transform),
             ("interactionButtons", InteractionButtons.Take));
+        Point(cb, PointType.Cashbox, new Vector3(0f, 0f, -1f));
+        Kit.Add<InfoPopupTrigger>(cb, ("InfoTheme", InfoTheme.Cashbox));
         return cb;
     }
 
@@ -193,10 +190,10 @@ public static partial class Scenes
         var vm = Thing("Vending Machine", parent, pos, new Vector3(1f, 2f, 0.8f));
         var fills = new[] { "Fill150GO", "Fill125GO", "Fill100GO", "Fill75GO", "Fill50GO", "Fill25GO" }
             .Select(f => (f, (object)Kit.Obj(f.Replace("GO", ""), vm))).ToArray();
-        Kit.Add<VendingMachineHook>(vm, fills);
-        Kit.Set(vm.GetComponent<VendingMachineHook>(), ("ItemData", Kit.Data<Item>("Items/Vending Machine")),
+        Kit.Set(Kit.Add<VendingMachineHook>(vm, fills), ("ItemData", Kit.Data<Item>("Items/Vending Machine")),
             ("interactionButtons", InteractionButtons.Take), ("itemsList", new[] { Kit.Data<Item>("Items/Water Bottle") }),
             ("sfxSource", vm.AddComponent<AudioSource>()), ("vendingInteractionClip", Kit.Blank<AudioClip>("Vending")));
+        Point(vm, PointType.VendingMachine, new Vector3(0f, 0f, -1f));
         return vm;
     }
 
@@ -211,6 +208,7 @@ public static partial class Scenes
         var ind = Kit.Obj("Indicator", eb); ind.AddComponent<Light>();
         ElectricBox = Kit.Add<ElectricBoxHook>(eb, ("itemName", "Electric Box"), ("interactionButtons", InteractionButtons.Repair),
             ("lightRendererComponents", new[] { eb.GetComponent<MeshRenderer>() }), ("lightComponents", new[] { ind }));
+        Kit.Add<InfoPopupTrigger>(eb, ("InfoTheme", InfoTheme.ElectricBox));
         Hook(eb, 1);
         Game.ElectricBoxHook = ElectricBox;
 
@@ -252,7 +250,7 @@ public static partial class Scenes
             Kit.Add<DoorInteractableHook>(d, ("itemName", main ? "Main Door" : "Door"), ("interactionButtons", InteractionButtons.Use), ("doorController", dc));
             return dc;
         }
-        MainDoor = Door("Main Door", new Vector3(0f, 1.1f, -7f), true, false);
+        Door("Main Door", new Vector3(0f, 1.1f, -7f), true, false);
         Door("Back Door", new Vector3(4f, 1.1f, 8f), false, true);
         var side = Kit.Obj("Side Door", root);
         side.transform.position = new Vector3(-2f, 1.1f, 8f);
@@ -311,7 +309,7 @@ public static partial class Scenes
         var idle = Kit.Clip(skip, "Idle", 1f); idle.wrapMode = WrapMode.Loop;
         skip.GetComponent<Animation>().clip = idle;
         Kit.Add<DaySkipHook>(skip, ("itemName", "Skip the day"), ("interactionButtons", InteractionButtons.Use),
-            ("activeMat", Mat("Day Skip Active")), ("inactiveMat", Mat("Day Skip Inactive")),
+            ("activeMat", Kit.Mat("Day Skip Active")), ("inactiveMat", Kit.Mat("Day Skip Inactive")),
             ("meshRenderer", skip.GetComponent<MeshRenderer>()), ("animation", skip.GetComponent<Animation>()));
 
         BuildVending(root, new Vector3(6f, 1f, 5f));

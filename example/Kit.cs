@@ -36,6 +36,13 @@ public static class Kit
 
     public static GameObject Obj(string name, GameObject parent, bool active = true) => Obj(name, parent != null ? parent.transform : null, active);
 
+    public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger = false)
+    {
+        var c = go.AddComponent<BoxCollider>();
+        c.center = center; c.size = size; c.isTrigger = trigger;
+        return c;
+    }
+
     public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
     {
         var c = go.AddComponent<T>();
@@ -123,6 +130,9 @@ public static class Kit
     }
 
     public static T Asset<T>(string name) where T : Object => (T)Asset(typeof(T), name);
+
+    // A material of its own (blank shader), registered by name.
+    public static Material Mat(string name) => Asset(new Material((Shader)null) { name = name });
 
     // An asset by name: a registered one, else a ScriptableObject from data/<name>.json, else blank art.
     public static Object Asset(Type t, string name)

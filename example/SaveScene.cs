@@ -73,14 +73,12 @@ public static partial class Scenes
             ("animation", elements.GetComponent<Animation>()), ("cutsceneElementsGO", elements),
             ("cutsceneUIElements", ui), ("audioSource", audio), ("okButton", ok),
             ("playerGO", Player.gameObject), ("playerUI", GameCanvas.gameObject),
-            ("playerComputerUIGO", ComputerUI != null ? ComputerUI.gameObject : Kit.Find("Computer UI")));
+            ("playerComputerUIGO", ComputerUI.gameObject));
 
         // The scene's trigger at the end of the street: the player walking in starts the cutscene.
         var zone = Kit.Obj("Street End");
         zone.transform.position = new Vector3(0f, 1f, -40f);
-        var box = zone.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(10f, 3f, 2f);
+        Kit.Box(zone, Vector3.zero, new Vector3(10f, 3f, 2f), true);
         zone.AddComponent<PlayerTrigger>().OnPlayerEnter.AddListener(GameEnd.StartCutscene);
     }
 }

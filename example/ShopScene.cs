@@ -1,17 +1,12 @@
 // Host-only: the shop at work, as the game scene file would hold it (builder orders 30..39).
-// Buyer points of every kind (spawn and exit on the street; shelf, cashbox and vending machine points
-// as children of those objects and their prefabs), the buyer, thief, ragdoll, teller and passer
-// prefabs (their AI graphs are played by BuyerGraph.cs), the crowd's paths with waypoints, the shop's
-// zones (BuyerTriggerZone, SoundZoneHook), tooltips, info popup triggers and the task hooks on the
-// objects whose tasks they complete. The player's body and the MessController are the interactions' builder's.
+// The street's buyer points (spawn and exit; the shelf, cashbox and vending machine carry their own, built
+// with them), the buyer, thief, ragdoll, teller and passer prefabs (their AI graphs are played by
+// BuyerGraph.cs), the crowd's paths with waypoints, the shop's zones (BuyerTriggerZone, SoundZoneHook) and
+// the tooltips. The player's body and the MessController are the interactions' builder's.
 using System.Collections.Generic;
 using System.Linq;
 using Game;
-using Game.Data;
-using Game.Data.Task;
-using Game.ItemsManager;
 using NodeCanvas.Framework;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,8 +16,6 @@ public static partial class Scenes
     public static readonly Vector3 ShopCenter = new Vector3(0f, 1.5f, 0.75f), ShopSize = new Vector3(16f, 3f, 14.5f);
     public static GameObject BuyerPrefabMale, BuyerPrefabFemale, ThiefPrefab, PasserPrefab, TellerPrefab;
 
-    static IEnumerable<T> AllOf<T>() where T : Component => Resources.FindObjectsOfTypeAll<T>().Where(c => c != null).ToList();
-
     static GameObject At(string name, Transform parent, Vector3 local)
     {
         var go = Kit.Obj(name, parent);
@@ -30,26 +23,17 @@ public static partial class Scenes
         return go;
     }
 
-    static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
-    {
-        var c = go.AddComponent<BoxCollider>();
-        c.center = center; c.size = size; c.isTrigger = trigger;
-        return c;
-    }
-
-    static void Point(GameObject parent, PointType type, Vector3 local)
-    {
-        if (parent.GetComponentsInChildren<BuyerPoint>(true).Any(p => (PointType)Kit.Get(p, "pointerType") == type)) return;
+    // A buyer point of the type, "<type> Point" under the parent.
+    static void Point(GameObject parent, PointType type, Vector3 local) =>
         Kit.Add<BuyerPoint>(At(type + " Point", parent.transform, local), ("pointerType", type));
-    }
 
-    // A walking figure: Blackboard, walk/idle clips, a body collider; child 0 its voice.
+    // A walking figure: Blackboard, a body collider (AI: kinematic, tag and layer "AI"); child 0 its voice.
     static GameObject Figure(string name, bool ai)
     {
         var go = Kit.Obj(name);
         go.AddComponent<Blackboard>();
         Kit.Obj("Voice", go).AddComponent<AudioSource>();
-        Box(go, new Vector3(0, 0.9f, 0), new Vector3(0.5f, 1.8f, 0.5f), false);
+        Kit.Box(go, new Vector3(0, 0.9f, 0), new Vector3(0.5f, 1.8f, 0.5f));
         if (ai)
         {
             go.tag = "AI";
@@ -73,39 +57,34 @@ public static partial class Scenes
         Point(At("Exit Left", points, new Vector3(-12, 0, -11)), PointType.Exit, Vector3.zero);
         Point(At("Exit Right", points, new Vector3(12, 0, -11)), PointType.Exit, Vector3.zero);
 
-        // ---------- points on the shop's objects and their prefabs ----------
-        foreach (var shelf in AllOf<ShelfController>()) Point(shelf.gameObject, PointType.Shelf, new Vector3(0, 0, -1f));
-        foreach (var vm in AllOf<VendingMachineHook>()) Point(vm.gameObject, PointType.VendingMachine, new Vector3(0, 0, -1f));
-        foreach (var cb in AllOf<CashboxController>())
-        {
-            Point(cb.gameObject, PointType.Cashbox, new Vector3(0, 0, -1f));
-            if (cb.TellerPoint == null) cb.TellerPoint = At("Teller Point", cb.transform, new Vector3(0, 0, 1f)).transform;
-        }
-
         // ---------- the shop's zones ----------
         var zone = Kit.Obj("Shop Zone");
         zone.transform.position = ShopCenter;
-        Box(zone, Vector3.zero, ShopSize, true);
+        Kit.Box(zone, Vector3.zero, ShopSize, true);
         zone.AddComponent<BuyerTriggerZone>();
         var sound = Kit.Obj("Sound Zone");
         sound.layer = LayerMask.NameToLayer("Sound Zone");
         sound.transform.position = ShopCenter;
-        Box(sound, Vector3.zero, ShopSize, true);
+        Kit.Box(sound, Vector3.zero, ShopSize, true);
         Kit.Add<SoundZoneHook>(sound, ("SoundZone", SoundZone.Shop));
         BuildVisitors();
         BuildCrowd();
         BuildTooltips();
-        BuildInfoAndTasks();
     }
 
     static void BuildVisitors()
     {
+        // The looping walk and idle clips the AI graph plays.
+        void Clips(GameObject go, params (float, string)[] walkEvents)
+        {
+            Kit.Clip(go, "Walk", 1f, walkEvents).wrapMode = WrapMode.Loop;
+            Kit.Clip(go, "Idle", 1f).wrapMode = WrapMode.Loop;
+            go.GetComponent<Animation>().playAutomatically = false;
+        }
         GameObject Buyer(string name, BuyerType type)
         {
             var go = Figure(name, true);
-            Kit.Clip(go, "Walk", 1f, (0.5f, "SpawnDirtyProbability")).wrapMode = WrapMode.Loop;
-            Kit.Clip(go, "Idle", 1f).wrapMode = WrapMode.Loop;
-            go.GetComponent<Animation>().playAutomatically = false;
+            Clips(go, (0.5f, "SpawnDirtyProbability"));
             Kit.Add<BuyerController>(go, ("BuyerType", type), ("BoxObject", Kit.Obj("Box", go)));
             go.AddComponent<BuyerGraph>();
             return Kit.Prefab(go);
@@ -117,9 +96,7 @@ public static partial class Scenes
         ragdoll.AddComponent<ThiefRagdollDelete>();
         var thief = Figure("Thief", false);
         thief.layer = LayerMask.NameToLayer("Interact");
-        Kit.Clip(thief, "Walk", 1f).wrapMode = WrapMode.Loop;
-        Kit.Clip(thief, "Idle", 1f).wrapMode = WrapMode.Loop;
-        thief.GetComponent<Animation>().playAutomatically = false;
+        Clips(thief);
         Kit.Add<ThiefController>(thief, ("interactionButtons", InteractionButtons.Use),
             ("BoxObject", Kit.Obj("Box", thief)), ("Ragdoll", Kit.Prefab(ragdoll)));
         thief.AddComponent<ThiefGraph>();
@@ -147,7 +124,7 @@ public static partial class Scenes
                 var wp = At("Waypoint " + i, path.transform, new Vector3(dir * (i * 20f - 20f), 0, z));
                 var type = i == 0 ? WaypointVisualizer.POINT_TYPE.StartPoint : i == 2 ? WaypointVisualizer.POINT_TYPE.EndPoint : WaypointVisualizer.POINT_TYPE.StandartPoint;
                 Kit.Add<WaypointVisualizer>(wp, ("PointType", type));
-                if (i == 2) Box(wp, Vector3.zero, new Vector3(1f, 2f, 1f), true);
+                if (i == 2) Kit.Box(wp, Vector3.zero, new Vector3(1f, 2f, 1f), true);
             }
             var pc = path.AddComponent<PathCreator>();
             pc.Waypoints = Enumerable.Range(0, 3).Select(i => path.transform.GetChild(i)).ToList();
@@ -176,34 +153,5 @@ public static partial class Scenes
         foreach (var bar in new[] { "Hunger", "Water" })
             Kit.Add<TooltipTrigger>(Kit.Find("Canvas/HUD/" + bar), ("UseLocalization", true), ("HeaderKey", bar + "Header"), ("ContentKey", bar));
         Kit.Add<TooltipTrigger>(Kit.Find("Canvas/HUD/Money"), ("Header", "Money"), ("Content", "Withdraw the cashbox's money in the My shop app."));
-    }
-
-    static void BuildInfoAndTasks()
-    {
-        foreach (var c in AllOf<CashboxController>()) Info(c, InfoTheme.Cashbox);
-        foreach (var c in AllOf<CashboxRepairHook>()) Info(c, InfoTheme.Cashbox);
-        foreach (var c in AllOf<ComputerInteraction>()) Info(c, InfoTheme.Computer);
-        foreach (var c in AllOf<ElectricBoxHook>()) Info(c, InfoTheme.ElectricBox);
-
-        var tasks = Kit.Data<TasksData>("TasksData").TasksList;
-        void Hook<T>(int task, int progress = 1) where T : Component
-        {
-            foreach (var c in AllOf<T>())
-                if (c.GetComponent<TaskImplementationHook>() == null)
-                    Kit.Add<TaskImplementationHook>(c.gameObject, ("TaskData", tasks[task]), ("TaskProgressValue", progress));
-        }
-        Hook<ElectricBoxHook>(0);
-        Hook<LightSwitchController>(1);
-        Hook<GarbageInteractableHook>(2);
-        Hook<DirtyInteractableHook>(3);
-        Hook<CashboxRepairHook>(4);
-        Hook<GoodsAppCart>(5);
-        Hook<BoxHook>(6);
-        Hook<CashboxController>(7);
-    }
-
-    static void Info(Component c, InfoTheme theme)
-    {
-        if (c.GetComponent<InfoPopupTrigger>() == null) Kit.Add<InfoPopupTrigger>(c.gameObject, ("InfoTheme", theme));
     }
 }

@@ -9,12 +9,18 @@ public class ComputerTests : HostTest
 {
     const string UI = "Computer UI/", Goods = UI + "Goods App/";
 
-    // A new game with the electric box repaired (its own job is G5), the computer opened with the use
-    // key while looking at it, and the welcome slider run out.
+    // A new game (after the given action lines) with the computer turned on.
     void OpenComputer(params string[] first)
     {
         StartGame();
         Do(first);
+        TurnOnComputer();
+    }
+
+    // The electric box repaired (its own job is G5), the computer opened with the use key while
+    // looking at it, and the welcome slider run out.
+    void TurnOnComputer()
+    {
         Scenes.Game.IsElectricBoxRepaired = true;
         Do("look Computer", "press E", "wait 4.5");
     }
@@ -169,8 +175,7 @@ public class ComputerTests : HostTest
         Assert.Equal(90, electricity.Bill.Cost);
 
         Scenes.Game.Money = 89;
-        Scenes.Game.IsElectricBoxRepaired = true;
-        Do("look Computer", "press E", "wait 4.5");
+        TurnOnComputer();
         App("Bills");
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
         Assert.Equal(89, Scenes.Game.Money);

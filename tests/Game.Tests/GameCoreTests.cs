@@ -1,6 +1,5 @@
 // Jobs G1 (game start and HUD), G2 (day clock) and M4 (settings), and the rules they rest on,
 // through the host's game scenes and menu.
-using System.Globalization;
 using Game;
 using I2.Loc;
 using UnityEngine;
@@ -42,7 +41,7 @@ public class GameCoreTests : HostTest
         var tasks = Scenes.Tasks.TasksData.TasksList;
         foreach (var t in tasks) t.IsTaskCompleted = true;
         UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Menu);
-        Do("wait 0.1", "press Space", "click Canvas/Menu/New Game", "type Canvas/Shop Name/Name Shop", "click Canvas/Shop Name/Start", "wait 3.2");
+        Do("wait 0.1"); NewGame("Shop"); Do("wait 3.2");
         Assert.Same(tasks, Scenes.Tasks.TasksData.TasksList);
         Assert.Contains("Canvas/Tasks/Task: Repair the electric box", Screen());
         Assert.All(tasks, t => Assert.False(t.IsTaskCompleted));
@@ -65,8 +64,8 @@ public class GameCoreTests : HostTest
     [Fact]
     public void G2_MinutesDrainTheBarsAndMidnightStartsANewDay()
     {
-        StartGame();
-        Do("press I", "wait 10");
+        Play();
+        Do("wait 10");
         var screen = Screen();
         Assert.Contains("Canvas/HUD/Time: 8:12", screen);
         Assert.Contains("Canvas/HUD/Hunger: [99.64]", screen);
@@ -78,7 +77,7 @@ public class GameCoreTests : HostTest
         screen = Screen();
         Assert.Contains("Canvas/HUD/Day: 2", screen);
         Assert.Contains("Canvas/HUD/Time: 0:0", screen);
-        Assert.Contains("Canvas/Notifications/Notification(Clone)/Text: Game saved.", screen);
+        Assert.Contains(Note + "Game saved.", screen);
         Assert.Contains("Game Saved", log);
         Assert.Equal(2, ES3.Load<int>("Day", "GameData.json"));
         Assert.Equal(2, Scenes.Game.DaysBeforeBills);
@@ -114,8 +113,7 @@ public class GameCoreTests : HostTest
     [InlineData(11.04f, 100f, false, true, false)]
     public void LowBarsTurnRedAndSlowThePlayer(float hunger, float water, bool red, bool canSprint, bool slowed)
     {
-        StartGame();
-        Do("press I");
+        Play();
         float walk = Scenes.Player.walkSpeed;
         Scenes.Game.HungerValue = hunger;
         Scenes.Game.WaterValue = water;
@@ -139,8 +137,7 @@ public class GameCoreTests : HostTest
     [InlineData(9f, 0.03f)]
     public void SprintingDoublesTheDrainWhileSprintIsAllowed(float start, float perMinute)
     {
-        StartGame();
-        Do("press I");
+        Play();
         Scenes.Game.HungerValue = Scenes.Game.WaterValue = start;
         Do("wait 1");
         float before = Scenes.Game.HungerValue;

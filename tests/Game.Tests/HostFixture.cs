@@ -3,6 +3,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Game;
+using Game.ItemsManager;
 using UnityEngine;
 
 public abstract class HostTest : IDisposable
@@ -24,11 +26,22 @@ public abstract class HostTest : IDisposable
 
     // Starts a new game as the program does: the menu's New Game, the shop name, Start, and the
     // loading scene's 3 s until both game scenes are in. Returns what was printed.
-    protected string StartGame(string shopName = "Shop") => Start() + Do("press Space", "click Canvas/Menu/New Game",
-        "type Canvas/Shop Name/Name " + shopName, "click Canvas/Shop Name/Start", "wait 3.2");
+    protected string StartGame(string shopName = "Shop") => Start() + NewGame(shopName) + Do("wait 3.2");
+    // From the start screen: any key, the menu's New Game, the shop name and Start (Loading comes in).
+    protected string NewGame(string shopName) => Do("press Space", "click Canvas/Menu/New Game",
+        "type Canvas/Shop Name/Name " + shopName, "click Canvas/Shop Name/Start");
+    // A new game with the welcome popup closed (inventory and player are usable then).
+    protected string Play() => StartGame() + Do("press I");
     protected string Do(params string[] lines) => string.Concat(lines.Select(Host.Do));
     protected string Screen() => Host.Do("screen");
     protected static GameObject Find(string path) => Kit.Find(path);
+
+    // The notification card's text, the game manager, an item's data, and the inventory's slots (1 to 3).
+    protected const string Note = "Canvas/Notifications/Notification(Clone)/Text: ";
+    protected static GameManager Gm => Scenes.Game;
+    protected static Item Item(string name) => Kit.Data<Item>("Items/" + name);
+    protected static Item Slot(int i) => (i == 1 ? Scenes.Inventory.InventorySlotFirst : i == 2 ? Scenes.Inventory.InventorySlotSecond : Scenes.Inventory.InventorySlotThird).InventoryItem;
+    protected static bool Has(string name) => new[] { 1, 2, 3 }.Any(i => Slot(i) != null && Slot(i).Name == name);
 
     public void Dispose()
     {

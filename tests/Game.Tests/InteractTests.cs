@@ -8,16 +8,6 @@ using Xunit;
 
 public class InteractTests : HostTest
 {
-    // A new game with the welcome popup closed (inventory and player are usable then).
-    void Play() { StartGame(); Do("press I"); }
-
-    static GameManager GM => Scenes.Game;
-    static Item ItemNamed(string n) => Kit.Data<Item>("Items/" + n);
-    static Item Slot(int i) => (i == 1 ? Scenes.Inventory.InventorySlotFirst : i == 2 ? Scenes.Inventory.InventorySlotSecond : Scenes.Inventory.InventorySlotThird).InventoryItem;
-    static bool Has(string n) => new[] { 1, 2, 3 }.Any(i => Slot(i) != null && Slot(i).Name == n);
-    static GameObject BoxAt(string spot) => Find("Interior/Boxes/" + spot)?.transform.GetChild(0).gameObject;
-    const string Note = "Canvas/Notifications/Notification(Clone)/Text: ";
-
     [Fact]
     public void G3_LookingShowsNameHintsAndCrosshair_LookingAwayHidesThem()
     {
@@ -39,9 +29,9 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Electric Box", "press F", "wait 0.5");
-        Assert.False(GM.IsElectricBoxRepaired);
+        Assert.False(Gm.IsElectricBoxRepaired);
         Do("wait 0.7");
-        Assert.True(GM.IsElectricBoxRepaired);
+        Assert.True(Gm.IsElectricBoxRepaired);
         Assert.True(Find("Interior/Electric Box/Indicator").activeSelf);
         Assert.Equal(0, Find("Interior/Electric Box").layer);
     }
@@ -51,7 +41,7 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Electric Box", "press F", "wait 0.4", "look Interior/Lamps/Lamp 1", "wait 0.2", "look Interior/Electric Box", "wait 1.5");
-        Assert.False(GM.IsElectricBoxRepaired);
+        Assert.False(Gm.IsElectricBoxRepaired);
     }
 
     [Fact]
@@ -59,7 +49,7 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Cashbox", "press F", "wait 1.2");
-        Assert.True(GM.IsCashboxRepaired);
+        Assert.True(Gm.IsCashboxRepaired);
         Assert.False(Find("Interior/Cashbox/Broken").activeSelf);
         Assert.True(Find("Interior/Cashbox/Repaired").activeSelf);
         Assert.Null(Find("Interior/Cashbox").GetComponent<CashboxRepairHook>());
@@ -73,7 +63,7 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Cashbox", "press F", "wait 1.2");
-        GM.IsShopOpened = true;
+        Gm.IsShopOpened = true;
         Do("press F", "wait 1.2");
         Assert.Contains(Note + "Close the shop first.", Screen());
         Assert.False(Has("Cashbox"));
@@ -96,7 +86,7 @@ public class InteractTests : HostTest
     {
         Play();
         Assert.Equal(2, Scenes.LightSwitch.LightList.Count);
-        GM.IsElectricBoxRepaired = true;
+        Gm.IsElectricBoxRepaired = true;
         Do("look Interior/Light Switch", "press E");
         Assert.True(Scenes.LightSwitch.IsOn);
         Assert.True(Find("Interior/Lamps/Lamp 1/Light").activeSelf);
@@ -109,10 +99,10 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Main Door", "press E");
-        Assert.True(GM.IsShopOpened);
+        Assert.True(Gm.IsShopOpened);
         Assert.Contains(Note + "You need a teller at the cashbox.", Screen());
         Do("press E");
-        Assert.False(GM.IsShopOpened);
+        Assert.False(Gm.IsShopOpened);
 
         var back = Find("Interior/Back Door").GetComponent<DoorController>();
         Do("look Interior/Back Door", "press E");
@@ -134,7 +124,7 @@ public class InteractTests : HostTest
         Assert.Equal("Soda", Slot(1).Name);
         Do("press Alpha1", "hold G 1");
         Assert.Null(Slot(1));
-        var thrown = Object.FindObjectsOfType<BoxHook>().Where(b => b.ItemInBox == ItemNamed("Soda")).ToList();
+        var thrown = Object.FindObjectsOfType<BoxHook>().Where(b => b.ItemInBox == Item("Soda")).ToList();
         Assert.Single(thrown);
     }
 
@@ -144,10 +134,10 @@ public class InteractTests : HostTest
     public void PickUpsAreRefusedWithAFullInventory(string path)
     {
         Play();
-        for (int i = 0; i < 3; i++) Scenes.Inventory.TryAddItem(ItemNamed("Candy"));
+        for (int i = 0; i < 3; i++) Scenes.Inventory.TryAddItem(Item("Candy"));
         Do("look " + path, "press F", "wait 1.2");
         Assert.Contains(Note + "Your inventory is full.", Screen());
-        Assert.Equal(500, GM.Money);
+        Assert.Equal(500, Gm.Money);
         Assert.False(Has("Chips") || Has("Sandwich"));
     }
 
@@ -196,11 +186,11 @@ public class InteractTests : HostTest
         Assert.Equal(0, Find("Canvas/Mess").GetComponent<MessUIController>().TrashFillAmount);
 
         Do("look Interior/Fridge/Sandwich", "press F");
-        Assert.Equal(497, GM.Money);
+        Assert.Equal(497, Gm.Money);
         Assert.True(Has("Sandwich"));
-        Assert.True(GM.Task10.IsTaskCompleted);
+        Assert.True(Gm.Task10.IsTaskCompleted);
 
-        var chips = Object.Instantiate(ItemNamed("Chips").Prefab, Scenes.Shelf.transform.position + Vector3.up * 0.9f, Quaternion.identity);
+        var chips = Object.Instantiate(Item("Chips").Prefab, Scenes.Shelf.transform.position + Vector3.up * 0.9f, Quaternion.identity);
         Do("wait 0.1");
         Assert.Single(Scenes.Shelf.ShelfItems);
         Do("look Interior/Shelf/Products Holder", "press F", "wait 1.2");
@@ -235,17 +225,17 @@ public class InteractTests : HostTest
         Play();
         var log = Do("look Interior/Day Skip", "press E", "wait 1.2");
         Assert.Contains("Day Events Loaded", log);
-        Assert.Equal(2, GM.Day);
+        Assert.Equal(2, Gm.Day);
         Do("wait 1");
         Assert.Contains("Canvas/Item Name: Wait: 7", Screen());
         Do("press E", "wait 1.2");
         Assert.Contains(Note + "Wait until the day-skip countdown ends.", Screen());
-        Assert.Equal(2, GM.Day);
+        Assert.Equal(2, Gm.Day);
         Kit.Set(Find("Interior/Day Skip").GetComponent<DaySkipHook>(), "_timeRemaining", 0f);
-        GM.IsShopOpened = true;
+        Gm.IsShopOpened = true;
         Do("wait 0.1", "press E", "wait 1.2");
         Assert.Contains(Note + "Close the shop first.", Screen());
-        Assert.Equal(2, GM.Day);
+        Assert.Equal(2, Gm.Day);
     }
 
     [Fact]
@@ -258,8 +248,8 @@ public class InteractTests : HostTest
         Assert.Equal(149, vm.CurAmountOfBottles);
         Do("press T");
         Assert.Equal(150, vm.CurAmountOfBottles);
-        Assert.Equal(499, GM.Money);
-        var second = Object.Instantiate(ItemNamed("Vending Machine").Prefab);
+        Assert.Equal(499, Gm.Money);
+        var second = Object.Instantiate(Item("Vending Machine").Prefab);
         Do("wait 0.1");
         Assert.Null(second.GetComponent<VendingMachineHook>());
         Assert.True(Has("Vending Machine"));
@@ -269,9 +259,9 @@ public class InteractTests : HostTest
     public void EatingRaisesTheBarsNoHigherThan100()
     {
         Play();
-        GM.HungerValue = 90f;
+        Gm.HungerValue = 90f;
         Do("look Interior/Fridge/Sandwich", "press F", "press Q");
-        Assert.Equal(100f, GM.HungerValue);
+        Assert.Equal(100f, Gm.HungerValue);
         Assert.False(Has("Sandwich"));
     }
 

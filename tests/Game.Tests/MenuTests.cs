@@ -86,7 +86,7 @@ public class MenuTests : HostTest
     public void M6_LoadingLoadsTheGameScenesAfterThreeSeconds()
     {
         Start();
-        Do("press Space", "click Canvas/Menu/New Game", "type Canvas/Shop Name/Name Corner Store", "click Canvas/Shop Name/Start");
+        NewGame("Corner Store");
         Assert.DoesNotContain("scene loaded", Do("wait 2.8"));
         var log = Do("wait 2");
         int stat = log.IndexOf("scene loaded: Static Elements"), game = log.IndexOf("scene loaded: Game Elements");

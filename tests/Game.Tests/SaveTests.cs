@@ -2,14 +2,11 @@
 // console), and the rules they rest on, through the host's scenes.
 using System.Linq;
 using Game;
-using Game.ItemsManager;
 using UnityEngine;
 using Xunit;
 
 public class SaveTests : HostTest
 {
-    static Item Item(string name) => Kit.Data<Item>("Items/" + name);
-
     // Saves from the pause menu (the menu closes and the game goes on).
     string SaveFromPause() => Do("press Escape", "click Canvas/Pause/Content/Save");
 
@@ -43,8 +40,7 @@ public class SaveTests : HostTest
     [Fact]
     public void G33_EverySavedValueComesBackInAFreshEngine()
     {
-        StartGame();
-        Do("press I"); // closes the welcome popup
+        Play();
         var g = Scenes.Game;
         g.Money = 98765; g.Day = 6; Scenes.Sky.Cycle.Day = 6; Scenes.Sky.Cycle.Hour = 14.5f;
         g.HungerValue = 42; g.WaterValue = 37;
@@ -87,10 +83,8 @@ public class SaveTests : HostTest
         Assert.Equal(9, g.ShopVisitorsAll);
         Assert.Equal((2, 1), (g.ChestsAppWins, g.ChestsAppLoses));
         Assert.Equal(0.5f, g.ReviewerSystemData.ShopRating);
-        var inv = Scenes.Inventory;
-        var slots = new[] { inv.InventorySlotFirst, inv.InventorySlotSecond, inv.InventorySlotThird }.Select(s => s.InventoryItem?.Name).ToList();
-        Assert.Contains("Chips", slots);
-        Assert.Contains("Sandwich", slots);
+        Assert.True(Has("Chips"));
+        Assert.True(Has("Sandwich"));
         var bill = Assert.Single(Scenes.Bills.ActiveBillsList).Bill;
         Assert.Equal((300, BillType.Tax, 2, 17), (bill.Cost, bill.BillType, bill.DaysToPay, bill.InvoiceID));
         var order = Assert.Single(GoodsAppOrders.Instance.OrdersList);
@@ -249,8 +243,7 @@ public class SaveTests : HostTest
     {
         StartWithDebug(debug);
         var log = Do("console GiveItem Soda");
-        var slots = new[] { Scenes.Inventory.InventorySlotFirst, Scenes.Inventory.InventorySlotSecond, Scenes.Inventory.InventorySlotThird };
-        Assert.Equal(debug, slots.Any(s => s.InventoryItem != null && s.InventoryItem.Name == "Soda"));
+        Assert.Equal(debug, Has("Soda"));
         Assert.Equal(debug, Scenes.QConsole.gameObject.activeSelf);
         if (!debug) Assert.Contains("no console is open", log);
     }

@@ -6,7 +6,6 @@ using Game;
 using Game.Data.Reviewer;
 using Game.Data.Task;
 using Game.ItemsManager;
-using NodeCanvas.Framework;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,19 +14,16 @@ using Object = UnityEngine.Object;
 
 public class ShopTests : HostTest
 {
-    static GameManager Gm => Scenes.Game;
-    string LastStartLog = "";
-
     // A new game with the welcome popup closed; then, as asked, a repaired cashbox (as a save loads it),
-    // a teller (as the Hire app's Hire calls it) and the shelf stocked with the items.
-    void Ready(bool cashbox = true, bool teller = true, params string[] stock)
+    // a teller (as the Hire app's Hire calls it) and the shelf stocked with the items. Returns the start's log.
+    string Ready(bool cashbox = true, bool teller = true, params string[] stock)
     {
-        LastStartLog = StartGame();
-        Do("press I");
+        var log = Play();
         if (cashbox) { Gm.IsCashboxRepaired = true; Scenes.Cashbox.LoadFromSave(); Do("wait 0.1"); }
         if (teller) Gm.GetTellerById(1);
-        foreach (var i in stock) Scenes.Shelf.AddItem(Object.Instantiate(Kit.Data<Item>("Items/" + i).Prefab));
+        foreach (var i in stock) Scenes.Shelf.AddItem(Object.Instantiate(Item(i).Prefab));
         Do("wait 0.1");
+        return log;
     }
 
     // The cashbox taken away (as picking it up destroys it).
@@ -60,7 +56,7 @@ public class ShopTests : HostTest
         if (missing == "cashbox") RemoveCashbox();
         if (missing == "shelves") Scenes.Buyers.shelfPoints.Clear();
         var log = Open();
-        Assert.Contains("Canvas/Notifications/Notification(Clone)/Text: " + text, Screen());
+        Assert.Contains(Note + text, Screen());
         Assert.Contains("Canvas/Shop Closed/Text", Screen());
         Assert.DoesNotContain("Buyer spawned", log);
     }
@@ -69,7 +65,6 @@ public class ShopTests : HostTest
     public void G10_BuyerTakesTheCheapestItemAndPaysItsSellPrice()
     {
         Ready(stock: new[] { "Chips", "Soda", "Candy" });
-        var candy = Kit.Data<GoodsItem>("Items/Candy");
         var cheapest = new[] { "Chips", "Soda", "Candy" }.Select(n => Kit.Data<GoodsItem>("Items/" + n)).OrderBy(i => i.BuyPrice).First();
         Open();
         var buyer = Live("Buyer")[0].GetComponent<BuyerController>();
@@ -102,19 +97,20 @@ public class ShopTests : HostTest
     {
         Ready(stock: "Chips");
         Scenes.Buyers.TimeBeforeNextThief = 1;
-        Scenes.Buyers.BuyersPrefabs = new GameObject[0];
-        Gm.isShopOpened = true;
+        // Open with only the thief timer running (opening starts both), so no buyer takes the chips first.
+        Gm.IsShopOpened = true;
+        Gm.StartCoroutine(Scenes.Buyers.StartAutoSpawnThief());
         Do("wait 1.5");
         var thief = Object.FindObjectOfType<ThiefController>();
         Do("wait 9");
-        Assert.Equal(Kit.Data<Item>("Items/Chips"), thief.StolenItem);
+        Assert.Equal(Item("Chips"), thief.StolenItem);
         Assert.Empty(Scenes.Shelf.ShelfItems);
         Assert.True(thief.BoxObject.activeSelf);
         var at = thief.transform.position;
         Do("look " + Kit.PathOf(thief.transform), "press E");
         Assert.True(thief == null);
         Assert.Single(Live("Thief Ragdoll"));
-        Assert.Equal(Kit.Data<Item>("Items/Chips"), Object.FindObjectsOfType<BoxHook>().Single(b => b.transform.parent == null && (b.transform.position - at).magnitude < 1f).ItemInBox);
+        Assert.Equal(Item("Chips"), Object.FindObjectsOfType<BoxHook>().Single(b => b.transform.parent == null && (b.transform.position - at).magnitude < 1f).ItemInBox);
         Do("wait 30.5");
         Assert.Empty(Live("Thief Ragdoll"));
     }
@@ -216,7 +212,7 @@ public class ShopTests : HostTest
         Scenes.Notifications.ShowNotification("Notification11", 2f);
         Do("wait 0.1");
         var card = Find("Canvas/Notifications/Notification(Clone)");
-        Assert.Contains("Canvas/Notifications/Notification(Clone)/Text: Stock a shelf with goods first.", Screen());
+        Assert.Contains(Note + "Stock a shelf with goods first.", Screen());
         Assert.Equal("Notification Icon 11", card.transform.Find("Icon").GetComponent<Image>().sprite.name);
         var source = card.GetComponent<AudioSource>();
         Assert.Equal("Notification", source.LastPlayedClip.name);
@@ -294,8 +290,8 @@ public class ShopTests : HostTest
     [Fact]
     public void G40_LoadingWakesAppsTellerIdlesAndBuyersDropDirtInTheShop()
     {
-        Ready(stock: "Chips");
-        Assert.Contains("Components Loaded Successfully", LastStartLog);
+        var log = Ready(stock: "Chips");
+        Assert.Contains("Components Loaded Successfully", log);
         Assert.NotNull(HireApp.Instance);
         Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
         var teller = Scenes.Cashbox.GetComponentInChildren<TellerController>();
