@@ -109,10 +109,11 @@ namespace Game
                 Bill.IsBillExpired = true;
                 expiredText.gameObject.SetActive(Bill.IsBillExpired);
                 daysLeftText.gameObject.SetActive(!Bill.IsBillExpired);
-                Game.BillsApp.Instance.LoadExpiredInfo();
                 
+                GameManager.Instance.DebtValue += Bill.Cost;
                 Bill.Cost *= 2;
                 costText.text = GetCost;
+                Game.BillsApp.Instance.LoadExpiredInfo();
                 // Unsubscribing stops the countdown, so the cost doubles only once.
                 GameManager.Instance.TODTime.OnDay -= DaysDecreaser;
             }

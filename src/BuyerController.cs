@@ -280,7 +280,7 @@ namespace Game
             }
 
             /// <summary>
-            /// Charges the fixed VendingMachineValue, not AmountOfPurchase, and uses up one bottle.
+            /// Charges one roll of VendingMachineValue, not AmountOfPurchase, and uses up one bottle.
             /// With no bottles left it returns before adding money or playing the sound.
             /// </summary>
             public void VendingMachineBuying()
@@ -289,8 +289,9 @@ namespace Game
                     return;
 
                 CashboxPoint.GetComponentInParent<CashboxController>();
-                GameManager.Instance.CashboxMoney += VendingMachineValue;
-                UIController.Instance.ShowMoneyNotification(VendingMachineValue);
+                int vendingMachineValue = VendingMachineValue;
+                GameManager.Instance.CashboxMoney += vendingMachineValue;
+                UIController.Instance.ShowMoneyNotification(vendingMachineValue);
                 
                 VendingMachineHook.Instance.PlaySFX();
                 VendingMachineHook.Instance.CurAmountOfBottles--;

@@ -2,7 +2,7 @@
  * A cashbox that hosts a teller at TellerPoint and that the player can pick up into the inventory.
  * Pick-up needs a repaired cashbox, a closed shop and a finished crosshair hold. Interact
  * subscribes Interaction to OnProgressCompleted and starts the loader, and Interaction
- * unsubscribes after it runs. Start registers the cashbox in GameManager, seats the saved teller
+ * unsubscribes when it runs. Start registers the cashbox in GameManager, seats the saved teller
  * and asks GameManager to try spawning buyers. OnDestroy clears the registration.
  */
 using Game.Data;
@@ -58,6 +58,8 @@ namespace Game
 
         private void Interaction()
         {
+            CrosshairController.Instance.OnProgressCompleted -= Interaction;
+
             // With a full inventory nothing happens, and the cashbox stays where it is.
             if (!InventoryController.Instance.CanAddMoreItems())
             {
@@ -81,10 +83,6 @@ namespace Game
             {
                 gameObject.SetActive(false);
             }
-            
-            // Destroy takes effect at the end of the frame, so this unsubscribe still runs after
-            // it.
-            CrosshairController.Instance.OnProgressCompleted -= Interaction;
         }
 
         private void Start()

@@ -140,9 +140,12 @@ namespace Game
 
                 UIController.Instance.ShopOpenClose(value);
 
-                TasksController.Instance.UpdateTask(Task9, 1);
-                
-                SteamAchievementsManager.GetAchievement(SteamAchievementsManager.ACH_BusinessStarted);
+                if (value)
+                {
+                    TasksController.Instance.UpdateTask(Task9, 1);
+
+                    SteamAchievementsManager.GetAchievement(SteamAchievementsManager.ACH_BusinessStarted);
+                }
 
                 TryToSpawnBuyers();
             }

@@ -103,6 +103,7 @@ namespace Game
                 GameManager.Instance.Money -= tellerData.SalaryValue;
 
                 NotificationController.Instance.ShowNotification("Notification09", 15f);
+                SteamAchievementsManager.GetAchievement(SteamAchievementsManager.ACH_Employee);
 
                 InitIsTellerHired();
             });

@@ -54,7 +54,7 @@ namespace Game
                     interactionButtonText.text = LocalizationManager.GetTranslation("Interaction Buttons/Clean");
                     break;
                 case InteractionButtons.Clear:
-                    buttonText.text = inputData.Clean.ToString();
+                    buttonText.text = inputData.Clear.ToString();
                     interactionButtonText.text = LocalizationManager.GetTranslation("Interaction Buttons/Clear");
                     break;
                 case InteractionButtons.Repair:

@@ -92,6 +92,8 @@ namespace Game
 
 			Data.TellerData curTeller = GameManager.Instance.CashboxTeller;
 			
+			tellerEmptyUIGO.SetActive(false);
+			tellerContentGO.SetActive(true);
 			tellerImage.sprite = curTeller.TellerPicture;
 			tellerNameText.text = curTeller.TellerName;
 			tellerSalaryText.text = curTeller.SalaryValue.ToString("N0") + " $";

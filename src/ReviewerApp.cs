@@ -168,13 +168,13 @@ namespace Game
 			ratingText.text = string.Format("{0}: {1}", 
 				I2.Loc.LocalizationManager.GetTranslation("Rating"), reviewerSystemData.ShopRating); 
 			
+			reviewerSystemData.AutoStarsUpdater();
+			
 			firstStarImage.fillAmount = reviewerSystemData.FirstRatingLevel.CurFillValue;
 			secondStarImage.fillAmount = reviewerSystemData.SecondRatingLevel.CurFillValue;
 			thirdStarImage.fillAmount = reviewerSystemData.ThirdRatingLevel.CurFillValue;
 			fourthStarImage.fillAmount = reviewerSystemData.FourthRatingLevel.CurFillValue;
 			fifthStarImage.fillAmount = reviewerSystemData.FifthRatingLevel.CurFillValue;
-			
-			reviewerSystemData.AutoStarsUpdater();
 			
 			if (reviewsParent.childCount == 0)
 			{

@@ -300,6 +300,7 @@ namespace Game
 
         private void SetVSync(bool setVSync)
         {
+            vsyncToggle.isOn = setVSync;
             QualitySettings.vSyncCount = setVSync ? 1 : 0;
             _valuesToSave.IsVSyncOn = setVSync;
             SaveSetting("IsVSyncOn");

@@ -117,7 +117,7 @@ namespace Game
                 InventoryController.Instance.TryAddItem(ItemData); // [NOTE] Add a unique item to player's inventory
 
                 NotificationController.Instance.ShowNotification("Notification14", 5f);
-                Destroy(this);
+                Destroy(gameObject);
             }
         }
 
