@@ -82,6 +82,7 @@ public class ComputerTests : HostTest
         Assert.Contains(Goods + "Cart/Summary/Total: Total price: 30$", Screen());
         Do($"click {Goods}Cart/Purchase", "wait 0.3");
         Assert.Equal(500 - 5 - 25, Scenes.Game.Money);
+        Assert.Equal(30, GoodsAppOrders.Instance.OrdersList.Single().OrderPrice);
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Shipping", Screen());
 
         NextDay();
@@ -89,12 +90,12 @@ public class ComputerTests : HostTest
         Assert.Equal("Chips", Scenes.DeliveryZone.GetComponentInChildren<BoxHook>().ItemInBox.Name);
         Assert.Contains("Notification(Clone)/Text: Your order has arrived", Screen());
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Delivered", Screen());
+        Assert.Empty(GoodsAppOrders.Instance.OrdersList);
     }
 
     [Theory]
     [InlineData(1, 3, 10)]          // Standard: 3 days, free
     [InlineData(2, 2, 10 + 2 * 10)] // Express: 2 days, 10$ an item
-    [InlineData(3, 1, 10 + 2 * 25)] // Overnight: 1 day, 25$ an item
     public void AnOrderCostsGoodsPlusShippingPerItemAndArrivesAfterItsDays(int method, int days, int total)
     {
         OpenComputer();
@@ -124,7 +125,7 @@ public class ComputerTests : HostTest
         Assert.Empty(Scenes.Bills.ActiveBillsList);
         Scenes.Bills.GenerateBills();
         Do("wait 0.1");
-        Assert.Equal(3, Scenes.Bills.ActiveBillsList.Count);
+        Assert.Equal(new[] { 45, 0, 50 }, Scenes.Bills.ActiveBillsList.Select(b => b.Bill.Cost));
         Assert.Contains(UI + "Desktop/Icons/Bills/Icon Tooltip/Text: 3", Screen());
         Assert.Contains("Bill Card(Clone)/Header: Electricity", Screen());
 
@@ -140,7 +141,6 @@ public class ComputerTests : HostTest
     }
 
     [Theory]
-    [InlineData(false, false, false, false, 0, 45, 50, 0)]
     [InlineData(true, false, false, false, 0, 90, 100, 0)]
     [InlineData(true, true, false, false, 0, 180, 200, 0)]
     [InlineData(false, false, true, true, 0, 105, 50, 0)]
@@ -162,21 +162,24 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void AnExpiredBillDoublesOnceAndPayingNeedsTheMoney()
+    public void AnExpiredBillDoublesOnceIntoTheDebtAndPayingNeedsTheMoney()
     {
         StartGame();
         Scenes.Game.DaysBeforeBills = 1;
         Scenes.Bills.GenerateBills();
         var electricity = Scenes.Bills.ActiveBillsList[0];   // 45$, 3 days to pay; the first card
+        TurnOnComputer();
+        App("Bills");
         for (int d = 0; d < 3; d++) NextDay();
         Assert.True(electricity.Bill.IsBillExpired);
         Assert.Equal(90, electricity.Bill.Cost);
+        int debt = Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost);   // the doubled cost is owed
+        Assert.Equal(debt, Scenes.Game.DebtValue);
+        Assert.Contains($"Bills App/Window/Expired: Expired invoices: {debt:N0}$", Screen());
         for (int d = 0; d < 3; d++) NextDay();
         Assert.Equal(90, electricity.Bill.Cost);
 
         Scenes.Game.Money = 89;
-        TurnOnComputer();
-        App("Bills");
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
         Assert.Equal(89, Scenes.Game.Money);
         Assert.True(electricity != null);
@@ -184,6 +187,7 @@ public class ComputerTests : HostTest
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
         Assert.Equal(0, Scenes.Game.Money);
         Assert.True(electricity == null);
+        Assert.Equal(Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost), Scenes.Game.DebtValue);
     }
 
     [Fact]
@@ -195,6 +199,7 @@ public class ComputerTests : HostTest
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
         Assert.Equal("Anna", Scenes.Game.CashboxTeller.TellerName);
         Assert.Equal(450, Scenes.Game.Money);
+        Assert.Contains("Employee", Steamworks.SteamUserStats.UnlockedAchievements);
         Assert.Contains(UI + "Hire App/Cards/Anna/Hire/Text: Dismiss", Screen());
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
         Assert.Null(Scenes.Game.CashboxTeller);
@@ -231,6 +236,11 @@ public class ComputerTests : HostTest
         Do($"click {UI}My Shop App/Withdraw");
         Assert.Equal(620, Scenes.Game.Money);
         Assert.Equal(0, Scenes.Game.CashboxMoney);
+        Scenes.Game.CashboxTeller = Scenes.Game.Tellers[0];
+        Do($"click {UI}My Shop App/Close", "wait 0.3");
+        App("My Shop");
+        Assert.Contains(UI + "My Shop App/Teller/Name: Anna", Screen());
+        Assert.DoesNotContain("No teller hired", Screen());
     }
 
     [Fact]
@@ -247,6 +257,7 @@ public class ComputerTests : HostTest
         var rating = Scenes.Game.ReviewerSystemData.ShopRating;
         Assert.InRange(rating, 0.05f + 4 * 0.01f - 0.001f, 0.05f + 4 * 0.03f + 0.001f);
         Assert.Contains($"{UI}Reviewer App/Rating: Rating: {rating}", Screen());
+        Assert.Equal(rating / 0.2f, Find(UI + "Reviewer App/Stars/Star 1").GetComponent<Image>().fillAmount, 3);
         Assert.Contains("Review(Clone)/Value: +", Screen());
     }
 

@@ -179,6 +179,7 @@ public class GameCoreTests : HostTest
         Assert.Equal(0.5f, Find("Canvas/Settings/Volume/SFX").GetComponent<Slider>().value);
         Assert.Equal(-20f, Mixer("MasterVolume"), 3);
         Assert.Equal(0, QualitySettings.vSyncCount);
+        Assert.False(Find("Canvas/Settings/Graphics/VSync").GetComponent<Toggle>().isOn);
         Assert.Equal(3, QualitySettings.GetQualityLevel());
         Assert.Equal((1280, 720, false), (UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.fullScreen));
     }

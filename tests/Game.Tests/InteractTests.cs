@@ -53,7 +53,10 @@ public class InteractTests : HostTest
         Assert.False(Find("Interior/Cashbox/Broken").activeSelf);
         Assert.True(Find("Interior/Cashbox/Repaired").activeSelf);
         Assert.Null(Find("Interior/Cashbox").GetComponent<CashboxRepairHook>());
-        Do("press F", "wait 1.2");
+        for (int i = 0; i < 3; i++) Scenes.Inventory.TryAddItem(Item("Candy"));
+        Do("press F", "wait 1.2", "press Alpha1", "hold G 1", "look Interior/Garbage/Garbage 1", "press F", "wait 1.2");
+        Assert.False(Has("Cashbox"));   // the refused hold is not completed by a later one
+        Do("look Interior/Cashbox", "press F", "wait 1.2");
         Assert.True(Has("Cashbox"));
         Assert.Null(Find("Interior/Cashbox"));
     }
@@ -78,7 +81,7 @@ public class InteractTests : HostTest
         Play();
         Do("look " + path, "press E");
         Assert.Contains(Note + "There is no electricity. Repair the electric box first.", Screen());
-        Assert.False(Scenes.LightSwitch.IsOn);
+        Assert.False(path == "Computer" ? Scenes.Computer.IsComputerOn : Scenes.LightSwitch.IsOn);
     }
 
     [Fact]
@@ -208,7 +211,9 @@ public class InteractTests : HostTest
         Assert.Null(Find("Interior/Dirt/Dirt 1"));
         Assert.False(Find("Player/Main Camera/Broom").activeSelf);
 
-        Do("look Yard/Dumpster", "press C");
+        Do("look Yard/Dumpster");
+        Assert.Contains("Canvas/Hints/Clear/Key: C", Screen());
+        Do("press C");
         Assert.Contains(Note, Screen());
         Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Yard/Dumpster/Opening", "hold G 2", "wait 0.5");
         var dumpster = Find("Yard/Dumpster").GetComponent<DumpsterController>();
@@ -251,7 +256,7 @@ public class InteractTests : HostTest
         Assert.Equal(499, Gm.Money);
         var second = Object.Instantiate(Item("Vending Machine").Prefab);
         Do("wait 0.1");
-        Assert.Null(second.GetComponent<VendingMachineHook>());
+        Assert.True(second == null);
         Assert.True(Has("Vending Machine"));
     }
 

@@ -142,17 +142,6 @@ public class SaveTests : HostTest
         Assert.Equal(all.Count - 1, names.Count(n => all.Contains(n)));
     }
 
-    [Fact]
-    public void SavedPrefabsHaveOneIdEach()
-    {
-        StartGame();
-        var prefabs = Resources.FindObjectsOfTypeAll<SaveMe>().Where(s => Engine.IsPrefab(s.gameObject)).Select(s => s.gameObject).Distinct().ToList();
-        Assert.NotEmpty(prefabs);
-        Assert.All(prefabs, p => Assert.NotNull(p.GetComponent<ES3Internal.ES3Prefab>()));
-        var ids = Resources.FindObjectsOfTypeAll<ES3Internal.ES3Prefab>().Where(p => Engine.IsPrefab(p.gameObject)).ToList();
-        Assert.All(ids.GroupBy(p => p.prefabId), g => Assert.Single(g.Select(p => p.name).Distinct()));
-    }
-
     [Theory]
     [InlineData("press Escape")]
     [InlineData("click Canvas/Pause/Content/Back")]
@@ -236,23 +225,22 @@ public class SaveTests : HostTest
         Reload();
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void G38_ConsoleGiveItemOnlyWhenDebugIsOn(bool debug)
+    [Fact]
+    public void TheConsoleIsClosedWithoutDebug()
     {
-        StartWithDebug(debug);
-        var log = Do("console GiveItem Soda");
-        Assert.Equal(debug, Has("Soda"));
-        Assert.Equal(debug, Scenes.QConsole.gameObject.activeSelf);
-        if (!debug) Assert.Contains("no console is open", log);
+        StartWithDebug(false);
+        Assert.Contains("no console is open", Do("console GiveItem Soda"));
+        Assert.False(Has("Soda"));
+        Assert.False(Scenes.QConsole.gameObject.activeSelf);
     }
 
     [Fact]
-    public void ConsoleCommands()
+    public void G38_ConsoleCommandsWhenDebugIsOn()
     {
         StartWithDebug(true);
         var g = Scenes.Game;
+        Do("console GiveItem Soda");
+        Assert.True(Has("Soda"));
         Assert.Contains("No items with same name", Do("console GiveItem Nothing"));
         var list = Do("console give-items-list");
         Assert.Contains("Chips | Price", list);

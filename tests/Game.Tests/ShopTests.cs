@@ -39,8 +39,12 @@ public class ShopTests : HostTest
     {
         Ready(stock: "Chips");
         Assert.Contains("Canvas/Shop Closed/Text", Screen());
+        Assert.False(Gm.Task9.IsTaskCompleted);
+        Assert.DoesNotContain("BusinessStarted", SteamUserStats.UnlockedAchievements);
         var log = Open();
         Assert.True(Gm.IsShopOpened);
+        Assert.True(Gm.Task9.IsTaskCompleted);
+        Assert.Contains("BusinessStarted", SteamUserStats.UnlockedAchievements);
         Assert.DoesNotContain("Canvas/Shop Closed/Text", Screen());
         Assert.Contains("Buyer spawned", log);
         Assert.Single(Live("Buyer"));
@@ -90,6 +94,7 @@ public class ShopTests : HostTest
         Do("wait 25");
         Assert.Equal(bottles - 1, vm.CurAmountOfBottles);
         Assert.InRange(Gm.CashboxMoney, 4, 9);
+        Assert.Equal($"+ {Gm.CashboxMoney}$", Find("Canvas/Money Popup/Text").GetComponent<TMPro.TMP_Text>().text);
     }
 
     [Fact]
@@ -100,7 +105,7 @@ public class ShopTests : HostTest
         // Open with only the thief timer running (opening starts both), so no buyer takes the chips first.
         Gm.IsShopOpened = true;
         Gm.StartCoroutine(Scenes.Buyers.StartAutoSpawnThief());
-        Do("wait 1.5");
+        Assert.Contains("Thief spawned. Time to spawn next: 600", Do("wait 1.5"));
         var thief = Object.FindObjectOfType<ThiefController>();
         Do("wait 9");
         Assert.Equal(Item("Chips"), thief.StolenItem);
@@ -119,7 +124,6 @@ public class ShopTests : HostTest
     [InlineData(true, false, 0, 1200)]
     [InlineData(false, true, 0, 1200)]
     [InlineData(false, false, 5, 400)]
-    [InlineData(false, false, 0, 600)]
     public void ThiefIntervalFollowsCctvTurnstileAndShelves(bool cctv, bool turnstile, int moreShelves, int expected)
     {
         Ready(stock: "Chips");
@@ -174,8 +178,8 @@ public class ShopTests : HostTest
         if (topic == "slow teller") Gm.CashboxTeller.SpeedValue = 16f;
         int lo = topic is "dirt" or "clean" ? 0 : topic is "dark" or "light" ? 101 : 201, hi = lo + 99;
         SeedFor((a, b) => a > 55 && b >= lo && b <= hi);
-        typeof(BuyerController).GetMethod("PostReview", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(Scenes.BuyerPrefabMale.GetComponent<BuyerController>(), null);
+        Object.Instantiate(Scenes.BuyerPrefabMale);   // with no shelf to go to the buyer leaves at once
+        Do("wait 0.1");
         var review = Gm.ReviewerApp.LastReviews.Last();
         Assert.Equal(type, review.ReviewType);
         Assert.InRange(review.ReviewID, minId, maxId);
