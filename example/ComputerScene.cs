@@ -3,8 +3,9 @@
 // and ComputerController with the welcome screen, slider, desktop and power button; one CompAppOpener per
 // app with its draggable window and the scene's UnityEvents; the apps (goods with cart and orders, bills,
 // hire, my shop, reviews, painter, chests, upgrades) with their prefabs; the delivery zone; PaintController
-// with the room materials. A ComponentsLoadingManager wakes the app windows on load (as the scene's does)
-// and puts them away again one fixed step later. Art is blank.
+// with the room materials. A card's Locked, Completed and Not Available overlays cover the card. A
+// ComponentsLoadingManager wakes the app windows on load (as the scene's does) and puts them away again one
+// fixed step later. Art is blank.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -85,6 +86,7 @@ public static partial class Scenes
         var w = existing ?? Kit.UI(name, ComputerUI);
         if (existing != null) w.transform.SetParent(ComputerUI, false);
         ((RectTransform)w.transform).sizeDelta = new Vector2(1000, 700);
+        w.AddComponent<LayoutElement>().ignoreLayout = true;   // a window keeps its place where it is dragged
         Kit.Text("Title", w.transform, title);
         var close = Kit.Btn("Close", w.transform, "X");
         w.AddComponent<CompDragWindow>();
@@ -136,7 +138,7 @@ public static partial class Scenes
             ("productNameText", Kit.Text("Name", card.transform)), ("productPrice", Kit.Text("Price", card.transform)),
             ("productShelfType", Kit.Text("Shelf Type", card.transform)), ("productImage", Kit.Img("Image", card.transform)),
             ("buyButton", Kit.Btn("Buy", card.transform, "Add to cart")),
-            ("lockedGO", Kit.Text("Locked", card.transform, "Locked: a higher rating is needed", false).gameObject),
+            ("lockedGO", Kit.Cover(Kit.Text("Locked", card.transform, "Locked: a higher rating is needed", false).gameObject)),
             ("starsImages", cardStars));
 
         // the cart
@@ -298,11 +300,12 @@ public static partial class Scenes
         foreach (var colour in Paint.WallColors)
         {
             var c = Kit.UI("Colour " + colour.ID, cards);
+            var stars = Stars(c.transform);
             colour.ColorCardHook = Kit.Add<ColorCardHook>(c, ("ID", colour.ID),
                 ("colorPreviewImage", Kit.Img("Preview", c.transform)), ("priceText", Kit.Text("Price", c.transform)),
                 ("paintButton", Kit.Btn("Paint", c.transform, "Paint")),
-                ("lockedGO", Kit.Text("Locked", c.transform, "Locked: a higher rating is needed", false).gameObject),
-                ("starsImages", Stars(c.transform)));
+                ("lockedGO", Kit.Cover(Kit.Text("Locked", c.transform, "Locked: a higher rating is needed", false).gameObject)),
+                ("starsImages", stars));
         }
 
         Kit.Add<ShopPainterApp>(w,
@@ -358,8 +361,8 @@ public static partial class Scenes
                 ("cardImage", Kit.Img("Image", c.transform)), ("upgradeHeaderText", Kit.Text("Header", c.transform)),
                 ("upgradeDescriptionText", Kit.Text("Description", c.transform)), ("upgradeButton", buy),
                 ("buttonUpgradePrice", Label(buy)),
-                ("completedContentGO", Kit.Text("Completed", c.transform, "Bought", false).gameObject),
-                ("notAvailableContentGO", Kit.Text("Not Available", c.transform, "Needs the previous upgrade", false).gameObject));
+                ("completedContentGO", Kit.Cover(Kit.Text("Completed", c.transform, "Bought", false).gameObject)),
+                ("notAvailableContentGO", Kit.Cover(Kit.Text("Not Available", c.transform, "Needs the previous upgrade", false).gameObject)));
         }
     }
 }

@@ -82,9 +82,10 @@ public static class Host
             case "type": { var (go, text) = PathAnd(rest); Control<TMP_InputField>(go).text = text; Frames(1); break; }
             case "set": { var (go, v) = PathAnd(rest); SetValue(go, v.Trim()); Frames(1); break; }
             case "look": Look(Obj(rest.Trim())); Frames(1); break;
-            case "hover": Send<IPointerEnterHandler>(Obj(rest.Trim()), true, (h, e) => h.OnPointerEnter(e)); Frames(1); break;
-            case "leave": Send<IPointerExitHandler>(Obj(rest.Trim()), true, (h, e) => h.OnPointerExit(e)); Frames(1); break;
+            case "hover": Send<IPointerEnterHandler>(Under(Obj(rest.Trim()), true), true, (h, e) => h.OnPointerEnter(e)); Frames(1); break;
+            case "leave": Send<IPointerExitHandler>(Under(Obj(rest.Trim())), true, (h, e) => h.OnPointerExit(e)); Frames(1); break;
             case "drag": Drag(rest.Trim()); Frames(1); break;
+            case "scroll": Input.TurnWheel(float.Parse(rest.Trim(), CultureInfo.InvariantCulture)); Frames(1); break;
             case "console":
                 if (QFSW.QC.QuantumConsole.SubmitLine(rest) == null) Console.WriteLine("[host] no console is open");
                 Frames(1);
@@ -143,13 +144,37 @@ public static class Host
 
     static bool Live(Component c) => !(c is Behaviour b) || b.isActiveAndEnabled;
 
-    // Sends a pointer event to the object's handlers: on the first object up the hierarchy that has one,
-    // or (enter/exit) on the object and every parent, as the event system does.
+    // Where a pointer event at the object's centre goes, as the engine's graphic raycaster finds it: the top-most
+    // active raycast-target graphic there on the canvases (the one drawn last), or null; an object off the
+    // canvases takes it itself. Moving the mouse puts the pointer there.
+    static GameObject Under(GameObject go, bool moveMouse = false)
+    {
+        if (!(go.transform is RectTransform rt) || go.GetComponentInParent<Canvas>() == null) return go;
+        Kit.Layout();
+        Vector2 at = rt.TransformPoint((rt.rect.min + rt.rect.max) / 2f);
+        if (moveMouse) Input.mousePosition = at;
+        GameObject top = null;
+        void Walk(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            if (t.GetComponent<Graphic>() is Graphic g && g != null && g.enabled && g.raycastTarget && t is RectTransform r)
+            {
+                var (a, b) = Kit.ScreenRect(r);
+                if (at.x >= a.x && at.x <= b.x && at.y >= a.y && at.y <= b.y) top = t.gameObject;
+            }
+            for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i));
+        }
+        foreach (var root in Kit.Roots()) if (root.GetComponent<Canvas>() != null) Walk(root.transform);
+        return top;
+    }
+
+    // Sends a pointer event to the handlers from the object up: on the first object that has one, or
+    // (enter/exit) on the object and every parent, as the event system does.
     static int Send<T>(GameObject go, bool allParents, Action<T, PointerEventData> call, PointerEventData e = null) where T : class
     {
         e ??= Pointer();
         int sent = 0;
-        for (var t = go.transform; t != null; t = t.parent)
+        for (var t = go != null ? go.transform : null; t != null; t = t.parent)
         {
             var hs = t.GetComponents<Component>().Where(c => c is T && Live(c)).ToList();
             foreach (var h in hs) { call(h as T, e); sent++; }
@@ -160,9 +185,12 @@ public static class Host
 
     static void Click(GameObject go)
     {
+        var hit = Under(go);
+        bool caught = hit != null && !hit.transform.IsChildOf(go.transform);
         var sel = go.GetComponentInParent<Selectable>();
-        if (sel != null && !sel.IsInteractable()) Console.WriteLine($"[host] {Kit.PathOf(go.transform)} is not interactable");
-        if (Send<IPointerClickHandler>(go, false, (h, e) => h.OnPointerClick(e)) == 0)
+        if (caught) Console.WriteLine($"[host] {Kit.PathOf(hit.transform)} is over {Kit.PathOf(go.transform)} and catches the click");
+        else if (sel != null && !sel.IsInteractable()) Console.WriteLine($"[host] {Kit.PathOf(go.transform)} is not interactable");
+        if (Send<IPointerClickHandler>(hit, false, (h, e) => h.OnPointerClick(e)) == 0 && !caught)
             Console.WriteLine($"[host] nothing to click at {Kit.PathOf(go.transform)}");
     }
 
@@ -170,7 +198,7 @@ public static class Host
     {
         var parts = s.Split(' ');
         float dx = float.Parse(parts[parts.Length - 2], CultureInfo.InvariantCulture), dy = float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
-        var go = Obj(string.Join(" ", parts.Take(parts.Length - 2)));
+        var go = Under(Obj(string.Join(" ", parts.Take(parts.Length - 2))));
         Send<IPointerDownHandler>(go, false, (h, e) => h.OnPointerDown(e));
         Send<IDragHandler>(go, false, (h, e) => h.OnDrag(e), new PointerEventData(EventSystem.current) { delta = new Vector2(dx, dy) });
     }

@@ -1,6 +1,6 @@
 // Host-only: the scene-building kit. It plays the part of the editor's scene and asset files:
-// objects, components with their serialized fields set, UI controls, blank art, animation clips,
-// data assets read from data/ and finding objects by hierarchy path.
+// objects, components with their serialized fields set, UI controls and their layout on the screen,
+// blank art, animation clips, data assets read from data/ and finding objects by hierarchy path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -331,32 +331,102 @@ public static class Kit
         return clip;
     }
 
+    // ---------- layout ----------
+
+    // Lays out the canvases as the scenes' rects and layout groups would: a canvas fills the screen, and the
+    // children of a UI object share its rect in a grid, in sibling order. A child whose LayoutElement ignores
+    // layout keeps its own rect (a draggable window); an overlay (Kit.Cover) fills its parent's rect.
+    public static void Layout()
+    {
+        foreach (var root in Roots())
+            if (root.GetComponent<Canvas>() != null && root.transform is RectTransform rt)
+            {
+                rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+                rt.position = rt.sizeDelta / 2f;
+                Lay(rt);
+            }
+    }
+
+    static void Lay(RectTransform t)
+    {
+        var r = t.rect;
+        var kids = t.Cast<Transform>().OfType<RectTransform>().ToList();
+        var grid = kids.Where(k => k.GetComponent<Overlay>() == null && !(k.GetComponent<LayoutElement>() is LayoutElement e && e != null && e.ignoreLayout)).ToList();
+        int cols = (int)Math.Ceiling(Math.Sqrt(grid.Count)), rows = cols == 0 ? 0 : (grid.Count + cols - 1) / cols;
+        for (int i = 0; i < grid.Count; i++)
+        {
+            var cell = new Vector2(r.width / cols, r.height / rows);
+            Place(grid[i], r.min + new Vector2((i % cols + 0.5f) * cell.x, (rows - i / cols - 0.5f) * cell.y), cell * 0.9f);
+        }
+        foreach (var k in kids)
+        {
+            if (k.GetComponent<Overlay>() != null) Place(k, (r.min + r.max) / 2f, r.max - r.min);
+            Lay(k);
+        }
+    }
+
+    static void Place(RectTransform t, Vector2 centre, Vector2 size)
+    {
+        t.sizeDelta = size;
+        t.anchoredPosition = centre - new Vector2((0.5f - t.pivot.x) * size.x, (0.5f - t.pivot.y) * size.y);
+    }
+
+    // Marks an overlay that covers its parent's rect (its anchors stretched in the editor): set it last, so it
+    // is drawn over its siblings and catches the pointer there.
+    public static GameObject Cover(GameObject overlay)
+    {
+        overlay.AddComponent<Overlay>();
+        overlay.transform.SetAsLastSibling();
+        return overlay;
+    }
+
+    // The object's rect on the screen (its world corners; UI is not rotated).
+    public static (Vector2 min, Vector2 max) ScreenRect(RectTransform t)
+    {
+        Vector2 a = t.TransformPoint(t.rect.min), b = t.TransformPoint(t.rect.max);
+        return (new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y)), new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y)));
+    }
+
     // ---------- finding objects ----------
 
     public static IEnumerable<GameObject> Roots() =>
         Resources.FindObjectsOfTypeAll<Transform>().Where(t => t != null && t.parent == null && !Engine.IsPrefab(t.gameObject)).Select(t => t.gameObject);
 
-    // The object at a hierarchy path ("Canvas/Menu/New Game") in the loaded scenes; an active one first.
+    // The object at a hierarchy path ("Canvas/Menu/New Game") in the loaded scenes; below the root, a segment
+    // NAME#N is the N-th child of that name (from 1) and NAME the first. Of roots with the name, an active one first.
     public static GameObject Find(string path)
     {
         var parts = path.Split('/');
         GameObject found = null;
         foreach (var root in Roots())
-            foreach (var go in Walk(root.transform, parts, 0))
-            {
-                if (go.activeInHierarchy) return go;
-                found ??= go;
-            }
+        {
+            var t = root.name == parts[0] ? root.transform : null;
+            for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
+            if (t == null) continue;
+            if (t.gameObject.activeInHierarchy) return t.gameObject;
+            found ??= t.gameObject;
+        }
         return found;
     }
 
-    static IEnumerable<GameObject> Walk(Transform t, string[] parts, int i)
+    static Transform Child(Transform t, string segment)
     {
-        if (t.name != parts[i]) yield break;
-        if (i == parts.Length - 1) { yield return t.gameObject; yield break; }
+        int n = 1, hash = segment.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(segment.Substring(hash + 1), out var k) && k > 0) { n = k; segment = segment.Substring(0, hash); }
         for (int c = 0; c < t.childCount; c++)
-            foreach (var go in Walk(t.GetChild(c), parts, i + 1)) yield return go;
+            if (t.GetChild(c).name == segment && --n == 0) return t.GetChild(c);
+        return null;
     }
 
-    public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    // The path Find takes back: a child after the first of its name gets #N.
+    public static string PathOf(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int n = 0;
+        for (int c = 0; c <= t.GetSiblingIndex(); c++) if (t.parent.GetChild(c).name == t.name) n++;
+        return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
+    }
 }
+
+// Host-only: the mark Kit.Cover puts on an overlay; Kit.Layout gives it its parent's whole rect.
+public class Overlay : MonoBehaviour { }

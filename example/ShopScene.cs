@@ -142,13 +142,16 @@ public static partial class Scenes
         Kit.Set(Crowd, ("PathsList", paths), ("HumanPrefabs", new[] { PasserPrefab, Passer("Passer Girl", false) }));
     }
 
-    // The tooltip under the HUD canvas and triggers on the HUD's bars and money.
+    // The tooltip under the HUD canvas (it follows the mouse and lets the pointer through) and triggers on the
+    // HUD's bars and money.
     static void BuildTooltips()
     {
         var tip = Kit.UI("Tooltip", GameCanvas, false);
-        var hook = Kit.Add<TooltipHook>(tip, ("HeaderFieldText", Kit.Text("Header", tip.transform)),
-            ("ContentFieldText", Kit.Text("Content", tip.transform)), ("LayoutElement", tip.AddComponent<LayoutElement>()),
-            ("CharacterWrapLimit", 80));
+        var header = Kit.Text("Header", tip.transform);
+        var content = Kit.Text("Content", tip.transform);
+        header.raycastTarget = content.raycastTarget = false;
+        var hook = Kit.Add<TooltipHook>(tip, ("HeaderFieldText", header), ("ContentFieldText", content),
+            ("LayoutElement", Kit.Set(tip.AddComponent<LayoutElement>(), "ignoreLayout", true)), ("CharacterWrapLimit", 80));
         Kit.Add<TooltipSystem>(Kit.Obj("Tooltip System"), ("tooltipHook", hook));
         foreach (var bar in new[] { "Hunger", "Water" })
             Kit.Add<TooltipTrigger>(Kit.Find("Canvas/HUD/" + bar), ("UseLocalization", true), ("HeaderKey", bar + "Header"), ("ContentKey", bar));

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.EventSystems: UIBehaviour, EventSystem, the pointer event data and the
-// pointer handler interfaces. The host raises pointer events by calling the handlers on an object.
+// pointer handler interfaces. The host raises pointer events by calling the handlers from the graphic
+// under the pointer up.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour

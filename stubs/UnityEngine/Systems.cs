@@ -56,20 +56,23 @@ namespace UnityEngine
             ["Submit"] = new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space }, ["Cancel"] = new[] { KeyCode.Escape },
         };
 
+        static float wheel;
+
         public static void SetKey(KeyCode key, bool isHeld) // host-only
         {
             if (isHeld && held.Add(key)) down.Add(key);
             else if (!isHeld && held.Remove(key)) up.Add(key);
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); }
+        public static void TurnWheel(float delta) => wheel = delta; // host-only: the wheel's turn in this frame
+        internal static void EndFrame() { down.Clear(); up.Clear(); wheel = 0; }
+        internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); wheel = 0; mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         static KeyCode[] Button(string name) => buttons.TryGetValue(name, out var k) ? k : throw new ArgumentException($"Input Button {name} is not setup.");
         public static bool GetButtonDown(string name) => Button(name).Any(GetKeyDown);
-        // The mouse does not move and its wheel does not turn: the host turns the view and clicks objects directly.
+        // The mouse does not move (the host turns the view directly); the wheel turns when the host turns it.
         public static float GetAxis(string name)
         {
             float Keys(KeyCode p, KeyCode p2, KeyCode n, KeyCode n2) => (GetKey(p) || GetKey(p2) ? 1f : 0f) - (GetKey(n) || GetKey(n2) ? 1f : 0f);
@@ -77,11 +80,12 @@ namespace UnityEngine
             {
                 case "Horizontal": return Keys(KeyCode.D, KeyCode.RightArrow, KeyCode.A, KeyCode.LeftArrow);
                 case "Vertical": return Keys(KeyCode.W, KeyCode.UpArrow, KeyCode.S, KeyCode.DownArrow);
-                case "Mouse ScrollWheel": case "Mouse X": case "Mouse Y": return 0f;
+                case "Mouse ScrollWheel": return wheel;
+                case "Mouse X": case "Mouse Y": return 0f;
                 default: throw new ArgumentException($"Input Axis {name} is not setup.");
             }
         }
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; set; } // setter host-only: the pointer's place on the screen
         public static bool anyKey => held.Count > 0;
     }
 

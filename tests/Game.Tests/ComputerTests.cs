@@ -73,11 +73,12 @@ public class ComputerTests : HostTest
         var screen = Screen();
         Assert.Contains("Cards/Goods Card(Clone)/Name: Chips", screen);
         Assert.Contains("Cards/Goods Card(Clone)/Price: Price: 5$", screen);
-        Assert.Contains("Cards/Goods Card(Clone)/Locked: Locked", screen);   // Candy needs a second star
+        Assert.Contains("Cards/Goods Card(Clone)#3/Locked: Locked", screen);   // Candy needs a second star
+        Do($"click {Goods}Catalog/Viewport/Cards/Goods Card(Clone)#3/Buy");
 
         FillCart(3);
         Assert.Contains(Goods + "Tabs/Cart/Text: Cart(2)", Screen());
-        Do($"click {Goods}Cart/Lines/Cart Line(Clone)/Remove", "wait 0.1");
+        Do($"click {Goods}Cart/Lines/Cart Line(Clone)#2/Remove", "wait 0.1");
         Assert.Contains(Goods + "Tabs/Cart/Text: Cart(1)", Screen());
         Assert.Contains(Goods + "Cart/Summary/Total: Total price: 30$", Screen());
         Do($"click {Goods}Cart/Purchase", "wait 0.3");
@@ -88,7 +89,7 @@ public class ComputerTests : HostTest
         NextDay();
         Do("wait 0.5");
         Assert.Equal("Chips", Scenes.DeliveryZone.GetComponentInChildren<BoxHook>().ItemInBox.Name);
-        Assert.Contains("Notification(Clone)/Text: Your order has arrived", Screen());
+        Assert.Contains("Notification(Clone)#2/Text: Your order has arrived", Screen());   // after "Game saved."
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Delivered", Screen());
         Assert.Empty(GoodsAppOrders.Instance.OrdersList);
     }
@@ -129,11 +130,10 @@ public class ComputerTests : HostTest
         Assert.Contains(UI + "Desktop/Icons/Bills/Icon Tooltip/Text: 3", Screen());
         Assert.Contains("Bill Card(Clone)/Header: Electricity", Screen());
 
-        var electricity = Scenes.Bills.ActiveBillsList[0];
-        Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
-        Assert.Equal(500 - 45, Scenes.Game.Money);
+        Do($"click {UI}Bills App/Window/Bills/Bill Card(Clone)#3/Pay", "wait 1.5");
+        Assert.Equal(500 - 50, Scenes.Game.Money);
         Assert.Equal(2, Scenes.Bills.ActiveBillsList.Count);
-        Assert.Equal(50, Scenes.Game.DebtValue);   // tax 0 and area 50 remain
+        Assert.Equal(45, Scenes.Game.DebtValue);   // electricity 45 and tax 0 remain
 
         Do($"click {UI}Bills App/Close", "wait 0.3");
         App("Bills");
@@ -271,7 +271,7 @@ public class ComputerTests : HostTest
         Do($"click {UI}Painter App/Rooms/Main Room");
         Assert.Contains(UI + "Painter App/Colours/Room: Room: Main", Screen());
         Assert.Contains(UI + "Painter App/Colours/Cards/Colour 1/Paint/Text: Used", Screen());
-        Do($"click {UI}Painter App/Colours/Cards/Colour 3/Paint");
+        Do($"click {UI}Painter App/Colours/Cards/Colour 4/Paint", $"click {UI}Painter App/Colours/Cards/Colour 3/Paint");   // 4 is locked
         Assert.Equal(500 - 150, Scenes.Game.Money);
         Assert.Equal(3, Scenes.Paint.MainRoomWallID);
         Assert.Equal((Color)new Color32(241, 196, 15, 255), Scenes.Paint.MainRoomMaterial.color);
@@ -319,7 +319,7 @@ public class ComputerTests : HostTest
         Assert.Contains(cards + "Markup 3/Not Available", Screen());
         Assert.Contains(cards + "CCTV/Buy/Text: 400$", Screen());
 
-        Do($"click {cards}CCTV/Buy", $"click {cards}Area Left/Buy");
+        Do($"click {cards}Area Right/Buy", $"click {cards}CCTV/Buy", $"click {cards}Area Left/Buy", $"click {cards}CCTV/Buy");
         Assert.Equal(10000 - 400 - 2000, Scenes.Game.Money);
         Assert.True(Find("Shop/Upgrades/CCTV").activeSelf);
         Assert.True(Find("Shop/Upgrades/Area Left/Garbage").activeSelf);

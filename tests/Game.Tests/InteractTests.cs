@@ -125,7 +125,7 @@ public class InteractTests : HostTest
         Assert.Equal("Chips", Slot(2).Name);
         Do("look Interior/Boxes/Soda", "press F", "wait 1.2");
         Assert.Equal("Soda", Slot(1).Name);
-        Do("press Alpha1", "hold G 1");
+        Do("scroll -1", "hold G 1");
         Assert.Null(Slot(1));
         var thrown = Object.FindObjectsOfType<BoxHook>().Where(b => b.ItemInBox == Item("Soda")).ToList();
         Assert.Single(thrown);
@@ -234,12 +234,12 @@ public class InteractTests : HostTest
         Do("wait 1");
         Assert.Contains("Canvas/Item Name: Wait: 7", Screen());
         Do("press E", "wait 1.2");
-        Assert.Contains(Note + "Wait until the day-skip countdown ends.", Screen());
+        Assert.Contains("Notification(Clone)#2/Text: Wait until the day-skip countdown ends.", Screen());   // after "Game saved."
         Assert.Equal(2, Gm.Day);
         Kit.Set(Find("Interior/Day Skip").GetComponent<DaySkipHook>(), "_timeRemaining", 0f);
         Gm.IsShopOpened = true;
         Do("wait 0.1", "press E", "wait 1.2");
-        Assert.Contains(Note + "Close the shop first.", Screen());
+        Assert.Contains("Notification(Clone)#3/Text: Close the shop first.", Screen());
         Assert.Equal(2, Gm.Day);
     }
 

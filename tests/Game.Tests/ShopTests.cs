@@ -253,6 +253,8 @@ public class ShopTests : HostTest
     {
         StartGame();
         Do("hover Canvas/HUD/" + bar, "wait 0.2");
+        var tip = Find("Canvas/Tooltip").transform.position;
+        Assert.True(tip == Find("Canvas/HUD/" + bar).transform.position && tip != Vector3.zero);   // at the pointer, on the bar
         Assert.Contains("Canvas/Tooltip/Header: " + header, Screen());
         Assert.Contains("Canvas/Tooltip/Content: " + content, Screen());
         Do("leave Canvas/HUD/" + bar);
