@@ -20,7 +20,7 @@ public static partial class Scenes
     public static BuildSystem Builder;             // "Build System" (with BuildManager)
     public static CrosshairController Crosshair;   // "Canvas/Crosshair"
     public static ElectricBoxHook ElectricBox;     // "Interior/Electric Box"
-    public static CashboxRepairHook Cashbox;       // "Interior/Cashbox" (with CashboxController; models "Broken"/"Repaired")
+    public static CashboxRepairHook Cashbox;       // on "Interior/Cashbox/Broken" (the cashbox has CashboxController and "Repaired")
     public static LightSwitchController LightSwitch; // "Interior/Light Switch"
     public static ShelfController Shelf;           // "Interior/Shelf"
     public static MessController Mess;             // "Mess Controller"
@@ -137,7 +137,7 @@ public static partial class Scenes
             GameObject prefab;
             if (item.Type == ItemType.Furniture)
             {
-                // The bought cashbox completes "Hire a teller" (08); the shop's own carries the repair's task (05).
+                // A cashbox completes "Hire a teller" (08) when a teller sits down at it, as the shop's own does.
                 prefab = item.Name == "Shelf" ? BuildShelf(null, Vector3.zero)
                     : item.Name == "Cashbox" ? Hook(BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f))), 8)
                     : BuildVending(null, Vector3.zero);
@@ -230,13 +230,16 @@ public static partial class Scenes
         var det = Body(Thing("Light Detector", root, new Vector3(0f, 2.5f, 2f), new Vector3(16f, 2f, 16f), "Ignore Raycast", true), true);
         Kit.Add<LightDetector>(det, ("LightSwitchController", LightSwitch));
 
-        // Cashbox: its repair hook answers first (the broken model shows) until the repair removes it; then the
-        // CashboxController on the same object answers (the repaired model shows).
+        // Cashbox: the broken model's repair hook (its collider around the cashbox's, its task "Repair the
+        // cashbox" 05) answers until the repair hides that model; then the cashbox's CashboxController answers
+        // (the repaired model shows), whose task hook completes "Hire a teller" (08) when a teller sits down.
         var cashbox = Thing("Cashbox", root, new Vector3(4f, 1f, 3f), new Vector3(0.8f, 0.6f, 0.6f));
-        Cashbox = Kit.Add<CashboxRepairHook>(cashbox, ("Name", "Broken Cashbox"), ("interactionButtons", InteractionButtons.Repair),
-            ("brokenVersionGO", Kit.Obj("Broken", cashbox)), ("repairedVersionGO", Kit.Obj("Repaired", cashbox, false)));
-        BuildCashbox(cashbox);
-        Hook(cashbox, 5);
+        var broken = Thing("Broken", cashbox.transform, cashbox.transform.position, new Vector3(0.9f, 0.7f, 0.7f));
+        Cashbox = Kit.Add<CashboxRepairHook>(broken, ("Name", "Broken Cashbox"), ("interactionButtons", InteractionButtons.Repair),
+            ("brokenVersionGO", broken), ("repairedVersionGO", Kit.Obj("Repaired", cashbox, false)));
+        Kit.Add<InfoPopupTrigger>(broken, ("InfoTheme", InfoTheme.Cashbox));
+        Hook(broken, 5);
+        Hook(BuildCashbox(cashbox), 8);
         Game.CashboxRepairHook = Cashbox;
 
         // Doors: the main door opens and closes the shop; the back door closes itself after 15 s;

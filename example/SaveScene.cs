@@ -38,9 +38,17 @@ public static partial class Scenes
     }
 
     // The project's Script Execution Order: the inventory starts (and picks its slot) before the welcome
-    // popup opens, so a save's inventory can be loaded into it. Static Elements loads before Game Elements.
+    // popup opens, so a save's inventory can be loaded into it; the pause menu reads Escape before the
+    // computer closes on it, so Escape at the computer closes only the computer; the player's ray looks
+    // after a crosshair hold completes, so it turns from a repaired cashbox's broken model to the cashbox
+    // before the model's repair hook is gone. Static Elements loads before Game Elements.
     [SceneBuilder(StaticElements, 40)]
-    static void ExecutionOrder() => Engine.SetExecutionOrder(typeof(InventoryController), -1);
+    static void ExecutionOrder()
+    {
+        Engine.SetExecutionOrder(typeof(InventoryController), -1);
+        Engine.SetExecutionOrder(typeof(PauseController), -1);
+        Engine.SetExecutionOrder(typeof(PlayerController), 1);
+    }
 
     // What SaveManager saves as objects (SaveMe): the items' prefabs as placed or thrown and their boxes.
     [SceneBuilder(GameElements, 42)]

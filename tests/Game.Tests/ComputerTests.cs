@@ -62,6 +62,7 @@ public class ComputerTests : HostTest
         Assert.False(Find("Computer UI").activeSelf);
         Do("look Computer", "press E", "wait 4.5", "press Escape");
         Assert.False(Scenes.Computer.IsComputerOn);
+        Assert.False(Scenes.Pause.IsGamePaused);
     }
 
     [Fact]
@@ -200,6 +201,7 @@ public class ComputerTests : HostTest
         Assert.Equal("Anna", Scenes.Game.CashboxTeller.TellerName);
         Assert.Equal(450, Scenes.Game.Money);
         Assert.Contains("Employee", Steamworks.SteamUserStats.UnlockedAchievements);
+        Assert.True(Scenes.Tasks.TasksData.TasksList[7].IsTaskCompleted);   // "Hire a teller"
         Assert.Contains(UI + "Hire App/Cards/Anna/Hire/Text: Dismiss", Screen());
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
         Assert.Null(Scenes.Game.CashboxTeller);

@@ -52,7 +52,7 @@ public class InteractTests : HostTest
         Assert.True(Gm.IsCashboxRepaired);
         Assert.False(Find("Interior/Cashbox/Broken").activeSelf);
         Assert.True(Find("Interior/Cashbox/Repaired").activeSelf);
-        Assert.Null(Find("Interior/Cashbox").GetComponent<CashboxRepairHook>());
+        Assert.Null(Find("Interior/Cashbox/Broken").GetComponent<CashboxRepairHook>());
         for (int i = 0; i < 3; i++) Scenes.Inventory.TryAddItem(Item("Candy"));
         Do("press F", "wait 1.2", "press Alpha1", "hold G 1", "look Interior/Garbage/Garbage 1", "press F", "wait 1.2");
         Assert.False(Has("Cashbox"));   // the refused hold is not completed by a later one

@@ -300,7 +300,7 @@ public class ShopTests : HostTest
         Assert.Contains("Components Loaded Successfully", log);
         Assert.NotNull(HireApp.Instance);
         Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
-        var teller = Scenes.Cashbox.GetComponentInChildren<TellerController>();
+        var teller = Gm.CashboxController.GetComponentInChildren<TellerController>();
         Assert.InRange(teller.GetComponent<Animator>().GetInteger("IdleID"), 1, 3);
         var dirt = Object.FindObjectOfType<MessController>().DirtyContainer;
         int before = dirt.childCount;
