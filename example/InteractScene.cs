@@ -264,14 +264,16 @@ public static partial class Scenes
 
         Shelf = BuildShelf(root, new Vector3(-4f, 0f, 2f)).GetComponent<ShelfController>();
 
-        // Boxes to unpack, each in its own spot (a box renames itself on Start).
+        // Boxes to unpack, each named after its item: the scene's own (DoNotSave keeps the name and leaves them out
+        // of Boxes.json); one taken is kept in Deletable.json and stays gone after a load.
         var boxes = Kit.Obj("Boxes", root).transform;
         string[] inBoxes = { "Chips", "Soda", "Cashbox" };
         for (int i = 0; i < inBoxes.Length; i++)
         {
-            var spot = Kit.Obj(inBoxes[i], boxes);
-            var b = Ids(Body(Thing("Box", spot.transform, new Vector3(1f + i * 1.5f, 0.25f, -2f), new Vector3(0.5f, 0.5f, 0.5f))), 5001);
-            Kit.Add<BoxHook>(b, ("interactionButtons", InteractionButtons.Take), ("ItemInBox", Kit.Data<Item>("Items/" + inBoxes[i])));
+            var b = Ids(Body(Thing(inBoxes[i], boxes, new Vector3(1f + i * 1.5f, 0.25f, -2f), new Vector3(0.5f, 0.5f, 0.5f))), 5001);
+            Kit.Add<BoxHook>(b, ("interactionButtons", InteractionButtons.Take), ("ItemInBox", Kit.Data<Item>("Items/" + inBoxes[i])),
+                ("DoNotSave", true));
+            Kit.Add<DeletableHook>(b, ("IsNeedToBeDeleted", true));
             Hook(b, 7);
         }
 

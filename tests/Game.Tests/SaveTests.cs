@@ -126,13 +126,11 @@ public class SaveTests : HostTest
     [Fact]
     public void ARemovedDeletableObjectStaysRemovedAfterAReload()
     {
-        StartGame();
+        Play();
         var all = Object.FindObjectsOfType<DeletableHook>().Where(d => d.IsNeedToBeDeleted).Select(d => d.name).ToList();
         Assert.Equal(all.Count, all.Distinct().Count());
-        var gone = Object.FindObjectsOfType<DeletableHook>().First(d => d.IsNeedToBeDeleted);
-        var name = gone.name;
-        gone.ChangeStatement(true);
-        Do("wait 0.1");
+        var name = "Chips";
+        Do("look Interior/Boxes/Chips", "press F", "wait 1.2");
         Assert.DoesNotContain(Object.FindObjectsOfType<DeletableHook>(), d => d.name == name);
         SaveFromPause();
 
