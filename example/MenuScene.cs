@@ -126,7 +126,7 @@ public static partial class Scenes
             ("vsyncToggle", Labeled(Kit.Toggle("VSync", graphics.transform, true), "VSync")),
             ("resolutionDropdown", Labeled(Kit.Dropdown("Resolution", graphics.transform,
                 "1280x720", "1536x864", "1440x900", "1366x768", "1600x900", "1920x1080", "2560x1440"), "Resolution")),
-            ("qualityDropdown", Labeled(Kit.Dropdown("Quality", graphics.transform, "Low", "Medium", "High", "Ultra"), "Quality")),
+            ("qualityDropdown", Labeled(Kit.Dropdown("Quality", graphics.transform, QualitySettings.names), "Quality")),
             ("backButton", MenuBtn("Back", content.transform)),
             ("settingsContentGO", content), ("settingsGO", main),
             ("gameSettingsGO", game), ("volumeSettingsGO", volume), ("graphicsSettingsGO", graphics),

@@ -26,7 +26,7 @@ public static partial class Scenes
         Kit.Text("Text", confirm.transform, "Are you sure you want to exit?");
         var yes = MenuBtn("Yes", confirm.transform);
         var no = MenuBtn("No", confirm.transform);
-        Settings(pause.transform);
+        Settings(pause.transform).MenuType = SettingsMenuType.InPauseMenu;
 
         var ctl = Kit.Obj("Pause Controller");
         ctl.AddComponent<AudioSource>().outputAudioMixerGroup = Kit.Blank<AudioMixerGroup>("SFX");

@@ -159,6 +159,7 @@ public class GameCoreTests : HostTest
             "set Canvas/Settings/Volume/SFX 0.5", "set Canvas/Settings/Volume/Music 0.01", "click Canvas/Settings/Back",
             "click Canvas/Settings/Main/Graphics", "set Canvas/Settings/Graphics/Fullscreen off", "set Canvas/Settings/Graphics/VSync off",
             "set Canvas/Settings/Graphics/Resolution 0", "set Canvas/Settings/Graphics/Quality 3");
+        Assert.Contains("Canvas/Settings/Graphics/Quality: [3: High]", Screen());
         Assert.Equal(-20f, Mixer("MasterVolume"), 3);
         Assert.Equal(-40f, Mixer("MusicVolume"), 3);
         Assert.Equal(0, QualitySettings.vSyncCount);
@@ -182,6 +183,9 @@ public class GameCoreTests : HostTest
         Assert.False(Find("Canvas/Settings/Graphics/VSync").GetComponent<Toggle>().isOn);
         Assert.Equal(3, QualitySettings.GetQualityLevel());
         Assert.Equal((1280, 720, false), (UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.fullScreen));
+        NewGame("Shop");
+        Do("wait 3.2");
+        Assert.Equal(3.5f, Scenes.Player.mouseSensitivity);   // the pause menu's settings set it at game start
     }
 
     static float Mixer(string name)
