@@ -2,8 +2,9 @@
 // Static Elements: the sky and day clock (TOD_Sky/TOD_Time), the shop with its 3D name sign and the
 // upgrade objects (UpgradesController), the street lamps and lit windows (StreetLightController).
 // Game Elements: GameManager, audio, the player (FirstPersonAIO) with the main camera, the HUD canvas
-// (UIController, notifications, tasks, info popup, day banner, FPS counter), the console, the crowd and
-// buyers controllers and the bills app. Other builders find what they need in the static fields below.
+// (UIController, notifications, tasks, info popup, day banner, FPS counter), the console and the inactive
+// test environment it shows, the crowd and buyers controllers and the bills app. Other builders find what
+// they need in the static fields below.
 using System.Linq;
 using Game;
 using Game.Data;
@@ -176,7 +177,7 @@ public static partial class Scenes
             ("InputData", Kit.Data<InputData>("InputData")), ("ItemsData", Kit.Data<ItemsData>("ItemsData")),
             ("ReviewerSystemData", Kit.Data<ReviewerSystemData>("ReviewerSystemData")),
             ("BillsApp", Bills), ("TODSky", Sky), ("TODTime", Clock), ("FPSGameObject", fps), ("FP", Player),
-            ("ShopName3DText", ShopSign), ("QuantumConsole", QConsole),
+            ("ShopName3DText", ShopSign), ("QuantumConsole", QConsole), ("TestEnvironment", Kit.Obj("Test Environment", (Transform)null, false)),
             ("Tellers", new[] { "Tellers/Anna", "Tellers/Mike", "Tellers/Olga" }.Select(Kit.Data<TellerData>).ToArray()),
             ("Task9", data[8]), ("Task10", data[9]), ("Task11", data[10]), ("Task12", data[11]),
             ("IsFirstStart", true), ("Money", 500L));

@@ -251,6 +251,8 @@ public class SaveTests : HostTest
         Assert.Equal((5, 5), (g.Day, Scenes.Sky.Cycle.Day));
         Do("console ShowFPSCommand 1");
         Assert.True(g.FPSGameObject.activeSelf);
+        Do("console TestEnvironmentMethod true");
+        Assert.True(g.TestEnvironment.activeSelf);
         Do("console ChangeLocalization ru");
         Assert.StartsWith("ru", g.CurrentLocalizationKey);
         Assert.Contains("scene loaded: Loading", Do("console LoadGame"));
