@@ -17,7 +17,8 @@ namespace UnityEngine
         public static event Action Resetting;               // host-only: raised at the end of Reset so stand-ins clear static state
         public static event Action FrameTick;               // host-only: raised every frame after Update/coroutines and before LateUpdate
 
-        // host-only: destroy everything (no callbacks), unload scenes, reset Time/Input/Random/Cursor/Screen/Quality/Application.
+        // host-only: destroy everything (no callbacks), unload scenes, reset Time/Input/Cursor/Screen/Quality/Application
+        // and seed Random from the clock, as the engine does at its start.
         public static void Reset()
         {
             foreach (var g in Runtime.objects) { g.destroyed = true; foreach (var c in g.comps) { c.destroyed = true; c.live = false; } }
@@ -25,7 +26,7 @@ namespace UnityEngine
             Runtime.objects.Clear(); Runtime.assets.Clear(); Runtime.behaviours.Clear(); Runtime.animations.Clear();
             Runtime.coroutines.Clear(); Runtime.invokes.Clear(); Runtime.pendingDestroy.Clear(); Runtime.errors.Clear();
             Runtime.building = null;
-            SceneManager.ResetState(); Time.ResetState(); Input.ResetState(); Random.InitState(0); Physics.ResetState();
+            SceneManager.ResetState(); Time.ResetState(); Input.ResetState(); Random.InitState((int)DateTime.Now.Ticks); Physics.ResetState();
             Cursor.ResetState(); Screen.ResetState(); QualitySettings.ResetState(); Application.ResetState();
             Resetting?.Invoke();
         }

@@ -1,4 +1,5 @@
 // Jobs M1, M2, M5, M6 and the rules they rest on, through the host's Menu and Loading scenes.
+using System.Linq;
 using Game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,7 @@ public class MenuTests : HostTest
         Assert.Contains("Canvas/Version: " + Application.version, before);
         Assert.DoesNotContain("Canvas/Menu/New Game", before);
         Assert.StartsWith("Menu Background", Find("Canvas/Background").GetComponent<Image>().sprite.name);
+        Assert.True(Enumerable.Range(0, 15).Select(_ => { Start(); return Find("Canvas/Background").GetComponent<Image>().sprite.name; }).Distinct().Count() > 1);   // not the same at each start
 
         Do("press Space");
         var after = Screen();
