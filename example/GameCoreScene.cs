@@ -84,6 +84,8 @@ public static partial class Scenes
             ("DefaultCursorTexture", Kit.Blank<Texture2D>("Cursor")), ("ClickableCursorTexture", Kit.Blank<Texture2D>("Cursor Hand")));
         Audio();
         GameAudio = Kit.Find("Audio").GetComponent<AudioController>();
+        GameAudio.OutsideAudioSource.clip = Kit.Blank<AudioClip>("Street");   // the street's sound, looping from the start
+        GameAudio.OutsideAudioSource.loop = true;
 
         var player = Kit.Obj("Player");
         player.transform.position = new Vector3(0f, 1f, 0f);

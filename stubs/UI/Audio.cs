@@ -34,6 +34,7 @@ namespace UnityEngine
         private float _volume = 1f;
 
         public AudioClip clip { get; set; }
+        public bool loop { get; set; }
         public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
@@ -42,6 +43,9 @@ namespace UnityEngine
         [field: NonSerialized] public float LastOneShotVolumeScale { get; private set; }
 
         public void Play() => LastPlayedClip = clip;
+
+        // Play On Awake (the engine's default): a source that wakes with a clip starts playing it.
+        void OnEnable() { if (clip != null) Play(); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {

@@ -267,6 +267,7 @@ public class ShopTests : HostTest
         StartGame();
         var audio = Scenes.GameAudio;
         Assert.StartsWith("Music", audio.MusicAudioSource.LastPlayedClip.name);
+        Assert.True(audio.OutsideAudioSource.loop && audio.OutsideAudioSource.LastPlayedClip != null);
         Do("wait 3.5");
         Assert.Equal(SoundZone.Shop, Gm.PlayerSoundZone);
         Assert.Equal(audio.MusicSettngs.VolumeIN, audio.MusicAudioSource.volume, 3);
