@@ -74,12 +74,15 @@ public static partial class Scenes
 
     static void BuildVisitors()
     {
-        // The looping walk and idle clips the AI graph plays.
+        // The walk and idle clips the AI graph plays, looping: set on their states, which take a clip's wrap
+        // mode only when it is added.
         void Clips(GameObject go, params (float, string)[] walkEvents)
         {
-            Kit.Clip(go, "Walk", 1f, walkEvents).wrapMode = WrapMode.Loop;
-            Kit.Clip(go, "Idle", 1f).wrapMode = WrapMode.Loop;
-            go.GetComponent<Animation>().playAutomatically = false;
+            Kit.Clip(go, "Walk", 1f, walkEvents);
+            Kit.Clip(go, "Idle", 1f);
+            var anim = go.GetComponent<Animation>();
+            anim["Walk"].wrapMode = anim["Idle"].wrapMode = WrapMode.Loop;
+            anim.playAutomatically = false;
         }
         GameObject Buyer(string name, BuyerType type)
         {

@@ -308,7 +308,7 @@ public class ShopTests : HostTest
         Open();
         var buyer = Live("Buyer")[0];
         UnityEngine.Random.InitState(1);
-        Do("wait 8");
+        Do("wait 3");   // still on his way to the shelf: the looping walk rolls once he is in
         Assert.Equal(SoundZone.Shop, buyer.GetComponent<BuyerController>().BuyerZone);
         Assert.True((bool)typeof(BuyerController).GetField("_isDirtySpawned", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(buyer.GetComponent<BuyerController>()));
         buyer.GetComponent<BuyerController>().SpawnDirty();
