@@ -199,7 +199,7 @@ public static partial class Scenes
         Kit.Add<BillCardInitializer>(card,
             ("cardCanvasGroup", card.AddComponent<CanvasGroup>()), ("invoiceText", Kit.Text("Invoice", card.transform)),
             ("headerText", Kit.Text("Header", card.transform)), ("costText", Kit.Text("Cost", card.transform)),
-            ("daysLeftText", Kit.Text("Days Left", card.transform)), ("expiredText", Kit.Text("Expired", card.transform)),
+            ("daysLeftText", Kit.Text("Days Left", card.transform)), ("expiredText", Kit.Text("Expired", card.transform, "Expired")),
             ("payButton", Kit.Btn("Pay", card.transform, "Pay")));
         return Kit.Add<BillsApp>(app,
             ("iconTooltip", tip), ("iconTooltipText", Kit.Text("Text", tip.transform)),

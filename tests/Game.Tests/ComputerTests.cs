@@ -177,6 +177,7 @@ public class ComputerTests : HostTest
         int debt = Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost);   // the doubled cost is owed
         Assert.Equal(debt, Scenes.Game.DebtValue);
         Assert.Contains($"Bills App/Window/Expired: Expired invoices: {debt:N0}$", Screen());
+        Assert.Contains("Bill Card(Clone)/Expired: Expired", Screen());
         for (int d = 0; d < 3; d++) NextDay();
         Assert.Equal(90, electricity.Bill.Cost);
 
