@@ -85,8 +85,10 @@ public static partial class Scenes
     {
         var w = existing ?? Kit.UI(name, ComputerUI);
         if (existing != null) w.transform.SetParent(ComputerUI, false);
+        // A window keeps its own place (where it is dragged): it opens on the screen's left, clear of the desktop.
         ((RectTransform)w.transform).sizeDelta = new Vector2(1000, 700);
-        w.AddComponent<LayoutElement>().ignoreLayout = true;   // a window keeps its place where it is dragged
+        ((RectTransform)w.transform).anchoredPosition = new Vector2(-460, 0);
+        w.AddComponent<LayoutElement>().ignoreLayout = true;
         Kit.Text("Title", w.transform, title);
         var close = Kit.Btn("Close", w.transform, "X");
         w.AddComponent<CompDragWindow>();
