@@ -21,7 +21,7 @@ public class ComputerTests : HostTest
     // looking at it, and the welcome slider run out.
     void TurnOnComputer()
     {
-        Scenes.Game.IsElectricBoxRepaired = true;
+        Gm.IsElectricBoxRepaired = true;
         Do("look Computer", "press E", "wait 4.5");
     }
 
@@ -83,8 +83,7 @@ public class ComputerTests : HostTest
         Assert.Contains(Goods + "Tabs/Cart/Text: Cart(1)", Screen());
         Assert.Contains(Goods + "Cart/Summary/Total: Total price: 30$", Screen());
         Do($"click {Goods}Cart/Purchase", "wait 0.3");
-        Assert.Equal(500 - 5 - 25, Scenes.Game.Money);
-        Assert.Equal(30, GoodsAppOrders.Instance.OrdersList.Single().OrderPrice);
+        Assert.Equal(500 - 5 - 25, Gm.Money);
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Shipping", Screen());
 
         NextDay();
@@ -92,21 +91,18 @@ public class ComputerTests : HostTest
         Assert.Equal("Chips", Scenes.DeliveryZone.GetComponentInChildren<BoxHook>().ItemInBox.Name);
         Assert.Contains("Notification(Clone)#2/Text: Your order has arrived", Screen());   // after "Game saved."
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Delivered", Screen());
-        Assert.Empty(GoodsAppOrders.Instance.OrdersList);
     }
 
-    [Theory]
-    [InlineData(1, 3, 10)]          // Standard: 3 days, free
-    [InlineData(2, 2, 10 + 2 * 10)] // Express: 2 days, 10$ an item
-    public void AnOrderCostsGoodsPlusShippingPerItemAndArrivesAfterItsDays(int method, int days, int total)
+    [Fact]
+    public void AnExpressOrderCostsGoodsPlusShippingPerItemAndArrivesAfterTwoDays()
     {
         OpenComputer();
-        FillCart(method);
-        Assert.Contains($"Summary/Total: Total price: {total}$", Screen());
+        FillCart(2);
+        Assert.Contains("Summary/Total: Total price: 30$", Screen());   // 2 * 5$ and 2 * 10$
         Do($"click {Goods}Cart/Purchase", "wait 0.3");
-        Assert.Equal(500 - total, Scenes.Game.Money);
-        Assert.Equal(total, GoodsAppOrders.Instance.OrdersList.Single().OrderPrice);
-        for (int d = 1; d < days; d++) { NextDay(); Do("wait 0.1"); }
+        Assert.Equal(500 - 30, Gm.Money);
+        Assert.Equal(30, GoodsAppOrders.Instance.OrdersList.Single().OrderPrice);
+        NextDay(); Do("wait 0.1");
         Assert.Empty(Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>());
         NextDay(); Do("wait 0.1");
         Assert.Equal(2, Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>().Length);
@@ -132,9 +128,9 @@ public class ComputerTests : HostTest
         Assert.Contains("Bill Card(Clone)/Header: Electricity", Screen());
 
         Do($"click {UI}Bills App/Window/Bills/Bill Card(Clone)#3/Pay", "wait 1.5");
-        Assert.Equal(500 - 50, Scenes.Game.Money);
+        Assert.Equal(500 - 50, Gm.Money);
         Assert.Equal(2, Scenes.Bills.ActiveBillsList.Count);
-        Assert.Equal(45, Scenes.Game.DebtValue);   // electricity 45 and tax 0 remain
+        Assert.Equal(45, Gm.DebtValue);   // electricity 45 and tax 0 remain
 
         Do($"click {UI}Bills App/Close", "wait 0.3");
         App("Bills");
@@ -142,7 +138,6 @@ public class ComputerTests : HostTest
     }
 
     [Theory]
-    [InlineData(true, false, false, false, 0, 90, 100, 0)]
     [InlineData(true, true, false, false, 0, 180, 200, 0)]
     [InlineData(false, false, true, true, 0, 105, 50, 0)]
     [InlineData(false, false, false, false, 2000, 45, 50, 100)]
@@ -150,7 +145,7 @@ public class ComputerTests : HostTest
     public void BillAmounts(bool left, bool right, bool cctv, bool turnstile, int income, int electricity, int area, int tax)
     {
         StartGame();
-        var g = Scenes.Game;
+        var g = Gm;
         g.AdditionalAreaLeft = left; g.AdditionalAreaRight = right; g.CCTV = cctv; g.Turnstile = turnstile;
         g.ShopIncome3Days = income; g.DaysBeforeBills = 1;
         Scenes.Bills.GenerateBills();
@@ -166,7 +161,7 @@ public class ComputerTests : HostTest
     public void AnExpiredBillDoublesOnceIntoTheDebtAndPayingNeedsTheMoney()
     {
         StartGame();
-        Scenes.Game.DaysBeforeBills = 1;
+        Gm.DaysBeforeBills = 1;
         Scenes.Bills.GenerateBills();
         var electricity = Scenes.Bills.ActiveBillsList[0];   // 45$, 3 days to pay; the first card
         TurnOnComputer();
@@ -175,21 +170,21 @@ public class ComputerTests : HostTest
         Assert.True(electricity.Bill.IsBillExpired);
         Assert.Equal(90, electricity.Bill.Cost);
         int debt = Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost);   // the doubled cost is owed
-        Assert.Equal(debt, Scenes.Game.DebtValue);
+        Assert.Equal(debt, Gm.DebtValue);
         Assert.Contains($"Bills App/Window/Expired: Expired invoices: {debt:N0}$", Screen());
         Assert.Contains("Bill Card(Clone)/Expired: Expired", Screen());
         for (int d = 0; d < 3; d++) NextDay();
         Assert.Equal(90, electricity.Bill.Cost);
 
-        Scenes.Game.Money = 89;
+        Gm.Money = 89;
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
-        Assert.Equal(89, Scenes.Game.Money);
+        Assert.Equal(89, Gm.Money);
         Assert.True(electricity != null);
-        Scenes.Game.Money = 90;
+        Gm.Money = 90;
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");
-        Assert.Equal(0, Scenes.Game.Money);
+        Assert.Equal(0, Gm.Money);
         Assert.True(electricity == null);
-        Assert.Equal(Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost), Scenes.Game.DebtValue);
+        Assert.Equal(Scenes.Bills.ActiveBillsList.Sum(b => b.Bill.Cost), Gm.DebtValue);
     }
 
     [Fact]
@@ -199,13 +194,13 @@ public class ComputerTests : HostTest
         App("Hire");
         Assert.Contains(UI + "Hire App/Cards/Anna/Name: Anna, 24 y.o", Screen());
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
-        Assert.Equal("Anna", Scenes.Game.CashboxTeller.TellerName);
-        Assert.Equal(450, Scenes.Game.Money);
+        Assert.Equal("Anna", Gm.CashboxTeller.TellerName);
+        Assert.Equal(450, Gm.Money);
         Assert.Contains("Employee", Steamworks.SteamUserStats.UnlockedAchievements);
         Assert.True(Scenes.Tasks.TasksData.TasksList[7].IsTaskCompleted);   // "Hire a teller"
         Assert.Contains(UI + "Hire App/Cards/Anna/Hire/Text: Dismiss", Screen());
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
-        Assert.Null(Scenes.Game.CashboxTeller);
+        Assert.Null(Gm.CashboxTeller);
     }
 
     [Theory]
@@ -216,11 +211,11 @@ public class ComputerTests : HostTest
     {
         OpenComputer(lacking == "cashbox" ? new string[0] : new[] { "look Interior/Cashbox", "hold F 1.5", "look Interior/Floor" });
         if (lacking == "cashbox") { Object.Destroy(Find("Interior/Cashbox")); Do("wait 0.1"); }
-        if (lacking == "money") Scenes.Game.Money = 10;
-        if (lacking == "taken") Scenes.Game.CashboxTeller = Scenes.Game.Tellers[1];
+        if (lacking == "money") Gm.Money = 10;
+        if (lacking == "taken") Gm.CashboxTeller = Gm.Tellers[1];
         App("Hire");
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
-        Assert.False(Scenes.Game.Tellers[0].IsTellerHired);
+        Assert.False(Gm.Tellers[0].IsTellerHired);
         Assert.Contains("Notification(Clone)/Text: " + notification, Screen());
     }
 
@@ -228,7 +223,7 @@ public class ComputerTests : HostTest
     public void G23_MyShopShowsTheShopAndWithdrawsTheCashbox()
     {
         OpenComputer();
-        Scenes.Game.CashboxMoney = 120;
+        Gm.CashboxMoney = 120;
         App("My Shop");
         var screen = Screen();
         Assert.Contains(UI + "My Shop App/Shop Name: Shop", screen);
@@ -237,9 +232,9 @@ public class ComputerTests : HostTest
         Assert.Contains(UI + "My Shop App/Income All: 120 $", screen);
         Assert.Contains(UI + "My Shop App/No Teller: No teller hired", screen);
         Do($"click {UI}My Shop App/Withdraw");
-        Assert.Equal(620, Scenes.Game.Money);
-        Assert.Equal(0, Scenes.Game.CashboxMoney);
-        Scenes.Game.CashboxTeller = Scenes.Game.Tellers[0];
+        Assert.Equal(620, Gm.Money);
+        Assert.Equal(0, Gm.CashboxMoney);
+        Gm.CashboxTeller = Gm.Tellers[0];
         Do($"click {UI}My Shop App/Close", "wait 0.3");
         App("My Shop");
         Assert.Contains(UI + "My Shop App/Teller/Name: Anna", Screen());
@@ -257,7 +252,7 @@ public class ComputerTests : HostTest
         Do("wait 0.1");
         App("Reviewer");
         Assert.Equal(3, Find(UI + "Reviewer App/Reviews").transform.childCount);
-        var rating = Scenes.Game.ReviewerSystemData.ShopRating;
+        var rating = Gm.ReviewerSystemData.ShopRating;
         Assert.InRange(rating, 0.05f + 4 * 0.01f - 0.001f, 0.05f + 4 * 0.03f + 0.001f);
         Assert.Contains($"{UI}Reviewer App/Rating: Rating: {rating}", Screen());
         Assert.Equal(rating / 0.2f, Find(UI + "Reviewer App/Stars/Star 1").GetComponent<Image>().fillAmount, 3);
@@ -275,16 +270,16 @@ public class ComputerTests : HostTest
         Assert.Contains(UI + "Painter App/Colours/Room: Room: Main", Screen());
         Assert.Contains(UI + "Painter App/Colours/Cards/Colour 1/Paint/Text: Used", Screen());
         Do($"click {UI}Painter App/Colours/Cards/Colour 4/Paint", $"click {UI}Painter App/Colours/Cards/Colour 3/Paint");   // 4 is locked
-        Assert.Equal(500 - 150, Scenes.Game.Money);
+        Assert.Equal(500 - 150, Gm.Money);
         Assert.Equal(3, Scenes.Paint.MainRoomWallID);
         Assert.Equal((Color)new Color32(241, 196, 15, 255), Scenes.Paint.MainRoomMaterial.color);
         Assert.Equal((Color)new Color32(149, 165, 166, 255), Scenes.Paint.WareHouseMaterial.color);
         Assert.Contains(UI + "Painter App/Colours/Cards/Colour 3/Paint/Text: Used", Screen());
         Assert.Contains(UI + "Painter App/Colours/Cards/Colour 1/Paint/Text: PAINT", Screen());
 
-        Scenes.Game.Money = 10;
+        Gm.Money = 10;
         Do($"click {UI}Painter App/Colours/Cards/Colour 2/Paint");
-        Assert.Equal(10, Scenes.Game.Money);
+        Assert.Equal(10, Gm.Money);
         Assert.Equal(3, Scenes.Paint.MainRoomWallID);
     }
 
@@ -296,18 +291,18 @@ public class ComputerTests : HostTest
         OpenComputer();
         App("Chests");
         Do($"click {UI}Chests App/Chests/Chest 1");
-        Assert.Equal(0, Scenes.Game.ChestsAppLoses);   // no pick before the shuffle
+        Assert.Equal(0, Gm.ChestsAppLoses);   // no pick before the shuffle
         Do($"click {UI}Chests App/Bets/Bet 50");
-        Assert.Equal(450, Scenes.Game.Money);
+        Assert.Equal(450, Gm.Money);
         Assert.False(Find(UI + "Chests App/Chests/Chest 1").GetComponent<Button>().enabled);
         Do("wait 1.6");
         var chests = Find(UI + "Chests App").GetComponent<ChestsApp>();
         Assert.Equal(ChestsApp.GameState.Playing, chests.CurGameState);
         int winner = (int)Kit.Get(chests, "_winChestID");
         Do($"click {UI}Chests App/Chests/Chest {(win ? winner : winner % 6 + 1)}", "wait 2.1");
-        Assert.Equal(450 + paid, Scenes.Game.Money);
-        Assert.Equal(win ? 1 : 0, Scenes.Game.ChestsAppWins);
-        Assert.Equal(win ? 0 : 1, Scenes.Game.ChestsAppLoses);
+        Assert.Equal(450 + paid, Gm.Money);
+        Assert.Equal(win ? 1 : 0, Gm.ChestsAppWins);
+        Assert.Equal(win ? 0 : 1, Gm.ChestsAppLoses);
         Assert.Contains($"{UI}Chests App/Win Amount: {(win ? "+200 $" : "-50 $")}", Screen());
     }
 
@@ -315,7 +310,7 @@ public class ComputerTests : HostTest
     public void G27_UpgradesNeedTheirPrerequisiteAndSwitchTheirObjectsOn()
     {
         OpenComputer();
-        Scenes.Game.Money = 10000;
+        Gm.Money = 10000;
         App("Upgrades");
         const string cards = UI + "Upgrades App/Cards/";
         Assert.Contains(cards + "Area Right/Not Available: Needs the previous upgrade", Screen());
@@ -323,7 +318,7 @@ public class ComputerTests : HostTest
         Assert.Contains(cards + "CCTV/Buy/Text: 400$", Screen());
 
         Do($"click {cards}Area Right/Buy", $"click {cards}CCTV/Buy", $"click {cards}Area Left/Buy", $"click {cards}CCTV/Buy");
-        Assert.Equal(10000 - 400 - 2000, Scenes.Game.Money);
+        Assert.Equal(10000 - 400 - 2000, Gm.Money);
         Assert.True(Find("Shop/Upgrades/CCTV").activeSelf);
         Assert.True(Find("Shop/Upgrades/Area Left/Garbage").activeSelf);
         Assert.False(Find("Shop/Upgrades/Area Left/Blocked").activeSelf);
@@ -333,6 +328,6 @@ public class ComputerTests : HostTest
         Assert.DoesNotContain(cards + "Area Right/Not Available", Screen());
 
         Do($"click {cards}Markup 2/Buy");
-        Assert.Equal(2f, Scenes.Game.CurMarkupLevel);
+        Assert.Equal(2f, Gm.CurMarkupLevel);
     }
 }

@@ -26,9 +26,9 @@ public class GameCoreTests : HostTest
         Assert.Contains("Canvas/Info Popup/Scroll/Header: Welcome to your shop!", screen);
         Assert.Contains("Canvas/Tasks/Task: Repair the electric box", screen);
         Assert.True(Scenes.Player.controllerPauseState);
-        Assert.False(Scenes.Game.IsFirstStart);
+        Assert.False(Gm.IsFirstStart);
 
-        Scenes.Game.Money = 1234;
+        Gm.Money = 1234;
         Do("wait 0.1");
         Assert.Contains("Canvas/HUD/Money: 1,234 $", Screen());
         Assert.Empty(Engine.Errors);
@@ -47,20 +47,6 @@ public class GameCoreTests : HostTest
         Assert.All(tasks, t => Assert.False(t.IsTaskCompleted));
     }
 
-    [Theory]
-    [InlineData("AdditionalAreaLeft", "Shop/Upgrades/Area Left/Garbage", "Shop/Upgrades/Area Left/Blocked", 1.5f)]
-    [InlineData("CCTV", "Shop/Upgrades/CCTV", null, 1.5f)]
-    [InlineData("MarkupLevelThree", null, null, 2.5f)]
-    public void BoughtUpgradesAreAppliedAtStart(string upgrade, string shown, string hidden, float markup)
-    {
-        StartGame();
-        Kit.Set(Scenes.Game, upgrade, true);
-        Scenes.Upgrades.EnableUpgrades();
-        if (shown != null) Assert.True(Find(shown).activeSelf);
-        if (hidden != null) Assert.False(Find(hidden).activeSelf);
-        Assert.Equal(markup, Scenes.Game.CurMarkupLevel);
-    }
-
     [Fact]
     public void G2_MinutesDrainTheBarsAndMidnightStartsANewDay()
     {
@@ -71,7 +57,7 @@ public class GameCoreTests : HostTest
         Assert.Contains("Canvas/HUD/Hunger: [99.64]", screen);
         Assert.Contains("Canvas/HUD/Water: [99.64]", screen);
 
-        Scenes.Game.ShopIncomeDay = 70;
+        Gm.ShopIncomeDay = 70;
         Scenes.Sky.Cycle.Hour = 23.99f;
         var log = Do("wait 1");
         screen = Screen();
@@ -80,8 +66,8 @@ public class GameCoreTests : HostTest
         Assert.Contains(Note + "Game saved.", screen);
         Assert.Contains("Game Saved", log);
         Assert.Equal(2, ES3.Load<int>("Day", "GameData.json"));
-        Assert.Equal(2, Scenes.Game.DaysBeforeBills);
-        Assert.Equal(0, Scenes.Game.ShopIncomeDay);
+        Assert.Equal(2, Gm.DaysBeforeBills);
+        Assert.Equal(0, Gm.ShopIncomeDay);
         Do("wait 14");
         Assert.DoesNotContain("Game saved.", Screen());
     }
@@ -115,8 +101,8 @@ public class GameCoreTests : HostTest
     {
         Play();
         float walk = Scenes.Player.walkSpeed;
-        Scenes.Game.HungerValue = hunger;
-        Scenes.Game.WaterValue = water;
+        Gm.HungerValue = hunger;
+        Gm.WaterValue = water;
         Do("wait 1");
         var low = hunger < water ? Scenes.HUD.HungerSlider : Scenes.HUD.WaterSlider;
         Assert.Equal(red ? ConstValues.REDColor : ConstValues.WHITEColor, FillColor(low));
@@ -124,7 +110,7 @@ public class GameCoreTests : HostTest
         Assert.Equal(canSprint, Scenes.Player.canJump);
         Assert.Equal(slowed ? walk / 2 : walk, Scenes.Player.walkSpeed);
 
-        Scenes.Game.HungerValue = Scenes.Game.WaterValue = 50f;
+        Gm.HungerValue = Gm.WaterValue = 50f;
         Do("wait 1");
         Assert.Equal(ConstValues.WHITEColor, FillColor(low));
         Assert.True(Scenes.Player.canSprint);
@@ -138,14 +124,14 @@ public class GameCoreTests : HostTest
     public void SprintingDoublesTheDrainWhileSprintIsAllowed(float start, float perMinute)
     {
         Play();
-        Scenes.Game.HungerValue = Scenes.Game.WaterValue = start;
+        Gm.HungerValue = Gm.WaterValue = start;
         Do("wait 1");
-        float before = Scenes.Game.HungerValue;
+        float before = Gm.HungerValue;
         int minute = (int)Scenes.Sky.Cycle.Minute;
         Do("hold LeftShift 4");
         int minutes = ((int)Scenes.Sky.Cycle.Minute - minute + 60) % 60;
-        Assert.Equal(before - minutes * perMinute, Scenes.Game.HungerValue, 3);
-        Assert.Equal(Scenes.Game.HungerValue, Scenes.Game.WaterValue, 3);
+        Assert.Equal(before - minutes * perMinute, Gm.HungerValue, 3);
+        Assert.Equal(Gm.HungerValue, Gm.WaterValue, 3);
     }
 
     [Fact]

@@ -25,10 +25,12 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G4_G5_HoldingRepairsTheElectricBoxAfterTheRing()
+    public void G4_G5_HoldingRepairsTheElectricBoxAfterTheRing_LookingAwayInterrupts()
     {
         Play();
-        Do("look Interior/Electric Box", "press F", "wait 0.5");
+        Do("look Interior/Electric Box", "press F", "wait 0.4", "look Interior/Lamps/Lamp 1", "wait 0.2", "look Interior/Electric Box", "wait 1.5");
+        Assert.False(Gm.IsElectricBoxRepaired);
+        Do("press F", "wait 0.5");
         Assert.False(Gm.IsElectricBoxRepaired);
         Do("wait 0.7");
         Assert.True(Gm.IsElectricBoxRepaired);
@@ -37,15 +39,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void AHoldInterruptedByLookingAwayDoesNothing()
-    {
-        Play();
-        Do("look Interior/Electric Box", "press F", "wait 0.4", "look Interior/Lamps/Lamp 1", "wait 0.2", "look Interior/Electric Box", "wait 1.5");
-        Assert.False(Gm.IsElectricBoxRepaired);
-    }
-
-    [Fact]
-    public void G6_CashboxRepairSwapsModelsThenItCanBeTaken()
+    public void G6_CashboxRepairSwapsModelsThenItCanBeTakenWhileTheShopIsClosed()
     {
         Play();
         Do("look Interior/Cashbox", "press F", "wait 1.2");
@@ -53,24 +47,16 @@ public class InteractTests : HostTest
         Assert.False(Find("Interior/Cashbox/Broken").activeSelf);
         Assert.True(Find("Interior/Cashbox/Repaired").activeSelf);
         Assert.Null(Find("Interior/Cashbox/Broken").GetComponent<CashboxRepairHook>());
+        Gm.IsShopOpened = true;
+        Do("press F", "wait 1.2");
+        Assert.Contains(Note + "Close the shop first.", Screen());
+        Gm.IsShopOpened = false;
         for (int i = 0; i < 3; i++) Scenes.Inventory.TryAddItem(Item("Candy"));
         Do("press F", "wait 1.2", "press Alpha1", "hold G 1", "look Interior/Garbage/Garbage 1", "press F", "wait 1.2");
         Assert.False(Has("Cashbox"));   // the refused hold is not completed by a later one
         Do("look Interior/Cashbox", "press F", "wait 1.2");
         Assert.True(Has("Cashbox"));
         Assert.Null(Find("Interior/Cashbox"));
-    }
-
-    [Fact]
-    public void TheCashboxIsNotTakenWhileTheShopIsOpen()
-    {
-        Play();
-        Do("look Interior/Cashbox", "press F", "wait 1.2");
-        Gm.IsShopOpened = true;
-        Do("press F", "wait 1.2");
-        Assert.Contains(Note + "Close the shop first.", Screen());
-        Assert.False(Has("Cashbox"));
-        Assert.NotNull(Find("Interior/Cashbox"));
     }
 
     [Theory]
@@ -118,7 +104,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G13_ItemsComeInSlotsAreSelectedAndThrowingSpawnsTheBox()
+    public void G13_ItemsComeInSlotsAreSelectedThrowingSpawnsTheBoxAndEatingFillsTheBarTo100()
     {
         Play();
         Do("look Interior/Boxes/Chips", "press F", "wait 1.2");
@@ -127,8 +113,11 @@ public class InteractTests : HostTest
         Assert.Equal("Soda", Slot(1).Name);
         Do("scroll -1", "hold G 1");
         Assert.Null(Slot(1));
-        var thrown = Object.FindObjectsOfType<BoxHook>().Where(b => b.ItemInBox == Item("Soda")).ToList();
-        Assert.Single(thrown);
+        Assert.Single(Object.FindObjectsOfType<BoxHook>(), b => b.ItemInBox == Item("Soda"));
+        Gm.HungerValue = 90f;
+        Do("look Interior/Fridge/Sandwich", "press F", "press Q");
+        Assert.Equal(100f, Gm.HungerValue);
+        Assert.False(Has("Sandwich"));
     }
 
     [Theory]
@@ -145,10 +134,20 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G14_PlacingPreviewsRotatesAndStocksTheShelf()
+    public void G14_PlacingPreviewsRotatesAndStocksTheShelf_RedOffItsLayerAndCancels()
     {
         Play();
-        Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Interior/Shelf/Shelf Trigger", "press R", "wait 0.1");
+        Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Interior/Electric Box", "press R", "wait 0.1");
+        Assert.Equal("Preview Bad", Object.FindObjectOfType<Preview>().GetComponent<MeshRenderer>().sharedMaterial.name);
+        Do("press Mouse0");
+        Assert.True(Scenes.Builder.isBuilding);
+        Do("press Mouse1");
+        Assert.False(Scenes.Builder.isBuilding);
+        Assert.Null(Object.FindObjectOfType<Preview>());
+        Assert.Equal("Chips", Slot(2).Name);
+        Do("press R", "press Alpha1");
+        Assert.False(Scenes.Builder.isBuilding);
+        Do("press Alpha2", "look Interior/Shelf/Shelf Trigger", "press R", "wait 0.1");
         Assert.True(Scenes.Builder.isBuilding);
         var preview = Object.FindObjectOfType<Preview>();
         Assert.Equal("Preview Good", preview.GetComponent<MeshRenderer>().sharedMaterial.name);
@@ -158,23 +157,6 @@ public class InteractTests : HostTest
         Assert.Contains("Item added on shelf", log);
         Assert.Single(Scenes.Shelf.ShelfItems);
         Assert.Null(Slot(2));
-        Assert.False(Scenes.Builder.isBuilding);
-    }
-
-    [Fact]
-    public void ThePreviewIsRedOffItsLayerAndCancels()
-    {
-        Play();
-        Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Interior/Electric Box", "press R", "wait 0.1");
-        var preview = Object.FindObjectOfType<Preview>();
-        Assert.Equal("Preview Bad", preview.GetComponent<MeshRenderer>().sharedMaterial.name);
-        Do("press Mouse0");
-        Assert.True(Scenes.Builder.isBuilding);
-        Do("press Mouse1");
-        Assert.False(Scenes.Builder.isBuilding);
-        Assert.Null(Object.FindObjectOfType<Preview>());
-        Assert.Equal("Chips", Slot(2).Name);
-        Do("press R", "press Alpha1");
         Assert.False(Scenes.Builder.isBuilding);
     }
 
@@ -258,16 +240,6 @@ public class InteractTests : HostTest
         Do("wait 0.1");
         Assert.True(second == null);
         Assert.True(Has("Vending Machine"));
-    }
-
-    [Fact]
-    public void EatingRaisesTheBarsNoHigherThan100()
-    {
-        Play();
-        Gm.HungerValue = 90f;
-        Do("look Interior/Fridge/Sandwich", "press F", "press Q");
-        Assert.Equal(100f, Gm.HungerValue);
-        Assert.False(Has("Sandwich"));
     }
 
     [Fact]

@@ -23,18 +23,16 @@ public class MenuTests : HostTest
         Assert.DoesNotContain("Press any key", after);
         Assert.Contains("Canvas/Menu/New Game/Text: New Game", after);
         Assert.Contains("Canvas/Menu/Load/Text: Load (off)", after);
+        Assert.False(Find("Canvas/Menu/Load").GetComponent<MenuButtonHook>().enabled);
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void LoadIsUsableOnlyWithASave(bool saved)
+    [Fact]
+    public void LoadIsUsableWithASave()
     {
-        if (saved) SaveFile("GameData.json");
+        SaveFile("GameData.json");
         Start();
-        var load = Find("Canvas/Menu/Load");
-        Assert.Equal(saved, load.GetComponent<Button>().interactable);
-        Assert.Equal(saved, load.GetComponent<MenuButtonHook>().enabled);
+        Assert.True(Find("Canvas/Menu/Load").GetComponent<Button>().interactable);
+        Assert.True(Find("Canvas/Menu/Load").GetComponent<MenuButtonHook>().enabled);
     }
 
     [Fact]

@@ -17,8 +17,8 @@ public class SaveTests : HostTest
     public void M3_SavedFromPauseQuitToMenuAndLoadedBack()
     {
         StartGame();
-        Scenes.Game.Money = 1234;
-        Scenes.Game.DayUpdate(4);
+        Gm.Money = 1234;
+        Gm.DayUpdate(4);
         var log = SaveFromPause();
         Assert.Contains("Game Saved", log);
         Assert.True(Saved("GameData.json"));
@@ -41,7 +41,7 @@ public class SaveTests : HostTest
     public void G33_EverySavedValueComesBackInAFreshEngine()
     {
         Play();
-        var g = Scenes.Game;
+        var g = Gm;
         g.Money = 98765; g.Day = 6; Scenes.Sky.Cycle.Day = 6; Scenes.Sky.Cycle.Hour = 14.5f;
         g.HungerValue = 42; g.WaterValue = 37;
         g.AdditionalAreaLeft = true; g.CCTV = true; g.MarkupLevelTwo = true; g.BarkerWorker = true;
@@ -66,7 +66,7 @@ public class SaveTests : HostTest
         var saved = (hour: Scenes.Sky.Cycle.Hour, hunger: g.HungerValue, water: g.WaterValue);
 
         Reload();
-        g = Scenes.Game;
+        g = Gm;
         Assert.Equal(98765, g.Money);
         Assert.Equal(6, g.Day);
         Assert.Equal(6, Scenes.Sky.Cycle.Day);
@@ -75,7 +75,8 @@ public class SaveTests : HostTest
         Assert.Equal(saved.water, g.WaterValue, 0);
         Assert.True(g.AdditionalAreaLeft && g.CCTV && g.MarkupLevelTwo && g.BarkerWorker);
         Assert.False(g.AdditionalAreaRight || g.Turnstile || g.MarkupLevelThree);
-        Assert.True(Find("Shop/Upgrades/CCTV").activeSelf);
+        Assert.True(Find("Shop/Upgrades/CCTV").activeSelf);   // bought upgrades are applied at the start
+        Assert.Equal(2f, g.CurMarkupLevel);
         Assert.True(g.IsElectricBoxRepaired);
         Assert.Equal(1, g.DaysBeforeBills);
         Assert.Equal(40, g.CashboxMoney);
@@ -114,7 +115,7 @@ public class SaveTests : HostTest
         SaveFromPause();
         Reload();
         tasks = Scenes.Tasks.TasksData.TasksList;
-        var g = Scenes.Game;
+        var g = Gm;
         Assert.Equal(new[] { g.Task9, g.Task10, g.Task11, g.Task12 }, tasks.Skip(8).Take(4));
         Assert.True(g.Task9.IsTaskCompleted);
         Assert.False(g.Task10.IsTaskCompleted);
@@ -201,7 +202,7 @@ public class SaveTests : HostTest
         Assert.DoesNotContain("End Canvas/End/OK", Screen());
 
         Do("wait 7");
-        Assert.True(Scenes.Game.IsGameEnded);
+        Assert.True(Gm.IsGameEnded);
         Assert.Contains("End Canvas/End/OK/Text: OK", Screen());
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Do("press Escape");
@@ -236,7 +237,7 @@ public class SaveTests : HostTest
     public void G38_ConsoleCommandsWhenDebugIsOn()
     {
         StartWithDebug(true);
-        var g = Scenes.Game;
+        var g = Gm;
         Do("console GiveItem Soda");
         Assert.True(Has("Soda"));
         Assert.Contains("No items with same name", Do("console GiveItem Nothing"));

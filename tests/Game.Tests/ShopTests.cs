@@ -1,7 +1,6 @@
 // Jobs G9–G12, G28–G31, G34, G37, G40 (the shop at work) and the rules they rest on, through the game scenes.
 using System;
 using System.Linq;
-using System.Reflection;
 using Game;
 using Game.Data.Reviewer;
 using Game.Data.Task;
@@ -35,19 +34,30 @@ public class ShopTests : HostTest
         Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith(prefabName) && g.name.EndsWith("(Clone)")).ToArray();
 
     [Fact]
-    public void G9_OpeningAReadyShopSpawnsABuyer()
+    public void G9_G40_OpeningAReadyShopSpawnsABuyerWhoDropsDirtInTheShopOnce()
     {
-        Ready(stock: "Chips");
+        var log = Ready(stock: "Chips");
+        Assert.Contains("Components Loaded Successfully", log);
+        Assert.NotNull(HireApp.Instance);
+        Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
+        Assert.InRange(Gm.CashboxController.GetComponentInChildren<TellerController>().GetComponent<Animator>().GetInteger("IdleID"), 1, 3);
         Assert.Contains("Canvas/Shop Closed/Text", Screen());
         Assert.False(Gm.Task9.IsTaskCompleted);
         Assert.DoesNotContain("BusinessStarted", SteamUserStats.UnlockedAchievements);
-        var log = Open();
+        int dirt = Scenes.Mess.DirtyContainer.childCount;
+        log = Open();
         Assert.True(Gm.IsShopOpened);
         Assert.True(Gm.Task9.IsTaskCompleted);
         Assert.Contains("BusinessStarted", SteamUserStats.UnlockedAchievements);
         Assert.DoesNotContain("Canvas/Shop Closed/Text", Screen());
         Assert.Contains("Buyer spawned", log);
-        Assert.Single(Live("Buyer"));
+        var buyer = Assert.Single(Live("Buyer")).GetComponent<BuyerController>();
+        UnityEngine.Random.InitState(1);
+        Do("wait 3");   // still on his way to the shelf: the looping walk rolls once he is in
+        Assert.Equal(SoundZone.Shop, buyer.BuyerZone);
+        Assert.Equal(dirt + 1, Scenes.Mess.DirtyContainer.childCount);
+        Do("wait 3");
+        Assert.Equal(dirt + 1, Scenes.Mess.DirtyContainer.childCount);
     }
 
     [Theory]
@@ -292,27 +302,5 @@ public class ShopTests : HostTest
         Assert.Contains("\"Money\"", ReadSave("SteamAchievements.json"));
         Do("wait 1");
         Assert.Equal(stored, SteamUserStats.StoredCount);
-    }
-
-    [Fact]
-    public void G40_LoadingWakesAppsTellerIdlesAndBuyersDropDirtInTheShop()
-    {
-        var log = Ready(stock: "Chips");
-        Assert.Contains("Components Loaded Successfully", log);
-        Assert.NotNull(HireApp.Instance);
-        Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
-        var teller = Gm.CashboxController.GetComponentInChildren<TellerController>();
-        Assert.InRange(teller.GetComponent<Animator>().GetInteger("IdleID"), 1, 3);
-        var dirt = Object.FindObjectOfType<MessController>().DirtyContainer;
-        int before = dirt.childCount;
-        Open();
-        var buyer = Live("Buyer")[0];
-        UnityEngine.Random.InitState(1);
-        Do("wait 3");   // still on his way to the shelf: the looping walk rolls once he is in
-        Assert.Equal(SoundZone.Shop, buyer.GetComponent<BuyerController>().BuyerZone);
-        Assert.True((bool)typeof(BuyerController).GetField("_isDirtySpawned", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(buyer.GetComponent<BuyerController>()));
-        buyer.GetComponent<BuyerController>().SpawnDirty();
-        Assert.True(dirt.childCount > before);
-        Assert.Equal(buyer.transform.position, dirt.GetChild(dirt.childCount - 1).position);
     }
 }
