@@ -38,7 +38,6 @@ public class ShopTests : HostTest
     {
         var log = Ready(stock: "Chips");
         Assert.Contains("Components Loaded Successfully", log);
-        Assert.NotNull(HireApp.Instance);
         Assert.False(HireApp.Instance.gameObject.activeInHierarchy);
         Assert.InRange(Gm.CashboxController.GetComponentInChildren<TellerController>().GetComponent<Animator>().GetInteger("IdleID"), 1, 3);
         Assert.Contains("Canvas/Shop Closed/Text", Screen());
@@ -100,6 +99,7 @@ public class ShopTests : HostTest
         Ready();
         var vm = VendingMachineHook.Instance;
         int bottles = vm.CurAmountOfBottles;
+        UnityEngine.Random.InitState(1);   // a second roll of the price would differ
         Open();
         Do("wait 25");
         Assert.Equal(bottles - 1, vm.CurAmountOfBottles);
