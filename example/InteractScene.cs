@@ -137,9 +137,8 @@ public static partial class Scenes
             GameObject prefab;
             if (item.Type == ItemType.Furniture)
             {
-                // A cashbox completes "Hire a teller" (08) when a teller sits down at it, as the shop's own does.
                 prefab = item.Name == "Shelf" ? BuildShelf(null, Vector3.zero)
-                    : item.Name == "Cashbox" ? Hook(BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f))), 8)
+                    : item.Name == "Cashbox" ? BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f)))
                     : BuildVending(null, Vector3.zero);
                 item.PreviewPrefab = Preview(item.Name, Ids(prefab, id++), "Floor");
                 item.BoxPrefab = box;
@@ -182,7 +181,7 @@ public static partial class Scenes
             ("interactionButtons", InteractionButtons.Take));
         Point(cb, PointType.Cashbox, new Vector3(0f, 0f, -1f));
         Kit.Add<InfoPopupTrigger>(cb, ("InfoTheme", InfoTheme.Cashbox));
-        return cb;
+        return Hook(cb, 8);   // a cashbox completes "Hire a teller" (08) when a teller sits down at it
     }
 
     static GameObject BuildVending(Transform parent, Vector3 pos)
@@ -239,7 +238,7 @@ public static partial class Scenes
             ("brokenVersionGO", broken), ("repairedVersionGO", Kit.Obj("Repaired", cashbox, false)));
         Kit.Add<InfoPopupTrigger>(broken, ("InfoTheme", InfoTheme.Cashbox));
         Hook(broken, 5);
-        Hook(BuildCashbox(cashbox), 8);
+        BuildCashbox(cashbox);
         Game.CashboxRepairHook = Cashbox;
 
         // Doors: the main door opens and closes the shop; the back door closes itself after 15 s;

@@ -353,11 +353,9 @@ public static class Kit
         var kids = t.Cast<Transform>().OfType<RectTransform>().ToList();
         var grid = kids.Where(k => k.GetComponent<Overlay>() == null && !(k.GetComponent<LayoutElement>() is LayoutElement e && e != null && e.ignoreLayout)).ToList();
         int cols = (int)Math.Ceiling(Math.Sqrt(grid.Count)), rows = cols == 0 ? 0 : (grid.Count + cols - 1) / cols;
+        var cell = new Vector2(r.width / Math.Max(cols, 1), r.height / Math.Max(rows, 1));
         for (int i = 0; i < grid.Count; i++)
-        {
-            var cell = new Vector2(r.width / cols, r.height / rows);
             Place(grid[i], r.min + new Vector2((i % cols + 0.5f) * cell.x, (rows - i / cols - 0.5f) * cell.y), cell * 0.9f);
-        }
         foreach (var k in kids)
         {
             if (k.GetComponent<Overlay>() != null) Place(k, (r.min + r.max) / 2f, r.max - r.min);
