@@ -1,9 +1,10 @@
 /*
  * A UI card for one bill in BillsApp. InitCard must be called after Bill and BillsApp are set. It
  * caps the cost, adds it to GameManager.DebtValue, fills the texts and subscribes a day counter to
- * TODTime.OnDay. Each new day counts down, and at zero the bill is marked expired and its cost
- * doubles once. Paying deducts the money and fades the card out; OnDestroy then undoes the debt,
- * the event subscription and the BillsApp bookkeeping.
+ * TODTime.OnDay unless the bill has expired. Each new day counts Bill.DaysToPay down (so a save keeps
+ * the days left), and at zero the bill is marked expired and its cost doubles once. Paying deducts
+ * the money and fades the card out; OnDestroy then undoes the debt, the event subscription and the
+ * BillsApp bookkeeping.
  */
 using System.Collections.Generic;
 using I2.Loc;
@@ -33,9 +34,7 @@ namespace Game
 
         #endregion
 
-        private int _daysToPay;
-
-        private string DaysToPay => $"{_daysToPay} {LocalizationManager.GetTranslation("Days to pay")}";
+        private string DaysToPay => $"{Bill.DaysToPay} {LocalizationManager.GetTranslation("Days to pay")}";
         private string GetCost => LocalizationManager.GetTranslation("Cost") + $": {Bill.Cost}$";
         
         public void InitCard()
@@ -47,10 +46,9 @@ namespace Game
                 Bill.Cost = 1500;
             }
             
-            _daysToPay = Bill.DaysToPay;
             // Removed again in OnDestroy or at expiry. Removing a handler that is already gone
             // does nothing.
-            GameManager.Instance.TODTime.OnDay += DaysDecreaser;
+            if (!Bill.IsBillExpired) GameManager.Instance.TODTime.OnDay += DaysDecreaser;
             GameManager.Instance.DebtValue += Bill.Cost;
 
             invoiceText.text = $"{LocalizationManager.GetTranslation("Bills/Invoice")} #{Bill.InvoiceID}";
@@ -100,11 +98,11 @@ namespace Game
         {
             // Example: with DaysToPay 3, the count reads 2, then 1, then 0 on the third day, which
             // expires the bill and turns a 700 cost into 1400.
-            _daysToPay--;
+            Bill.DaysToPay--;
 
             daysLeftText.text = DaysToPay;
 
-            if (_daysToPay <= 0)
+            if (Bill.DaysToPay <= 0)
             {
                 Bill.IsBillExpired = true;
                 expiredText.gameObject.SetActive(Bill.IsBillExpired);

@@ -173,8 +173,15 @@ public class ComputerTests : HostTest
         Assert.Equal(debt, Gm.DebtValue);
         Assert.Contains($"Bills App/Window/Expired: Expired invoices: {debt:N0}$", Screen());
         Assert.Contains("Bill Card(Clone)/Expired: Expired", Screen());
+        Do($"click {UI}Desktop/Power");
+        SaveFromPause();
+        Reload();
+        Assert.Equal(2, Scenes.Bills.ActiveBillsList[2].Bill.DaysToPay);   // the area bill's 5 days, 3 gone
         for (int d = 0; d < 3; d++) NextDay();
+        electricity = Scenes.Bills.ActiveBillsList[0];
         Assert.Equal(90, electricity.Bill.Cost);
+        TurnOnComputer();
+        App("Bills");
 
         Gm.Money = 89;
         Do($"click {Kit.PathOf(electricity.transform)}/Pay", "wait 1.5");

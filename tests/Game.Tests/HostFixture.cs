@@ -23,6 +23,10 @@ public abstract class HostTest : IDisposable
     protected string ReadSave(string name) => File.ReadAllText(Path.Combine(SaveDir, name));
 
     protected string Start() => Host.Start(SaveDir);
+    // Saves from the pause menu (the menu closes and the game goes on).
+    protected string SaveFromPause() => Do("press Escape", "click Canvas/Pause/Content/Save");
+    // A fresh engine on the same save folder: the program started again, Load clicked in the menu.
+    protected string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
 
     // Starts a new game as the program does: the menu's New Game, the shop name, Start, and the
     // loading scene's 3 s until both game scenes are in. Returns what was printed.

@@ -7,12 +7,6 @@ using Xunit;
 
 public class SaveTests : HostTest
 {
-    // Saves from the pause menu (the menu closes and the game goes on).
-    string SaveFromPause() => Do("press Escape", "click Canvas/Pause/Content/Save");
-
-    // A fresh engine on the same save folder: the program started again, Load clicked in the menu.
-    string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
-
     [Fact]
     public void M3_SavedFromPauseQuitToMenuAndLoadedBack()
     {
