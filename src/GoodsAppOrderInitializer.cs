@@ -27,7 +27,6 @@ namespace Game
 
         private void Start()
         {
-            GameManager.Instance.TODTime.OnDay += DaysDecreaser;
             if (_order.DaysToDelivery == 0)
             {
                 InstantiateDelivery();
@@ -71,6 +70,7 @@ namespace Game
         public void InitOrder(Order o)
         {
             _order = o;
+            GameManager.Instance.TODTime.OnDay += DaysDecreaser;
             orderText.text = LocalizationManager.GetTranslation("GoodsApp/Orders") + $" #{_order.OrderID:D5}";
             orderPrice.text = LocalizationManager.GetTranslation("GoodsApp/Order price") + $" {_order.OrderPrice:N0}$";
             orderPurchaseDayText.text = _order.PurchasedDay + " " + LocalizationManager.GetTranslation("DAY");
