@@ -8,7 +8,8 @@ namespace Game
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.CompareTag("Player")) GameManager.Instance.PlayerSoundZone = SoundZone;
+            if (!other.CompareTag("Player")) return;
+            GameManager.Instance.PlayerSoundZone = SoundZone;
             StartCoroutine(
                 FadeAudioSource.StartFade(AudioController.Instance.MusicAudioSource, 3f, AudioController.Instance.MusicSettngs.VolumeIN));
             StartCoroutine(FadeAudioSource.StartFade(AudioController.Instance.OutsideAudioSource, 3f,
@@ -17,7 +18,8 @@ namespace Game
 
         private void OnTriggerExit(Collider other)
         {
-            if (other.CompareTag("Player")) GameManager.Instance.PlayerSoundZone = SoundZone.Outside;
+            if (!other.CompareTag("Player")) return;
+            GameManager.Instance.PlayerSoundZone = SoundZone.Outside;
             StartCoroutine(
                 FadeAudioSource.StartFade(AudioController.Instance.MusicAudioSource, 3f, AudioController.Instance.MusicSettngs.VolumeOUT));
             StartCoroutine(FadeAudioSource.StartFade(AudioController.Instance.OutsideAudioSource, 3f,
