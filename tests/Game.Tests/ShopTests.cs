@@ -282,11 +282,8 @@ public class ShopTests : HostTest
         Assert.Equal(SoundZone.Shop, Gm.PlayerSoundZone);
         Assert.Equal(audio.MusicSettngs.VolumeIN, audio.MusicAudioSource.volume, 3);
         Assert.Equal(audio.OutsideSettings.VolumeIN, audio.OutsideAudioSource.volume, 3);
-        Do("look Interior/Boxes/Chips", "press F", "wait 1.2");
-        Scenes.Player.transform.position = new Vector3(3, 1, -4.5f);   // inside, near the shop's front
-        Camera.main.transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, -1));
-        Do("hold G 3", "wait 3.5");
-        Assert.True(Object.FindObjectsOfType<BoxHook>().Single(b => b.ItemInBox == Item("Chips")).transform.position.z < -7f);
+        Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Interior/Blocked Zone Exit", "hold G 3", "wait 3.5");
+        Assert.True(Object.FindObjectsOfType<BoxHook>().Single(b => b.ItemInBox == Item("Chips")).transform.position.x > 8.25f);
         Assert.Equal(audio.MusicSettngs.VolumeIN, audio.MusicAudioSource.volume, 3);   // the box left the zone, not the player
         Scenes.Player.transform.position = new Vector3(0, 1, -12);
         Do("wait 1.5");
