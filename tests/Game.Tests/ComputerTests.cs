@@ -27,8 +27,6 @@ public class ComputerTests : HostTest
 
     string App(string icon) => Do($"click {UI}Desktop/Icons/{icon}", "wait 0.3");
 
-    static void NextDay() => Scenes.Clock.LoadDayEvents();
-
     // Two Chips (5$ each, the first card of the "Furniture" catalog) in the cart, with a shipping method.
     void FillCart(int method)
     {

@@ -23,10 +23,6 @@ public abstract class HostTest : IDisposable
     protected string ReadSave(string name) => File.ReadAllText(Path.Combine(SaveDir, name));
 
     protected string Start() => Host.Start(SaveDir);
-    // Saves from the pause menu (the menu closes and the game goes on).
-    protected string SaveFromPause() => Do("press Escape", "click Canvas/Pause/Content/Save");
-    // A fresh engine on the same save folder: the program started again, Load clicked in the menu.
-    protected string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
 
     // Starts a new game as the program does: the menu's New Game, the shop name, Start, and the
     // loading scene's 3 s until both game scenes are in. Returns what was printed.
@@ -36,6 +32,12 @@ public abstract class HostTest : IDisposable
         "type Canvas/Shop Name/Name " + shopName, "click Canvas/Shop Name/Start");
     // A new game with the welcome popup closed (inventory and player are usable then).
     protected string Play() => StartGame() + Do("press I");
+    // Saves from the pause menu (the menu closes and the game goes on).
+    protected string SaveFromPause() => Do("press Escape", "click Canvas/Pause/Content/Save");
+    // A fresh engine on the same save folder: the program started again, Load clicked in the menu.
+    protected string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
+    // The day clock's day events, as at midnight (the day's save, bills, countdowns).
+    protected static void NextDay() => Scenes.Clock.LoadDayEvents();
     protected string Do(params string[] lines) => string.Concat(lines.Select(Host.Do));
     protected string Screen() => Host.Do("screen");
     protected static GameObject Find(string path) => Kit.Find(path);

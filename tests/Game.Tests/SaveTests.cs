@@ -97,8 +97,8 @@ public class SaveTests : HostTest
         var loadedBox = Object.FindObjectsOfType<BoxHook>().Single(b => b.name == boxName);
         Assert.Same(Item("Soda"), loadedBox.ItemInBox);
         Assert.Equal(120, VendingMachineHook.Instance.CurAmountOfBottles);
-        Scenes.Clock.LoadDayEvents();
-        Scenes.Clock.LoadDayEvents();
+        NextDay();
+        NextDay();
         Assert.Empty(GoodsAppOrders.Instance.OrdersList);   // arrived on its day, the Orders tab never opened
         Assert.Empty(Engine.Errors);
     }
