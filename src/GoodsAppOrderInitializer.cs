@@ -27,7 +27,7 @@ namespace Game
 
         private void Start()
         {
-            if (_order.DaysToDelivery == 0)
+            if (_order.DaysToDelivery == 0 && !_order.IsDelivered)
             {
                 InstantiateDelivery();
             }
