@@ -17,16 +17,6 @@ public class ComputerTests : HostTest
         TurnOnComputer();
     }
 
-    // The electric box repaired (its own job is G5), the computer opened with the use key while
-    // looking at it, and the welcome slider run out.
-    void TurnOnComputer()
-    {
-        Gm.IsElectricBoxRepaired = true;
-        Do("look Computer", "press E", "wait 4.5");
-    }
-
-    string App(string icon) => Do($"click {UI}Desktop/Icons/{icon}", "wait 0.3");
-
     // Two Chips (5$ each, the first card of the "Furniture" catalog) in the cart, with a shipping method.
     void FillCart(int method)
     {

@@ -38,6 +38,14 @@ public abstract class HostTest : IDisposable
     protected string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
     // The day clock's day events, as at midnight (the day's save, bills, countdowns).
     protected static void NextDay() => Scenes.Clock.LoadDayEvents();
+    // The electric box repaired (its own job is G5), the computer opened with the use key while
+    // looking at it, and the welcome slider run out; then an app opened from its desktop icon.
+    protected void TurnOnComputer()
+    {
+        Gm.IsElectricBoxRepaired = true;
+        Do("look Computer", "press E", "wait 4.5");
+    }
+    protected string App(string icon) => Do($"click Computer UI/Desktop/Icons/{icon}", "wait 0.3");
     protected string Do(params string[] lines) => string.Concat(lines.Select(Host.Do));
     protected string Screen() => Host.Do("screen");
     protected static GameObject Find(string path) => Kit.Find(path);

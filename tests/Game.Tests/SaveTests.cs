@@ -101,7 +101,9 @@ public class SaveTests : HostTest
         NextDay();
         Assert.Empty(GoodsAppOrders.Instance.OrdersList);   // arrived on its day, the Orders tab never opened
         var delivered = Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>().Length;
-        Do("look Computer", "press E", "wait 4.5", "click Computer UI/Desktop/Icons/Goods", "wait 0.3", "click Computer UI/Goods App/Tabs/Orders", "wait 0.3");
+        TurnOnComputer();
+        App("Goods");
+        Do("click Computer UI/Goods App/Tabs/Orders", "wait 0.3");
         Assert.Contains("List/Order(Clone)/Status: Delivery status: Delivered", Screen());
         Assert.Equal(delivered, Scenes.DeliveryZone.GetComponentsInChildren<BoxHook>().Length);   // delivered once
         Assert.Empty(Engine.Errors);
