@@ -642,8 +642,8 @@ namespace BuildingCrafter
 		/// </summary>
 		private static void GenerateFromList(ref ColliderInfo[] sortedInput, List<GameObject> gameObjects, Vector3 offset)
 		{
-			// Only the horizontal part of offset is subtracted from each centre, leaving the
-			// computed heights unchanged.
+			// Only the horizontal part of offset is subtracted from each centre, turned into the
+			// object's frame, leaving the computed heights unchanged.
 			offset.y = 0;
 			// float.MinValue never matches a real angle here, so the first entry always starts an
 			// object.
@@ -660,7 +660,7 @@ namespace BuildingCrafter
 					angle = sortedInput[i].OffsetAngle;
 				}
 				BoxCollider newComp = newObj.AddComponent<BoxCollider>();
-				newComp.center = sortedInput[i].LocalCentre - offset;
+				newComp.center = sortedInput[i].LocalCentre - Quaternion.Euler(0, sortedInput[i].OffsetAngle, 0) * offset;
 				newComp.size = sortedInput[i].Size;
 			}
 		}

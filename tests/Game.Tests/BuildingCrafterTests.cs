@@ -50,11 +50,14 @@ public class BuildingCrafterTests : IDisposable
         for (int i = 0; i < 6; i++) { Near(LBoxes[2 * i], boxes[i].center); Near(LBoxes[2 * i + 1], boxes[i].size); }
     }
 
-    [Fact]
-    public void B1_EachFrameAngleGetsItsOwnObject()
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(10f)]
+    public void B1_EachFrameAngleGetsItsOwnObject(float d)
     {
-        // An open diagonal (6,0,0) to (7,0,1): heading 135, frame 45, ends not stretched.
-        var objs = BCColliders.GeneratColliderGameObjects(new List<Vector3[]> { new[] { V(6, 0, 0), V(7, 0, 1) }, L(0) }, Style(), false, Vector3.zero);
+        // An open diagonal (6,0,0) to (7,0,1): heading 135, frame 45, ends not stretched; moved by d
+        // and taken back by the offset in the turned frame too.
+        var objs = BCColliders.GeneratColliderGameObjects(new List<Vector3[]> { new[] { V(6 + d, 0, d), V(7 + d, 0, 1 + d) }, L(d) }, Style(), false, V(d, 0, d));
         Assert.Equal(new[] { 6, 1 }, objs.Select(o => o.GetComponents<BoxCollider>().Length)); // by angle
         Assert.Equal(315f, objs[1].transform.eulerAngles.y, 3);
         var box = objs[1].GetComponent<BoxCollider>();
