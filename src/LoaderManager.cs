@@ -31,14 +31,13 @@ namespace Game
                 AsyncOperation sceneLoad = SceneManager.LoadSceneAsync(namesOfScenesToLoad[i], LoadSceneMode.Additive);
                 sceneLoad.allowSceneActivation = false;
                 sceneLoads.Add(sceneLoad);
-
-                // Wait until the scene is loaded up to 90%
-                while (sceneLoads[i].progress < 0.9f) yield return null;
             }
 
             // [NOTE] Finish loading all scenes
             for (int i = 0; i < sceneLoads.Count; i++)
             {
+                // Wait until the scene is loaded up to 90%
+                while (sceneLoads[i].progress < 0.9f) yield return null;
                 sceneLoads[i].allowSceneActivation = true;
                 while (!sceneLoads[i].isDone) yield return null; // Wait until all scenes are 100% done
             }

@@ -87,14 +87,15 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // Runs at the start of a frame: loads reach 90%; then, in order, each allowed operation activates.
+        // Runs at the start of a frame: in order, each allowed operation activates; a load whose
+        // activation is not allowed stays at 90%, and the operations queued behind it wait at 0.
         internal static void ProcessPending()
         {
             bool blocked = false;
             foreach (var op in pending.ToArray())
             {
-                if (op.progress < 0.9f) op.progress = 0.9f;
                 if (blocked) continue;
+                if (op.progress < 0.9f) op.progress = 0.9f;
                 if (op.unload == null && !op.sync && !op.allowSceneActivation) { blocked = true; continue; }
                 pending.Remove(op);
                 if (op.unload != null) Unload(op.unload); else Load(op.sceneName, op.mode);
