@@ -98,7 +98,6 @@ namespace Game
             shelfPoints.AddRange(BuyersController.Instance.shelfPoints);
             _blackboard = this.gameObject.GetComponent<Blackboard>();
             GameManager.Instance.ShopVisitorsDay++;
-            GameManager.Instance.ShopIncomeAll++;
             BoxObject.SetActive(false);
             
             // A buyer spawned without a ShelfPoint destroys itself, and its OnDestroy still runs
@@ -115,7 +114,6 @@ namespace Game
         private void OnDestroy()
         {
             GameManager.Instance.ShopVisitorsAll++;
-            GameManager.Instance.ShopVisitorsDay++;
             BuyersController.Instance.AmountOfBuyers--;
             PostReview();
         }

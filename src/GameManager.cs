@@ -63,9 +63,10 @@ namespace Game
             get => _cashboxMoney;
             set
             {
-                ShopIncomeDay   += value;
-                ShopIncome3Days += value;
-                ShopIncomeAll   += value;
+                var income      =  Mathf.Max(0, value - _cashboxMoney);
+                ShopIncomeDay   += income;
+                ShopIncome3Days += income;
+                ShopIncomeAll   += income;
                 _cashboxMoney   =  value;
             }
         }

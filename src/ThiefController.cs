@@ -64,7 +64,6 @@ namespace Game
         private void Start()
         {
             GameManager.Instance.ShopVisitorsDay++;
-            GameManager.Instance.ShopIncomeAll++;
 
             BoxObject.SetActive(false);
 
@@ -79,7 +78,6 @@ namespace Game
         private void OnDestroy()
         {
             GameManager.Instance.ShopVisitorsAll++;
-            GameManager.Instance.ShopVisitorsDay++;
         }
 
         public void StealItemFromShelf()

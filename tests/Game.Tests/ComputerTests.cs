@@ -229,6 +229,7 @@ public class ComputerTests : HostTest
         Do($"click {UI}My Shop App/Withdraw");
         Assert.Equal(620, Gm.Money);
         Assert.Equal(0, Gm.CashboxMoney);
+        Assert.Equal(120, Gm.ShopIncomeAll);
         Gm.CashboxTeller = Gm.Tellers[0];
         Do($"click {UI}My Shop App/Close", "wait 0.3");
         App("My Shop");

@@ -79,6 +79,7 @@ public class ShopTests : HostTest
     {
         Ready(stock: new[] { "Chips", "Soda", "Candy" });
         var cheapest = new[] { "Chips", "Soda", "Candy" }.Select(n => Kit.Data<GoodsItem>("Items/" + n)).OrderBy(i => i.BuyPrice).First();
+        Gm.CashboxMoney = 100;
         Open();
         var buyer = Live("Buyer")[0].GetComponent<BuyerController>();
         Do("wait 12");
@@ -86,11 +87,13 @@ public class ShopTests : HostTest
         Assert.Equal(2, Scenes.Shelf.ShelfItems.Count);
         Assert.True(buyer.BoxObject.activeSelf);
         Do("wait 8");
-        Assert.Equal(cheapest.SellPrice, Gm.CashboxMoney);
+        Assert.Equal(100 + cheapest.SellPrice, Gm.CashboxMoney);
         Assert.Equal($"+ {cheapest.SellPrice}$", Find("Canvas/Money Popup/Text").GetComponent<TMPro.TMP_Text>().text);
         Do("wait 12");
         Assert.True(buyer == null);
         Assert.Equal(0, Scenes.Buyers.AmountOfBuyers);
+        Assert.Equal((100 + cheapest.SellPrice, 100 + cheapest.SellPrice), (Gm.ShopIncomeDay, Gm.ShopIncomeAll));   // what came in
+        Assert.Equal((1, 1), (Gm.ShopVisitorsDay, Gm.ShopVisitorsAll));
     }
 
     [Fact]
