@@ -114,8 +114,8 @@ namespace Game
                 if (CashboxController == null && IsShopOpened)
                 {
                     NotificationController.Instance.ShowNotification("Notification07", 15f);
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnBuyers());
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnThief());
+                    StopAllCoroutines();
+                    IsShopOpened = false;
                     UIController.Instance.ShopOpenClose(false);
                     return;
                 }
@@ -123,8 +123,8 @@ namespace Game
                 if (IsShopOpened && !CashboxController.IsCashboxAvailable)
                 {
                     NotificationController.Instance.ShowNotification("Notification08", 15f);
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnBuyers());
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnThief());
+                    StopAllCoroutines();
+                    IsShopOpened = false;
                     UIController.Instance.ShopOpenClose(false);
                     return;
                 }
@@ -133,8 +133,8 @@ namespace Game
                 if (BuyersController.Instance.shelfPoints.Count <= 0 && IsShopOpened)
                 {
                     NotificationController.Instance.ShowNotification("Notification11", 15f);
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnBuyers());
-                    StopCoroutine(BuyersController.Instance.StartAutoSpawnThief());
+                    StopAllCoroutines();
+                    IsShopOpened = false;
                     UIController.Instance.ShopOpenClose(false);
                     return;
                 }
@@ -505,8 +505,7 @@ namespace Game
             }
             else
             {
-                StopCoroutine(BuyersController.Instance.StartAutoSpawnBuyers());
-                StopCoroutine(BuyersController.Instance.StartAutoSpawnThief());
+                StopAllCoroutines();
             }
         }
 

@@ -88,7 +88,7 @@ public class InteractTests : HostTest
     {
         Play();
         Do("look Interior/Main Door", "press E");
-        Assert.True(Gm.IsShopOpened);
+        Assert.False(Gm.IsShopOpened);
         Assert.Contains(Note + "You need a teller at the cashbox.", Screen());
         Do("press E");
         Assert.False(Gm.IsShopOpened);

@@ -57,6 +57,8 @@ public class ShopTests : HostTest
         Assert.Equal(dirt + 1, Scenes.Mess.DirtyContainer.childCount);
         Do("wait 3");
         Assert.Equal(dirt + 1, Scenes.Mess.DirtyContainer.childCount);
+        Assert.Contains("Buyer spawned", Do("look Interior/Main Door", "press E", "press E"));   // closed and opened again
+        Assert.DoesNotContain("Buyer spawned", Do("wait 54"));   // the first opening's loop stopped at closing
     }
 
     [Theory]
@@ -71,6 +73,7 @@ public class ShopTests : HostTest
         var log = Open();
         Assert.Contains(Note + text, Screen());
         Assert.Contains("Canvas/Shop Closed/Text", Screen());
+        Assert.False(Gm.IsShopOpened);
         Assert.DoesNotContain("Buyer spawned", log);
     }
 
