@@ -84,8 +84,8 @@ namespace Game
             if (i >= MusicAudioSource.clip.length)
             {
                 i = 0; 
-                Invoke("PlayMusic", MusicAudioSource.clip.length + 0.5f);
             }
+            Invoke("PlayMusic", MusicAudioSource.clip.length + 0.5f);
         }
         
         #endregion

@@ -298,6 +298,10 @@ public class ShopTests : HostTest
         Assert.Equal(SoundZone.Outside, Gm.PlayerSoundZone);
         Assert.Equal(audio.MusicSettngs.VolumeOUT, audio.MusicAudioSource.volume, 3);
         Assert.Equal(audio.OutsideSettings.VolumeOUT, audio.OutsideAudioSource.volume, 3);
+        audio.MusicAudioSource.clip = null;
+        Time.timeScale = 100;
+        Do("wait 1.5");   // past the first clip's 120 s
+        Assert.NotNull(audio.MusicAudioSource.clip);   // the next clip plays
     }
 
     [Fact]
