@@ -30,7 +30,7 @@ namespace Game
                 return;
             
             MessUIController.Instance.ActivateBroom();
-            BroomEventsReciver.Instance.OnBroomSweep += DeleteDirty;
+            BroomEventsReciver.Instance.OnBroomSweep = DeleteDirty;
         }
 
         private void DeleteDirty()
@@ -60,6 +60,7 @@ namespace Game
         private void OnDestroy()
         {
             MessController.Instance.AmountOfDirty--;
+            BroomEventsReciver.Instance.OnBroomSweep -= DeleteDirty;
         }
     }
 }

@@ -187,10 +187,11 @@ public class InteractTests : HostTest
     public void G16_TheBroomSweepsDirtAndTheDumpsterClearsWhatFellIn()
     {
         Play();
-        Do("look Interior/Dirt/Dirt 1", "press Mouse0", "wait 0.2");
+        Do("look Interior/Dirt/Dirt 2", "press Mouse0", "look Interior/Dirt/Dirt 1", "press Mouse0", "wait 0.2");
         Assert.True(Find("Player/Main Camera/Broom").activeSelf);
         Do("wait 1.2");
         Assert.Null(Find("Interior/Dirt/Dirt 1"));
+        Assert.NotNull(Find("Interior/Dirt/Dirt 2"));   // one sweep, the last spot chosen
         Assert.False(Find("Player/Main Camera/Broom").activeSelf);
 
         Do("look Yard/Dumpster");
