@@ -197,7 +197,7 @@ namespace Game
 
 			if (reviewsParent.childCount > 2)
 			{
-				LastReviews.RemoveAt(LastReviews.Count - 1);
+				LastReviews.RemoveAt(0);
 				Destroy(reviewsParent.GetChild(reviewsParent.childCount - 1).gameObject);
 			}
 
@@ -244,10 +244,13 @@ namespace Game
 		{
 			if (LastReviews.IsNullOrEmpty()) return;
 			
+			// The saved rating already holds these reviews, so the cards leave it as it is.
+			var shopRating = reviewerSystemData.ShopRating;
 			foreach (var review in LastReviews)
 			{
 				InstantiateReviewCard(review.ReviewType, review.ReviewID);
 			}
+			reviewerSystemData.ShopRating = shopRating;
 		}
 	}
 }

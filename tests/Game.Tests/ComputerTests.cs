@@ -248,6 +248,7 @@ public class ComputerTests : HostTest
         Do("wait 0.1");
         App("Reviewer");
         Assert.Equal(3, Find(UI + "Reviewer App/Reviews").transform.childCount);
+        Assert.Equal(new[] { 1, 2, 3 }, ReviewerApp.Instance.LastReviews.Select(r => r.ReviewID));   // the oldest went
         var rating = Gm.ReviewerSystemData.ShopRating;
         Assert.InRange(rating, 0.05f + 4 * 0.01f - 0.001f, 0.05f + 4 * 0.03f + 0.001f);
         Assert.Contains($"{UI}Reviewer App/Rating: Rating: {rating}", Screen());
