@@ -37,6 +37,9 @@ namespace Game
 		
 		private void Upgrade()
 		{
+			if (GameManager.Instance.Money < upgradeData.UpgradePrice)
+				return;
+			
 			GameManager.Instance.Money -= upgradeData.UpgradePrice;
 			AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.Buy");
 			ActivateUpgrade(upgradeData.Upgrade);
@@ -75,6 +78,9 @@ namespace Game
 				completedContentGO.SetActive(true);
 
 			if (GameManager.Instance.Turnstile && upgradeData.Upgrade == UpgradeType.Turnstile)
+				completedContentGO.SetActive(true);
+			
+			if (GameManager.Instance.MarkupLevelFirst && upgradeData.Upgrade == UpgradeType.MarkupLevelFirst)
 				completedContentGO.SetActive(true);
 			
 			if (GameManager.Instance.MarkupLevelTwo && upgradeData.Upgrade == UpgradeType.MarkupLevelTwo)

@@ -321,10 +321,13 @@ public class ComputerTests : HostTest
         Assert.False(Find("Shop/Upgrades/Area Left/Blocked").activeSelf);
         Assert.Contains(cards + "CCTV/Completed: Bought", Screen());
         Do($"click {UI}Upgrades App/Close", "wait 0.3");
+        Gm.Money = 1600;
         App("Upgrades");
         Assert.DoesNotContain(cards + "Area Right/Not Available", Screen());
 
-        Do($"click {cards}Markup 2/Buy");
+        Do($"click {cards}Markup 2/Buy", $"click {cards}Barker/Buy");
         Assert.Equal(2f, Gm.CurMarkupLevel);
+        Assert.Equal(100, Gm.Money);   // the barker's 1000$ no longer there
+        Assert.False(Gm.BarkerWorker);
     }
 }
