@@ -39,9 +39,9 @@ namespace Game
         
         public void InitCard()
         {
-            // The cap applies only at init. The doubling in DaysDecreaser is not capped, so a 1500
-            // bill reaches 3000 on expiry.
-            if (Bill.Cost > 1500)
+            // The cap applies only at init, and not to a bill loaded already expired. The doubling
+            // in DaysDecreaser is not capped, so a 1500 bill reaches 3000 on expiry.
+            if (Bill.Cost > 1500 && !Bill.IsBillExpired)
             {
                 Bill.Cost = 1500;
             }

@@ -150,6 +150,7 @@ public class ComputerTests : HostTest
     {
         StartGame();
         Gm.DaysBeforeBills = 1;
+        Gm.ShopIncome3Days = 20000;   // a tax of 1000$
         Scenes.Bills.GenerateBills();
         var electricity = Scenes.Bills.ActiveBillsList[0];   // 45$, 3 days to pay; the first card
         TurnOnComputer();
@@ -165,6 +166,7 @@ public class ComputerTests : HostTest
         SaveFromPause();
         Reload();
         Assert.Equal(2, Scenes.Bills.ActiveBillsList[2].Bill.DaysToPay);   // the area bill's 5 days, 3 gone
+        Assert.Equal(2000, Scenes.Bills.ActiveBillsList[1].Bill.Cost);   // doubled, not capped again
         for (int d = 0; d < 3; d++) NextDay();
         electricity = Scenes.Bills.ActiveBillsList[0];
         Assert.Equal(90, electricity.Bill.Cost);
