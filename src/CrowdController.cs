@@ -47,7 +47,10 @@ namespace Game
 
         public void DeleteAllHumans()
         {
+            foreach (var human in CurrentActiveHumans)
+                Destroy(human);
             CurrentActiveHumans.Clear();
+            SetPathsAvailable();
         }
 
         private void Awake()
