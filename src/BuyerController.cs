@@ -238,7 +238,7 @@ namespace Game
                     
                     if (_shelfController.ShelfItems.Count > 4)
                     {
-                        curAmountOfItems = Random.Range(1, 2);
+                        curAmountOfItems = Random.Range(1, 3);
                     }
 
                     Debug.Log("Amount of items: " + curAmountOfItems);

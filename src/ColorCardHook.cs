@@ -71,7 +71,7 @@ namespace Game
 			IsActivated = true;
 			
 			paintButton.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text =
-				"Used";
+				I2.Loc.LocalizationManager.GetTranslation("Used");
 
 			PaintController.Instance.UpdateCards(ShopPainterApp.Instance.CurRoomType);
 		}

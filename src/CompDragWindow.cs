@@ -24,9 +24,9 @@ namespace Game
 
         public void OnDrag(PointerEventData eventData)
         {
-            ClampToWindow();
-
             _dragRectTransform.anchoredPosition += eventData.delta / _canvas.scaleFactor;
+
+            ClampToWindow();
         }
 
         public void OnPointerDown(PointerEventData eventData)

@@ -44,7 +44,7 @@ namespace Game
             
             foreach (var item in DumpsterList)
             {
-                Destroy(item.gameObject);
+                if (item != null) Destroy(item.gameObject);
             }
             
             DumpsterList.Clear();

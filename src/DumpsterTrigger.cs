@@ -10,5 +10,10 @@ namespace Game
         {
             DumpsterController.DumpsterList.Add(other.gameObject);
         }
+
+        private void OnTriggerExit(Collider other)
+        {
+            DumpsterController.DumpsterList.Remove(other.gameObject);
+        }
     }
 }

@@ -71,12 +71,14 @@ namespace Game
         private void HireOrFire()
         {
             ComputerController.Instance.PlaySFX("SFX.ButtonClick1");
+            hireButton.interactable = false;
 
             LeanTween.scale(
                 hireButton.gameObject, Vector3.one * 0.9f,
                 0.25f).setEasePunch().setOnComplete(() =>
             {
                 hireButton.transform.localScale = Vector3.one;
+                hireButton.interactable = true;
                 
                 if (GameManager.Instance.Money < tellerData.SalaryValue && tellerData.IsTellerHired == false)
                 {

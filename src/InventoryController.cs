@@ -37,7 +37,7 @@ namespace Game
         private InventorySlot _curSelectedSlot;
         private InventorySlot[] _inventorySlots;
         
-        private float _elapsedTime = 1f;
+        private float _elapsedTime = 0f;
         private float _buttonPressedTime;
         private float _maxButtonPressedTime = 5f;
         

@@ -58,6 +58,6 @@ namespace Game
             }
         }
         
-        private void OnDestroy() => _lightSwitchController.LightList.Remove(this);
+        private void OnDestroy() => _lightSwitchController?.LightList.Remove(this);
     }
 }

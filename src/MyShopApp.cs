@@ -65,6 +65,7 @@ namespace Game
 			GameManager.Instance.Money += GameManager.Instance.CashboxMoney;
 			GameManager.Instance.CashboxMoney = 0;
 			cashboxValueText.text = "0$";
+			CanWeWithdraw();
 		}
 
 		private void OpenCloseShop()

@@ -48,8 +48,11 @@ namespace Game
             {
                 _animation.Play(animationHIDE);
                 _isHide = true;
-                if (_isHide)
-                    taskUIContent.SetActive(false);
+                LeanTween.delayedCall(_animation[animationHIDE].length, () =>
+                {
+                    if (_isHide)
+                        taskUIContent.SetActive(false);
+                });
                 return;
             }
 

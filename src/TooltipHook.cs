@@ -39,7 +39,7 @@ namespace Game
 
             // # Enable Layout Element
             LayoutElement.enabled =
-                HeaderFieldText.text.Length > CharacterWrapLimit ||
+                HeaderFieldText.gameObject.activeSelf && HeaderFieldText.text.Length > CharacterWrapLimit ||
                 ContentFieldText.text.Length > CharacterWrapLimit ? true : false;
         }
 

@@ -201,7 +201,7 @@ namespace Game
 
             /// <summary>
             /// Cancels the countdown so its action never runs, then fades the overlay out and
-            /// deactivates it. It expects ShowBlockcedUIContent to have run first, because that is
+            /// deactivates it, unless a new countdown has been shown meanwhile. It expects ShowBlockcedUIContent to have run first, because that is
             /// where _blockCoroutine is set.
             /// </summary>
             public void HideBlockcedUIContent()
@@ -209,7 +209,7 @@ namespace Game
                 StopCoroutine(_blockCoroutine);
                 _blockAction = null;
                 
-                LeanTween.alphaCanvas(blockedZoneUIContent, 0f, 0.5f).setOnComplete(() => blockedZoneUIContent.gameObject.SetActive(false));
+                LeanTween.alphaCanvas(blockedZoneUIContent, 0f, 0.5f).setOnComplete(() => blockedZoneUIContent.gameObject.SetActive(_blockAction != null));
             }
             
             private bool _isBlockedTimeEnded;
