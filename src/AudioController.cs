@@ -72,19 +72,13 @@ namespace Game
 
         #region Music
         
-        private int i;
         private void PlayMusic()
         {
             // Random.Range with ints excludes the upper bound, so any index from 0 to Length - 1
             // can be picked.
             MusicAudioSource.clip = MusicClips[Random.Range(0, MusicClips.Length)];
             MusicAudioSource.Play();
-            i++;
             
-            if (i >= MusicAudioSource.clip.length)
-            {
-                i = 0; 
-            }
             Invoke("PlayMusic", MusicAudioSource.clip.length + 0.5f);
         }
         

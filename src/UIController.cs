@@ -201,8 +201,8 @@ namespace Game
 
             /// <summary>
             /// Cancels the countdown so its action never runs, then fades the overlay out and
-            /// deactivates it, unless a new countdown has been shown meanwhile. It expects ShowBlockcedUIContent to have run first, because that is
-            /// where _blockCoroutine is set.
+            /// deactivates it, unless a new countdown has been shown meanwhile. It expects
+            /// ShowBlockcedUIContent to have run first, because that is where _blockCoroutine is set.
             /// </summary>
             public void HideBlockcedUIContent()
             {
