@@ -1,4 +1,4 @@
-// Jobs B1, B2 and B3: roof-lip colliders, blueprint JSON and test-window cleanup, called directly.
+// Roof-lip colliders, blueprint JSON and test-window cleanup, called directly.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +39,7 @@ public class BuildingCrafterTests : IDisposable
     [Theory]
     [InlineData(0f)]
     [InlineData(10f)]
-    public void B1_LShapedLoopGivesBoxesMeetingAtTheCorners(float d)
+    public void LShapedLoopGivesBoxesMeetingAtTheCorners(float d)
     {
         // The L moved by d; offset's horizontal part takes the move back, its y is not used.
         var objs = BCColliders.GeneratColliderGameObjects(new List<Vector3[]> { L(d) }, Style(), false, V(d, 7, d));
@@ -53,7 +53,7 @@ public class BuildingCrafterTests : IDisposable
     [Theory]
     [InlineData(0f)]
     [InlineData(10f)]
-    public void B1_EachFrameAngleGetsItsOwnObject(float d)
+    public void EachFrameAngleGetsItsOwnObject(float d)
     {
         // An open diagonal (6,0,0) to (7,0,1): heading 135, frame 45, ends not stretched; moved by d
         // and taken back by the offset in the turned frame too.
@@ -67,7 +67,7 @@ public class BuildingCrafterTests : IDisposable
     }
 
     [Fact]
-    public void B2_BlueprintExportedOverAFileImportsTheSameData()
+    public void BlueprintExportedOverAFileImportsTheSameData()
     {
         var bp = new GameObject("Shop").AddComponent<BuildingBlueprint>();
         bp.transform.position = V(1, 2, 3);
@@ -93,7 +93,7 @@ public class BuildingCrafterTests : IDisposable
     }
 
     [Fact]
-    public void B3_TestWindowsAndTheirMeshesGoAtTheFramesEnd()
+    public void TestWindowsAndTheirMeshesGoAtTheFramesEnd()
     {
         var kept = new GameObject("House").AddComponent<MeshFilter>();
         kept.sharedMesh = new Mesh();

@@ -1,4 +1,4 @@
-// Jobs G19–G27 (the computer and its apps) and the rules they rest on, through the host's game scenes.
+// The computer and its apps, and the rules they rest on, through the host's game scenes.
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -27,7 +27,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G19_ComputerOpensToTheDesktopAndCloses()
+    public void ComputerOpensToTheDesktopAndCloses()
     {
         OpenComputer();
         var screen = Screen();
@@ -54,7 +54,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G20_OrderedGoodsArriveInTheDeliveryZone()
+    public void OrderedGoodsArriveInTheDeliveryZone()
     {
         OpenComputer();
         App("Goods");
@@ -98,7 +98,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G21_BillsComeEveryThirdDayAndArePaid()
+    public void BillsComeEveryThirdDayAndArePaid()
     {
         OpenComputer();
         App("Bills");
@@ -185,9 +185,9 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G22_HireATellerAndDismissHim()
+    public void HireATellerAndDismissHim()
     {
-        OpenComputer("look Interior/Cashbox", "hold F 1.5", "look Interior/Floor");   // its repair (G6) puts the cashbox in place
+        OpenComputer("look Interior/Cashbox", "hold F 1.5", "look Interior/Floor");   // its repair puts the cashbox in place
         App("Hire");
         Assert.Contains(UI + "Hire App/Cards/Anna/Name: Anna, 24 y.o", Screen());
         Do($"click {UI}Hire App/Cards/Anna/Hire", "wait 0.5");
@@ -217,7 +217,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G23_MyShopShowsTheShopAndWithdrawsTheCashbox()
+    public void MyShopShowsTheShopAndWithdrawsTheCashbox()
     {
         OpenComputer();
         Gm.CashboxMoney = 120;
@@ -240,7 +240,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G24_ReviewsKeepTheLastThreeAndTheRating()
+    public void ReviewsKeepTheLastThreeAndTheRating()
     {
         OpenComputer();
         App("Reviewer");
@@ -259,7 +259,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G25_PaintingChargesAndRecoloursTheChosenRoom()
+    public void PaintingChargesAndRecoloursTheChosenRoom()
     {
         OpenComputer();
         App("Painter");
@@ -285,7 +285,7 @@ public class ComputerTests : HostTest
     [Theory]
     [InlineData(true, 50 * 4)]
     [InlineData(false, 0)]
-    public void G26_AChestWinPaysFourTimesTheBet(bool win, int paid)
+    public void AChestWinPaysFourTimesTheBet(bool win, int paid)
     {
         OpenComputer();
         App("Chests");
@@ -306,7 +306,7 @@ public class ComputerTests : HostTest
     }
 
     [Fact]
-    public void G27_UpgradesNeedTheirPrerequisiteAndSwitchTheirObjectsOn()
+    public void UpgradesNeedTheirPrerequisiteAndSwitchTheirObjectsOn()
     {
         OpenComputer();
         Gm.Money = 10000;

@@ -1,4 +1,4 @@
-// Jobs G1 (game start and HUD), G2 (day clock) and M4 (settings), and the rules they rest on,
+// Game start and HUD, the day clock and the settings, and the rules they rest on,
 // through the host's game scenes and menu.
 using Game;
 using I2.Loc;
@@ -12,7 +12,7 @@ public class GameCoreTests : HostTest
     static Color32 FillColor(Slider s) => s.transform.Find("Fill Area").Find("Fill").GetComponent<Image>().color;
 
     [Fact]
-    public void G1_NewGameShowsShopNameMoneyDayTimeBarsAndWelcome()
+    public void NewGameShowsShopNameMoneyDayTimeBarsAndWelcome()
     {
         StartGame("Corner Store");
         var screen = Screen();
@@ -48,7 +48,7 @@ public class GameCoreTests : HostTest
     }
 
     [Fact]
-    public void G2_MinutesDrainTheBarsAndMidnightStartsANewDay()
+    public void MinutesDrainTheBarsAndMidnightStartsANewDay()
     {
         Play();
         Do("wait 10");
@@ -135,7 +135,7 @@ public class GameCoreTests : HostTest
     }
 
     [Fact]
-    public void M4_SettingsPagesChangeSaveAndComeBackAfterARestart()
+    public void SettingsPagesChangeSaveAndComeBackAfterARestart()
     {
         Start();
         Do("press Space", "click Canvas/Menu/Settings");

@@ -38,8 +38,8 @@ public abstract class HostTest : IDisposable
     protected string Reload() => Start() + Do("press Space", "click Canvas/Menu/Load", "wait 3.2");
     // The day clock's day events, as at midnight (the day's save, bills, countdowns).
     protected static void NextDay() => Scenes.Clock.LoadDayEvents();
-    // The electric box repaired (its own job is G5), the computer opened with the use key while
-    // looking at it, and the welcome slider run out; then an app opened from its desktop icon.
+    // The electric box set repaired (the repair itself has its own test), the computer opened with the
+    // use key while looking at it, and the welcome slider run out; then an app opened from its desktop icon.
     protected void TurnOnComputer()
     {
         Gm.IsElectricBoxRepaired = true;

@@ -1,4 +1,4 @@
-// Jobs G3-G8, G13-G18, G35, G39 (the player's interactions, inventory and placing) and the rules they
+// The player's interactions, inventory and placing, and the rules they
 // rest on, through the host's game scenes (look, press, hold, hover...).
 using System.Linq;
 using Game;
@@ -9,7 +9,7 @@ using Xunit;
 public class InteractTests : HostTest
 {
     [Fact]
-    public void G3_LookingShowsNameHintsAndCrosshair_LookingAwayHidesThem()
+    public void LookingShowsNameHintsAndCrosshair_LookingAwayHidesThem()
     {
         Play();
         Do("look Interior/Electric Box", "wait 0.6");
@@ -25,7 +25,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G4_G5_HoldingRepairsTheElectricBoxAfterTheRing_LookingAwayInterrupts()
+    public void HoldingRepairsTheElectricBoxAfterTheRing_LookingAwayInterrupts()
     {
         Play();
         Do("look Interior/Electric Box", "press F", "wait 0.4", "look Interior/Lamps/Lamp 1", "wait 0.2", "look Interior/Electric Box", "wait 1.5");
@@ -39,7 +39,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G6_CashboxRepairSwapsModelsThenItCanBeTakenWhileTheShopIsClosed()
+    public void CashboxRepairSwapsModelsThenItCanBeTakenWhileTheShopIsClosed()
     {
         Play();
         Do("look Interior/Cashbox", "press F", "wait 1.2");
@@ -71,7 +71,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G7_TheLightSwitchTogglesTheDetectedLamps()
+    public void TheLightSwitchTogglesTheDetectedLamps()
     {
         Play();
         Assert.Equal(2, Scenes.LightSwitch.LightList.Count);
@@ -84,7 +84,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G8_DoorsOpenAndCloseTheShopCloseThemselvesAndOpenByClick()
+    public void DoorsOpenAndCloseTheShopCloseThemselvesAndOpenByClick()
     {
         Play();
         Do("look Interior/Main Door", "press E");
@@ -104,7 +104,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G13_ItemsComeInSlotsAreSelectedThrowingSpawnsTheBoxAndEatingFillsTheBarTo100()
+    public void ItemsComeInSlotsAreSelectedThrowingSpawnsTheBoxAndEatingFillsTheBarTo100()
     {
         Play();
         Do("look Interior/Boxes/Chips", "press F", "wait 1.2");
@@ -134,7 +134,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G14_PlacingPreviewsRotatesAndStocksTheShelf_RedOffItsLayerAndCancels()
+    public void PlacingPreviewsRotatesAndStocksTheShelf_RedOffItsLayerAndCancels()
     {
         Play();
         Do("look Interior/Boxes/Chips", "press F", "wait 1.2", "look Interior/Electric Box", "press R", "wait 0.1");
@@ -161,7 +161,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G15_GarbageFillsATrashBagAndProductsAreBoughtAndShelfItemsTaken()
+    public void GarbageFillsATrashBagAndProductsAreBoughtAndShelfItemsTaken()
     {
         Play();
         for (int i = 1; i <= 4; i++) Do($"look Interior/Garbage/Garbage {i}", "press F", "wait 1.2");
@@ -184,7 +184,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G16_TheBroomSweepsDirtAndTheDumpsterClearsWhatFellIn()
+    public void TheBroomSweepsDirtAndTheDumpsterClearsWhatFellIn()
     {
         Play();
         Do("look Interior/Dirt/Dirt 2", "press Mouse0", "look Interior/Dirt/Dirt 1", "press Mouse0", "wait 0.2");
@@ -208,7 +208,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G17_DaySkipAdvancesTheDayThenCountsDownAndIsRefusedMeanwhileOrWhileOpen()
+    public void DaySkipAdvancesTheDayThenCountsDownAndIsRefusedMeanwhileOrWhileOpen()
     {
         Play();
         var log = Do("look Interior/Day Skip", "press E", "wait 1.2");
@@ -227,7 +227,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G18_VendingMachineGivesADrinkReplenishesAndOnlyOneMayBePlaced()
+    public void VendingMachineGivesADrinkReplenishesAndOnlyOneMayBePlaced()
     {
         Play();
         var vm = VendingMachineHook.Instance;
@@ -244,7 +244,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G35_TheBlockedZoneCountsDownAndPutsThePlayerBack_LeavingCancels()
+    public void TheBlockedZoneCountsDownAndPutsThePlayerBack_LeavingCancels()
     {
         Play();
         Do("look Interior/Blocked Zone/Sign", "wait 0.1");
@@ -256,7 +256,7 @@ public class InteractTests : HostTest
     }
 
     [Fact]
-    public void G39_PointerFeedbackChangesTheCursorAndScalesTheButton()
+    public void PointerFeedbackChangesTheCursorAndScalesTheButton()
     {
         Play();
         Do("hover Canvas/Inventory/Slot 1", "wait 0.2");

@@ -1,4 +1,5 @@
-// Jobs M1, M2, M5, M6 and the rules they rest on, through the host's Menu and Loading scenes.
+// The main menu, new game, exit and loading, and the rules they rest on, through the host's Menu
+// and Loading scenes.
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Xunit;
 public class MenuTests : HostTest
 {
     [Fact]
-    public void M1_StartScreenThenAnyKeyOpensTheMenu()
+    public void StartScreenThenAnyKeyOpensTheMenu()
     {
         Start();
         var before = Screen();
@@ -50,7 +51,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void M2_NewGameStoresTheNameAndLoadsLoading()
+    public void NewGameStoresTheNameAndLoadsLoading()
     {
         foreach (var f in new[] { "GameData.json", "Objects.json", "Bills.json", "Boxes.json", "Deletable.json" }) SaveFile(f);
         Start();
@@ -66,7 +67,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void M5_ExitAsksAndDiscordOpensItsLink()
+    public void ExitAsksAndDiscordOpensItsLink()
     {
         Start();
         Do("press Space", "click Canvas/Menu/Exit");
@@ -83,7 +84,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void M6_LoadingLoadsTheGameScenesAfterThreeSeconds()
+    public void LoadingLoadsTheGameScenesAfterThreeSeconds()
     {
         Start();
         NewGame("Corner Store");

@@ -1,5 +1,5 @@
-// Jobs M3 (load from the menu), G32 (pause menu), G33 (save and load), G36 (game end) and G38 (debug
-// console), and the rules they rest on, through the host's scenes.
+// Load from the menu, the pause menu, save and load, game end and the debug console, and the rules
+// they rest on, through the host's scenes.
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -8,7 +8,7 @@ using Xunit;
 public class SaveTests : HostTest
 {
     [Fact]
-    public void M3_SavedFromPauseQuitToMenuAndLoadedBack()
+    public void SavedFromPauseQuitToMenuAndLoadedBack()
     {
         StartGame();
         Gm.Money = 1234;
@@ -32,7 +32,7 @@ public class SaveTests : HostTest
     }
 
     [Fact]
-    public void G33_EverySavedValueComesBackInAFreshEngine()
+    public void EverySavedValueComesBackInAFreshEngine()
     {
         Play();
         var g = Gm;
@@ -147,7 +147,7 @@ public class SaveTests : HostTest
     [Theory]
     [InlineData("press Escape")]
     [InlineData("click Canvas/Pause/Content/Back")]
-    public void G32_PauseStopsTimeAndResumeStartsIt(string resume)
+    public void PauseStopsTimeAndResumeStartsIt(string resume)
     {
         StartGame();
         Do("wait 1");
@@ -192,7 +192,7 @@ public class SaveTests : HostTest
     }
 
     [Fact]
-    public void G36_GameEndCutsceneThenOkDeletesTheSaveAndGoesToTheMenu()
+    public void GameEndCutsceneThenOkDeletesTheSaveAndGoesToTheMenu()
     {
         StartGame();
         SaveFromPause();
@@ -237,7 +237,7 @@ public class SaveTests : HostTest
     }
 
     [Fact]
-    public void G38_ConsoleCommandsWhenDebugIsOn()
+    public void ConsoleCommandsWhenDebugIsOn()
     {
         StartWithDebug(true);
         var g = Gm;

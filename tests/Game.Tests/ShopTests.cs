@@ -1,4 +1,4 @@
-// Jobs G9–G12, G28–G31, G34, G37, G40 (the shop at work) and the rules they rest on, through the game scenes.
+// The shop at work, and the rules it rests on, through the game scenes.
 using System;
 using System.Linq;
 using Game;
@@ -34,7 +34,7 @@ public class ShopTests : HostTest
         Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith(prefabName) && g.name.EndsWith("(Clone)")).ToArray();
 
     [Fact]
-    public void G9_G40_OpeningAReadyShopSpawnsABuyerWhoDropsDirtInTheShopOnce()
+    public void OpeningAReadyShopSpawnsABuyerWhoDropsDirtInTheShopOnce()
     {
         var log = Ready(stock: "Chips");
         Assert.Contains("Components Loaded Successfully", log);
@@ -78,7 +78,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G10_BuyerTakesTheCheapestItemAndPaysItsSellPrice()
+    public void BuyerTakesTheCheapestItemAndPaysItsSellPrice()
     {
         Ready(stock: new[] { "Chips", "Soda", "Candy" });
         var cheapest = new[] { "Chips", "Soda", "Candy" }.Select(n => Kit.Data<GoodsItem>("Items/" + n)).OrderBy(i => i.BuyPrice).First();
@@ -114,7 +114,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G11_ThiefStealsAndIsPunchedIntoARagdollAndABox()
+    public void ThiefStealsAndIsPunchedIntoARagdollAndABox()
     {
         Ready(stock: "Chips");
         Scenes.Buyers.TimeBeforeNextThief = 1;
@@ -153,7 +153,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G12_PassersWalkTheirPathsAndFreeThem()
+    public void PassersWalkTheirPathsAndFreeThem()
     {
         StartGame();
         var crowd = Scenes.Crowd;
@@ -202,7 +202,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G28_SliderTaskCompletesAtItsMaximumAndTheNextFollows()
+    public void SliderTaskCompletesAtItsMaximumAndTheNextFollows()
     {
         StartGame();
         var tasks = Kit.Data<TasksData>("TasksData").TasksList;
@@ -226,7 +226,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G29_NotificationCardShowsTextIconSoundAndLeaves()
+    public void NotificationCardShowsTextIconSoundAndLeaves()
     {
         StartGame();
         Scenes.Notifications.ShowNotification("Notification11", 2f);
@@ -245,7 +245,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G30_InfoPopupShowsTheThemeWhereATriggerAllows()
+    public void InfoPopupShowsTheThemeWhereATriggerAllows()
     {
         StartGame();
         Do("press I");
@@ -265,7 +265,7 @@ public class ShopTests : HostTest
     [Theory]
     [InlineData("Hunger", "Hunger", "Eat a sandwich before it runs out.")]
     [InlineData("Money", "Money", "Withdraw the cashbox's money in the My shop app.")]
-    public void G31_TooltipShowsOnHoverAndHidesOnLeave(string bar, string header, string content)
+    public void TooltipShowsOnHoverAndHidesOnLeave(string bar, string header, string content)
     {
         StartGame();
         Do("hover Canvas/HUD/" + bar, "wait 0.2");
@@ -278,7 +278,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G34_MusicPlaysAndTheShopZoneFadesMusicAndStreet()
+    public void MusicPlaysAndTheShopZoneFadesMusicAndStreet()
     {
         Play();
         var audio = Scenes.GameAudio;
@@ -305,7 +305,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void G37_AnAchievementIsUnlockedOnlyOnce()
+    public void AnAchievementIsUnlockedOnlyOnce()
     {
         StartGame();
         Gm.Money = 1000;
