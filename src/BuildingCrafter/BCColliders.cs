@@ -137,12 +137,12 @@ namespace BuildingCrafter
 		/// </summary>
 		public static void GenerateColliderGameObjects(List<Vector3[]> lines, List<LineInfos> lineInfos, List<GameObject> gameObjLists, Vector3 offset)
 		{
-			int numberOfLines = 0;
+			int numberOfSegments = 0;
 			for (int i = 0, n = lines.Count; i < n; i++)
 			{
-				numberOfLines += lines[i].Length - 1;
+				numberOfSegments += lines[i].Length - 1;
 			}
-			SectionInfo[] sectionInfos = new SectionInfo[numberOfLines];
+			SectionInfo[] sectionInfos = new SectionInfo[numberOfSegments];
 			int count = 0;
 			for (int i = 0, n = lines.Count; i < n; i++)
 			{
@@ -208,8 +208,8 @@ namespace BuildingCrafter
 					};
 				}
 			}
-			ColliderInfo[] colliderInfos = new ColliderInfo[numberOfLines];
-			ColliderInfo[] sortedInfos = new ColliderInfo[numberOfLines];
+			ColliderInfo[] colliderInfos = new ColliderInfo[numberOfSegments];
+			ColliderInfo[] sortedInfos = new ColliderInfo[numberOfSegments];
 			for (int i = 0, n = sectionInfos.Length; i < n; i++)
 			{
 				colliderInfos[i] = GetColliderInfo(sectionInfos[i].Start, sectionInfos[i].End, sectionInfos[i].BottomHeight, sectionInfos[i].TopHeight, sectionInfos[i].Outset, sectionInfos[i].Inset, sectionInfos[i].StartOffset, sectionInfos[i].EndOffset, sectionInfos[i].Scale);
@@ -238,25 +238,22 @@ namespace BuildingCrafter
 			{
 				return 0;
 			}
-			Vector3 start1 = start;
-			Vector3 middle1 = middle;
-			Vector3 end1 = end;
 
-			float angle = FindAngleDegree(start1, middle1, end1); //can be more than 180, so Mider/End combo
+			float angle = FindAngleDegree(start, middle, end); //can be more than 180, so Mider/End combo
 
 			Vector3 dir1 = Vector3.Cross((middle - start).normalized, new Vector3(0, 1, 0));
 			Vector3 dir2 = Vector3.Cross((end - middle).normalized, new Vector3(0, 1, 0));
 
 			// p1 to p4 are the previous segment's outer and inner edges and p5 to p8 the current
 			// segment's; each edge is given far point first, then the point at middle.
-			Vector3 p1 = start1 + (dir1 * startOutsetAmount / scale);
-			Vector3 p2 = middle1 + (dir1 * startOutsetAmount / scale);
-			Vector3 p3 = start1 - (dir1 * startInsetAmount / scale);
-			Vector3 p4 = middle1 - (dir1 * startInsetAmount / scale);
-			Vector3 p5 = end1 + (dir2 * endOutsetAmount / scale);
-			Vector3 p6 = middle1 + (dir2 * endOutsetAmount / scale);
-			Vector3 p7 = end1 - (dir2 * endInsetAmount / scale);
-			Vector3 p8 = middle1 - (dir2 * endInsetAmount / scale);
+			Vector3 p1 = start + (dir1 * startOutsetAmount / scale);
+			Vector3 p2 = middle + (dir1 * startOutsetAmount / scale);
+			Vector3 p3 = start - (dir1 * startInsetAmount / scale);
+			Vector3 p4 = middle - (dir1 * startInsetAmount / scale);
+			Vector3 p5 = end + (dir2 * endOutsetAmount / scale);
+			Vector3 p6 = middle + (dir2 * endOutsetAmount / scale);
+			Vector3 p7 = end - (dir2 * endInsetAmount / scale);
+			Vector3 p8 = middle - (dir2 * endInsetAmount / scale);
 			float startAmount = 0;
 			if (angle > 270)
 			{
@@ -300,51 +297,48 @@ namespace BuildingCrafter
 			{
 				return 0;
 			}
-			Vector3 start1 = start;
-			Vector3 middle1 = middle;
-			Vector3 end1 = end;
 
-			float angle = FindAngleDegree(start1, middle1, end1); //can be more than 180, so Mider/End combo
+			float angle = FindAngleDegree(start, middle, end); //can be more than 180, so Mider/End combo
 
 			Vector3 dir1 = Vector3.Cross((middle - start).normalized, new Vector3(0, 1, 0));
 			Vector3 dir2 = Vector3.Cross((end - middle).normalized, new Vector3(0, 1, 0));
 
-			Vector3 p1 = start1 + (dir1 * startOutsetAmount / scale);
-			Vector3 p2 = middle1 + (dir1 * startOutsetAmount / scale);
-			Vector3 p3 = start1 - (dir1 * startInsetAmount / scale);
-			Vector3 p4 = middle1 - (dir1 * startInsetAmount / scale);
-			Vector3 p5 = end1 + (dir2 * endOutsetAmount / scale);
-			Vector3 p6 = middle1 + (dir2 * endOutsetAmount / scale);
-			Vector3 p7 = end1 - (dir2 * endInsetAmount / scale);
-			Vector3 p8 = middle1 - (dir2 * endInsetAmount / scale);
-			float startAmount = 0;
+			Vector3 p1 = start + (dir1 * startOutsetAmount / scale);
+			Vector3 p2 = middle + (dir1 * startOutsetAmount / scale);
+			Vector3 p3 = start - (dir1 * startInsetAmount / scale);
+			Vector3 p4 = middle - (dir1 * startInsetAmount / scale);
+			Vector3 p5 = end + (dir2 * endOutsetAmount / scale);
+			Vector3 p6 = middle + (dir2 * endOutsetAmount / scale);
+			Vector3 p7 = end - (dir2 * endInsetAmount / scale);
+			Vector3 p8 = middle - (dir2 * endInsetAmount / scale);
+			float endAmount = 0;
 			if (angle > 270)
 			{
 				Vector3 intersection;
 
 				GetIntersectionOfTwoLines(p3, p4, p5, p6, out intersection);
-				startAmount = (intersection - p4).magnitude * FindMod(intersection, p4, p3);
+				endAmount = (intersection - p4).magnitude * FindMod(intersection, p4, p3);
 			}
 			else if (angle > 180)
 			{
 				Vector3 intersection;
 				GetIntersectionOfTwoLines(p1, p2, p5, p6, out intersection);
-				startAmount = (intersection - p2).magnitude * FindMod(intersection, p2, p1);
+				endAmount = (intersection - p2).magnitude * FindMod(intersection, p2, p1);
 			}
 			else if (angle > 90)
 			{
 				Vector3 intersection;
 				GetIntersectionOfTwoLines(p3, p4, p7, p8, out intersection);
-				startAmount = (intersection - p4).magnitude * FindMod(intersection, p4, p3);
+				endAmount = (intersection - p4).magnitude * FindMod(intersection, p4, p3);
 			}
 			else
 			{
 				Vector3 intersection;
 				GetIntersectionOfTwoLines(p1, p2, p7, p8, out intersection);
-				startAmount = (intersection - p2).magnitude * FindMod(intersection, p2, p1);
+				endAmount = (intersection - p2).magnitude * FindMod(intersection, p2, p1);
 			}
 
-			return startAmount;
+			return endAmount;
 		}
 
 		private static bool AreLinesCollinear(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4)
@@ -371,20 +365,20 @@ namespace BuildingCrafter
 
 			A.y = B.y = 0;
 
-			float angle = 2 * Mathf.PI;
+			float fullTurn = 2 * Mathf.PI;
 
-			Vector3 axis = Quaternion.AngleAxis(Mathf.Atan2(A.z, A.x) * Mathf.Rad2Deg, new Vector3(0, 1, 0)) * new Vector3(B.x, 0, B.z);
+			Vector3 rotatedB = Quaternion.AngleAxis(Mathf.Atan2(A.z, A.x) * Mathf.Rad2Deg, new Vector3(0, 1, 0)) * new Vector3(B.x, 0, B.z);
 
-			float angleRadians = Mathf.Atan2(axis.z, axis.x);
+			float angleRadians = Mathf.Atan2(rotatedB.z, rotatedB.x);
 
 			if (angleRadians < 0)
-				angleRadians = angle + angleRadians;
+				angleRadians = fullTurn + angleRadians;
 
 			if (!isCounterClockwise)
-				angleRadians = angle - angleRadians;
+				angleRadians = fullTurn - angleRadians;
 
 			// A full turn wraps to 0, so two matching directions give 0 rather than 360.
-			if (angleRadians >= angle)
+			if (angleRadians >= fullTurn)
 				angleRadians = 0;
 			return angleRadians * Mathf.Rad2Deg;
 		}
@@ -422,7 +416,7 @@ namespace BuildingCrafter
 		{
 			// The solve uses only x and z; the crossing takes the average height of the four
 			// points.
-			float deltaY = (p1.y + p2.y + p3.y + p4.y) / 4; //average the four points 
+			float averageY = (p1.y + p2.y + p3.y + p4.y) / 4; //average the four points 
 			float dx12 = p2.x - p1.x;
 			float dz12 = p2.z - p1.z;
 			float dx34 = p4.x - p3.x;
@@ -446,7 +440,7 @@ namespace BuildingCrafter
 			lines_intersect = true;
 			float t2 = ((p3.x - p1.x) * dz12 + (p1.z - p3.z) * dx12) / -denominator;
 
-			intersection = new UnityEngine.Vector3(p1.x + dx12 * t1, deltaY, p1.z + dz12 * t1);
+			intersection = new UnityEngine.Vector3(p1.x + dx12 * t1, averageY, p1.z + dz12 * t1);
 
 			segments_intersect = ((t1 >= 0) && (t1 <= 1) && (t2 >= 0) && (t2 <= 1));
 
@@ -469,8 +463,8 @@ namespace BuildingCrafter
 				t2 = 1;
 			}
 
-			close_p1 = new UnityEngine.Vector3(p1.x + dx12 * t1, deltaY, p1.z + dz12 * t1);
-			close_p2 = new UnityEngine.Vector3(p3.x + dx34 * t2, deltaY, p3.z + dz34 * t2);
+			close_p1 = new UnityEngine.Vector3(p1.x + dx12 * t1, averageY, p1.z + dz12 * t1);
+			close_p2 = new UnityEngine.Vector3(p3.x + dx34 * t2, averageY, p3.z + dz34 * t2);
 		}
 
 		/// <summary>

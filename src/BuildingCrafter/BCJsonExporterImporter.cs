@@ -12,12 +12,11 @@ namespace BuildingCrafter
 	{
 		public static void ExportJsonFile(BuildingBlueprint buildingBp, string path)
 		{
-			string JsonString;
 			BuildingBpSerialized serial = new BuildingBpSerialized(buildingBp);
-			JsonString = JsonUtility.ToJson(serial, true);
+			string json = JsonUtility.ToJson(serial, true);
 			if (File.Exists(path))
 				File.Delete(path);
-			File.WriteAllText(path, JsonString);
+			File.WriteAllText(path, json);
 		}
 
 		public static BuildingBpSerialized ImportJsonFile(string path)
