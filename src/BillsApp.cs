@@ -67,18 +67,18 @@ namespace Game
             }
         }
 
-        private void AddNewBill(BillType billKey)
+        private void AddNewBill(BillType billType)
         {
             AmountOfBills++;
             Tooltip();
 
-            BillCardInitializer newBillGO = Instantiate(billCardPrefab, billsParent).GetComponent<BillCardInitializer>();
-            newBillGO.BillsApp = this;
-            newBillGO.Bill = GetBill(billKey);
-            newBillGO.Bill.InvoiceID = Random.Range(101, 9999);
-            newBillGO.InitCard();
+            BillCardInitializer newBillCard = Instantiate(billCardPrefab, billsParent).GetComponent<BillCardInitializer>();
+            newBillCard.BillsApp = this;
+            newBillCard.Bill = GetBill(billType);
+            newBillCard.Bill.InvoiceID = Random.Range(101, 9999);
+            newBillCard.InitCard();
 
-            ActiveBillsList.Add(newBillGO);
+            ActiveBillsList.Add(newBillCard);
         }
 
         public string GetBillHeader(BillType billType)
@@ -153,8 +153,7 @@ namespace Game
         {
             BillStruct newData = new BillStruct();
 
-            int tax = 0;
-            tax = Mathf.Clamp(GameManager.Instance.ShopIncome3Days / 100 * 5, 0, 1500);
+            int tax = Mathf.Clamp(GameManager.Instance.ShopIncome3Days / 100 * 5, 0, 1500);
 
             newData.Cost = tax;
             newData.BillType = BillType.Tax;
@@ -192,12 +191,12 @@ namespace Game
             AmountOfBills++;
             Tooltip();
 
-            BillCardInitializer newBillGO = Instantiate(billCardPrefab, billsParent, true).GetComponent<BillCardInitializer>();
-            newBillGO.Bill = billStruct;
-            newBillGO.BillsApp = this;
-            newBillGO.InitCard();
+            BillCardInitializer newBillCard = Instantiate(billCardPrefab, billsParent, true).GetComponent<BillCardInitializer>();
+            newBillCard.Bill = billStruct;
+            newBillCard.BillsApp = this;
+            newBillCard.InitCard();
 
-            ActiveBillsList.Add(newBillGO);
+            ActiveBillsList.Add(newBillCard);
         }
     }
 }

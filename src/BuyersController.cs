@@ -184,32 +184,32 @@ namespace Game
             Debug.Log($"{DebugColorizer.LogHeader("Buyers Controller", true, "#ff9900")} Buyer spawned. Time to spawn next: {TimeBeforeNextBuyer} sec.");
             // Goes up by one for each spawned buyer; nothing in this class lowers it.
             AmountOfBuyers++;
-            var buyerPrefab = Instantiate(GetRandomBuyerPrefab(), GenerateSpawnPoint().transform.position,
+            var buyer = Instantiate(GetRandomBuyerPrefab(), GenerateSpawnPoint().transform.position,
                 Quaternion.identity).GetComponent<BuyerController>();
             
-            buyerPrefab.ShelfPoint = ChooseShelfPoint().gameObject;
-            buyerPrefab.ExitPoint = GenerateExitPoint().gameObject;
-            buyerPrefab.CashboxPoint = GenerateCashboxPoint().gameObject;
+            buyer.ShelfPoint = ChooseShelfPoint().gameObject;
+            buyer.ExitPoint = GenerateExitPoint().gameObject;
+            buyer.CashboxPoint = GenerateCashboxPoint().gameObject;
 
             // A buyer gets a vending machine stop only when one is registered; otherwise the field
             // keeps its prefab value.
             if (!vendingMachinesPoints.IsNullOrEmpty())
             {
-                buyerPrefab.VendingMachinePoint = GenerateVendingMachinePoint().gameObject;
+                buyer.VendingMachinePoint = GenerateVendingMachinePoint().gameObject;
             }
 
-            buyerPrefab.WaitTime = GenerateWaitTime();
+            buyer.WaitTime = GenerateWaitTime();
         }
 
         private void GenerateThief()
         {
             Debug.Log($"{DebugColorizer.LogHeader("Buyers Controller", true, "#ff9900")} Thief spawned. Time to spawn next: {TimeBeforeNextThief} sec.");
             // A thief gets only a shelf and an exit, never a cashbox or vending machine point.
-            var thiefPrefab = Instantiate(ThiefPrefab, GenerateSpawnPoint().transform.position, Quaternion.identity)
+            var thief = Instantiate(ThiefPrefab, GenerateSpawnPoint().transform.position, Quaternion.identity)
                 .GetComponent<ThiefController>();
 
-            thiefPrefab.ShelfPoint = ChooseShelfPoint().gameObject;
-            thiefPrefab.ExitPoint = GenerateExitPoint().gameObject;
+            thief.ShelfPoint = ChooseShelfPoint().gameObject;
+            thief.ExitPoint = GenerateExitPoint().gameObject;
         }
 
         private BuyerPoint ChooseShelfPoint()

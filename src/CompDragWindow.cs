@@ -44,10 +44,10 @@ namespace Game
             Vector3 pos = _dragRectTransform.position;
 
             Vector3 minPosition = _canvasRectTransform.rect.min - _dragRectTransform.rect.min;
-            Vector3 maxPositoin = _canvasRectTransform.rect.max - _dragRectTransform.rect.max;
+            Vector3 maxPosition = _canvasRectTransform.rect.max - _dragRectTransform.rect.max;
 
-            pos.x = Mathf.Clamp(_dragRectTransform.localPosition.x, minPosition.x, maxPositoin.x);
-            pos.y = Mathf.Clamp(_dragRectTransform.localPosition.y, minPosition.y, maxPositoin.y);
+            pos.x = Mathf.Clamp(_dragRectTransform.localPosition.x, minPosition.x, maxPosition.x);
+            pos.y = Mathf.Clamp(_dragRectTransform.localPosition.y, minPosition.y, maxPosition.y);
 
             _dragRectTransform.localPosition = pos;
         }

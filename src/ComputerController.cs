@@ -99,14 +99,14 @@ namespace Game
             AudioController.Instance.PlayAudioOneShot(sfxAudioSource, audioKey);
         }
 
-        public void OnPointerEnter(Transform T)
+        public void OnPointerEnter(Transform target)
         {
-            T.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f);
+            target.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f);
         }
 
-        public void OnPointerExit(Transform T)
+        public void OnPointerExit(Transform target)
         {
-            T.DOScale(Vector3.one, 0.5f);
+            target.DOScale(Vector3.one, 0.5f);
         }
     }
 }

@@ -23,8 +23,8 @@ namespace Game
 
         private void InstantiateItem(Item item)
         {
-            GameObject Box = item.BoxPrefab;
-            Box.GetComponent<BoxHook>().ItemInBox = item;
+            GameObject boxPrefab = item.BoxPrefab;
+            boxPrefab.GetComponent<BoxHook>().ItemInBox = item;
             Debug.Log(item.Name);
 
             Vector3 posToSpawn = transform.position + new Vector3(
@@ -32,7 +32,7 @@ namespace Game
         Random.Range(-SizeOfZone.y / 2f, SizeOfZone.y / 2f),
         Random.Range(-SizeOfZone.z / 2f, SizeOfZone.z / 2f));
 
-            Instantiate(Box, posToSpawn, Quaternion.identity, transform);
+            Instantiate(boxPrefab, posToSpawn, Quaternion.identity, transform);
         }
 
 

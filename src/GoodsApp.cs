@@ -129,11 +129,11 @@ namespace Game
         {
             ClearItems();
 
-            foreach (ItemsManager.GoodsItem goodsDataStruct in GetGoodsCategory().CategoryGoods)
+            foreach (ItemsManager.GoodsItem goodsItem in GetGoodsCategory().CategoryGoods)
             {
                 GoodsCardInitializer itemScript = Instantiate(goodsCardPrefab, categoriesParent).GetComponent<GoodsCardInitializer>();
 
-                itemScript.Item = goodsDataStruct;
+                itemScript.Item = goodsItem;
                 itemScript.InitCard();
             }
         }

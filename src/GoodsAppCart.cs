@@ -133,8 +133,7 @@ namespace Game
 
         private int CalculateTotalPrice()
         {
-            var finalPrice = CalculateGoodsPrice() + CalculateShippingPrice(_curShippingMethodID);
-            return finalPrice;
+            return CalculateGoodsPrice() + CalculateShippingPrice(_curShippingMethodID);
         }
 
         private int CalculateGoodsPrice()

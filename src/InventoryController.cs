@@ -193,7 +193,7 @@ namespace Game
             while (_percentage < 100)
             {
                 _elapsedTime += Time.deltaTime;
-                _percentage = Mathf.Lerp(0, 100, _elapsedTime / 5);
+                _percentage = Mathf.Lerp(0, 100, _elapsedTime / _maxButtonPressedTime);
 
                 UIController.Instance.ThrowValue.text = _percentage.ToString("00") + "%";
                 yield return null;

@@ -77,7 +77,7 @@ namespace Game
             backButton.onClick.AddListener(BackToMenu);
             startGameButton.onClick.AddListener(LoadNewGame);
 
-            shopNameInputField.onValueChanged.AddListener(InputFueldValueUpdater);
+            shopNameInputField.onValueChanged.AddListener(InputFieldValueUpdater);
             
             discordButton.onClick.AddListener(OpenDiscord);
             
@@ -159,9 +159,9 @@ namespace Game
             if (loadGameContent.activeInHierarchy) { loadGameContent.SetActive(false); }
             
         }
-        private void InputFueldValueUpdater(string arg0)
+        private void InputFieldValueUpdater(string shopName)
         {
-            if (arg0.IsNullOrWhitespace())
+            if (shopName.IsNullOrWhitespace())
             {
                 startGameButton.interactable  = false;
                 startGameButton.GetComponent<MenuButtonHook>().enabled = false;

@@ -17,9 +17,9 @@ namespace Game
             Instance = this;
         }
 
-        public void SpawnDirt(Transform transform)
+        public void SpawnDirt(Transform spawnPoint)
         {
-            var dirty = Instantiate(GetRandomDirtPrefab(), transform.position, Quaternion.identity);
+            var dirty = Instantiate(GetRandomDirtPrefab(), spawnPoint.position, Quaternion.identity);
             dirty.transform.parent = DirtyContainer;
         }
 

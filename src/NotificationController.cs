@@ -18,22 +18,22 @@ namespace Game
             Instance = this;
         }
 
-        public void ShowNotification(string notKey, float timeToShow = 15f)
+        public void ShowNotification(string notificationKey, float timeToShow = 15f)
         {
-            var not = GetNotification(notKey);
+            var notification = GetNotification(notificationKey);
             
             var notificationGO = Instantiate(notificationPrefab, notificationParent, false);
 
-            notificationGO.GetComponent<NotificationCard>().NotificationTextLocKey = not.NotificationLocKey;
-            notificationGO.GetComponent<NotificationCard>().NotificationImage.sprite = not.NotificationSprite;
+            notificationGO.GetComponent<NotificationCard>().NotificationTextLocKey = notification.NotificationLocKey;
+            notificationGO.GetComponent<NotificationCard>().NotificationImage.sprite = notification.NotificationSprite;
             notificationGO.GetComponent<NotificationCard>().TimeToShow = timeToShow;
         }
 
-        private NotificationDataHelper GetNotification(string notKey)
+        private NotificationDataHelper GetNotification(string notificationKey)
         {
             foreach (var item in notificationsData.NotificationsDataList)
             {
-                if(item.NotificationLocKey == notKey)
+                if(item.NotificationLocKey == notificationKey)
                     return item;
             }
             

@@ -44,7 +44,7 @@ namespace Game
         public void Place()
         {
             AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.ObjectPlacing", installAudioMixer: true);
-            var go = Instantiate(Prefab, transform.position, transform.rotation);
+            Instantiate(Prefab, transform.position, transform.rotation);
             
             Destroy(gameObject);
             

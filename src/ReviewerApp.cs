@@ -193,7 +193,7 @@ namespace Game
 
 		public void AddNewReview(int reviewType, int reviewID)
 		{
-			ReviewType rReviewType = reviewType == 1 ? ReviewType.Positive : ReviewType.Negative;
+			ReviewType type = reviewType == 1 ? ReviewType.Positive : ReviewType.Negative;
 
 			if (reviewsParent.childCount > 2)
 			{
@@ -201,33 +201,31 @@ namespace Game
 				Destroy(reviewsParent.GetChild(reviewsParent.childCount - 1).gameObject);
 			}
 
-			LastReviews.Add(new LastReviewStruct(){ReviewID = reviewID, ReviewType = rReviewType});
-			InstantiateReviewCard(rReviewType, reviewID);
+			LastReviews.Add(new LastReviewStruct(){ReviewID = reviewID, ReviewType = type});
+			InstantiateReviewCard(type, reviewID);
 		}
 
-		private void InstantiateReviewCard(ReviewType rReviewType, int rReviewID)
+		private void InstantiateReviewCard(ReviewType reviewType, int reviewID)
 		{
-			ReviewsData curReviewsData = null;
-			
-			curReviewsData = rReviewType == ReviewType.Positive ? positiveReviewsData : negativeReviewsData;
+			ReviewsData curReviewsData = reviewType == ReviewType.Positive ? positiveReviewsData : negativeReviewsData;
 
 			float randomReviewValue = 0;
 			
 			for (int i = 0; i < curReviewsData.ReviewsList.Count; i++)
 			{
-				if (i == rReviewID)
+				if (i == reviewID)
 				{
 					var newReview = Instantiate(reviewPrefab, reviewsParent, true);
-					var newReviewHook = newReview.GetComponent<ReviewCard>();
+					var newReviewCard = newReview.GetComponent<ReviewCard>();
 					
 					randomReviewValue = 
 						(float)System.Math.Round(Random.Range(curReviewsData.ReviewRandomValue.x, curReviewsData.ReviewRandomValue.y), 2);
-					newReviewHook.ReviewerNameText.text = _namesArray[Random.Range(0, _namesArray.Length)];
-					newReviewHook.ReviewContentText.text = curReviewsData.ReviewsList[i].LocalizedReviewText;
-					newReviewHook.ReviewValueText.text = curReviewsData.ReviewsList[i].ReviewType == ReviewType.Positive
+					newReviewCard.ReviewerNameText.text = _namesArray[Random.Range(0, _namesArray.Length)];
+					newReviewCard.ReviewContentText.text = curReviewsData.ReviewsList[i].LocalizedReviewText;
+					newReviewCard.ReviewValueText.text = curReviewsData.ReviewsList[i].ReviewType == ReviewType.Positive
 						? string.Format("+{0}", randomReviewValue)
 						: string.Format("{0}", randomReviewValue);
-					newReviewHook.ReviewValueText.color = curReviewsData.ReviewsList[i].ReviewType == ReviewType.Positive
+					newReviewCard.ReviewValueText.color = curReviewsData.ReviewsList[i].ReviewType == ReviewType.Positive
 						? positiveColor
 						: negativeColor;
 

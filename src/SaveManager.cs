@@ -72,8 +72,8 @@ namespace Game
             {
                 var saveableObject = saveableObjects[i];
                 ES3.Save(
-                    $"{saveableObject.gameObject.name}_{i}",
-                    saveableObject.gameObject,
+                    $"{saveableObject.name}_{i}",
+                    saveableObject,
                     ObjectsFileName);
             }
         }
@@ -81,13 +81,13 @@ namespace Game
         private static void SaveBoxesData()
         {
             if (ES3.FileExists(BoxesFileName)) ES3.DeleteFile(BoxesFileName);
-            List<GameObject> boxHooks = new List<GameObject>();
+            List<GameObject> boxes = new List<GameObject>();
             foreach (var boxHook in UnityEngine.Object.FindObjectsOfType<BoxHook>())
             {
-                if (!boxHook.GetComponent<BoxHook>().DoNotSave) boxHooks.Add(boxHook.gameObject);
+                if (!boxHook.DoNotSave) boxes.Add(boxHook.gameObject);
             }
 
-            foreach (var box in boxHooks)
+            foreach (var box in boxes)
             {
                 ES3.Save(
                     $"{box.name}{box.GetComponent<ES3Internal.ES3Prefab>().prefabId}",
@@ -100,9 +100,9 @@ namespace Game
         {
             var es3File = new ES3File(ObjectsFileName);
 
-            foreach (var keys in es3File.GetKeys())
+            foreach (var key in es3File.GetKeys())
             {
-                es3File.Load<GameObject>(keys);
+                es3File.Load<GameObject>(key);
             }
         }
 
@@ -309,8 +309,7 @@ namespace Game
 
         private static string SetSaveTime()
         {
-            DateTime dateTime = DateTime.Now;
-            return dateTime.ToString("yy.MM.dd - HH:mm:ss");
+            return DateTime.Now.ToString("yy.MM.dd - HH:mm:ss");
         }
 
         #endregion

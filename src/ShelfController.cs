@@ -35,38 +35,38 @@ namespace Game
             return false;
         }
 
-        public void RemoveItem(GameObject gameObject)
+        public void RemoveItem(GameObject itemGO)
         {
             ShelfItems.Remove(new ShelfStruct
             {
-                ShelfItem = gameObject.GetComponent<InteractableItem>().ItemData,
-                ShelfItemGO = gameObject
+                ShelfItem = itemGO.GetComponent<InteractableItem>().ItemData,
+                ShelfItemGO = itemGO
             });
             Debug.Log("Item removed from shelf");
 
             if (isChildMesh)
                 childMesh.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
             else
-                base.gameObject.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
+                gameObject.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
         }
 
-        public void AddItem(GameObject gameObject)
+        public void AddItem(GameObject itemGO)
         {
-            gameObject.transform.parent = _productsHolder;
-            gameObject.GetComponent<InteractableItem>().ShelfController = this;
-            if (gameObject.GetComponent<Rigidbody>())
-                gameObject.GetComponent<Rigidbody>().isKinematic = true;
+            itemGO.transform.parent = _productsHolder;
+            itemGO.GetComponent<InteractableItem>().ShelfController = this;
+            if (itemGO.GetComponent<Rigidbody>())
+                itemGO.GetComponent<Rigidbody>().isKinematic = true;
             ShelfItems.Add(new ShelfStruct
             {
-                ShelfItem = gameObject.GetComponent<InteractableItem>().ItemData,
-                ShelfItemGO = gameObject
+                ShelfItem = itemGO.GetComponent<InteractableItem>().ItemData,
+                ShelfItemGO = itemGO
             });
             Debug.Log("Item added on shelf");
 
             if (isChildMesh)
                 childMesh.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
             else
-                base.gameObject.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
+                gameObject.layer = LayerMask.NameToLayer(IsItemsNullOrEmpty() ? "Interact" : "Default");
         }
 
         [Obsolete]
@@ -82,28 +82,26 @@ namespace Game
         {
             if (ShelfItems.Count > 1)
             {
-                Item savedItem = ShelfItems[0].ShelfItem;
-                int savedId = 0;
+                Item cheapestItem = ShelfItems[0].ShelfItem;
+                int cheapestId = 0;
 
                 for (int i = 0; i < ShelfItems.Count; i++)
                 {
-                    if (ShelfItems[i].ShelfItem.BuyPrice <= savedItem.BuyPrice)
+                    if (ShelfItems[i].ShelfItem.BuyPrice <= cheapestItem.BuyPrice)
                     {
-                        savedItem = ShelfItems[i].ShelfItem;
-                        savedId = i;
+                        cheapestItem = ShelfItems[i].ShelfItem;
+                        cheapestId = i;
                     }
                 }
 
-                item = savedItem;
-                ShelfStruct curItem;
-                curItem = ShelfItems[savedId];
+                item = cheapestItem;
+                ShelfStruct curItem = ShelfItems[cheapestId];
                 Destroy(curItem.ShelfItemGO);
                 ShelfItems.Remove(new ShelfStruct { ShelfItem = curItem.ShelfItem, ShelfItemGO = curItem.ShelfItemGO });
             }
             else
             {
-                ShelfStruct curItem;
-                curItem = ShelfItems[0];
+                ShelfStruct curItem = ShelfItems[0];
                 item = curItem.ShelfItem;
                 Destroy(curItem.ShelfItemGO);
                 ShelfItems.Remove(new ShelfStruct { ShelfItem = curItem.ShelfItem, ShelfItemGO = curItem.ShelfItemGO });

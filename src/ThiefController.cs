@@ -50,7 +50,7 @@ namespace Game
 
         private void Dead()
         {
-            var ragdoll = Instantiate(Ragdoll, transform.position, Quaternion.identity);
+            Instantiate(Ragdoll, transform.position, Quaternion.identity);
             if(StolenItem != null)
             {
                 var box = Instantiate(StolenItem.BoxPrefab, transform.position, Quaternion.identity);
@@ -87,9 +87,7 @@ namespace Game
             // no box.
             if (_shelfController.ShelfItems.Count > 0)
             {
-                Item item;
-                _shelfController.TakeItem(Random.Range(0, _shelfController.ShelfItems.Count), out item);
-                StolenItem = item;
+                _shelfController.TakeItem(Random.Range(0, _shelfController.ShelfItems.Count), out StolenItem);
             }
         }
 

@@ -101,9 +101,9 @@ namespace Game
             
             // Products also show their buy price: an item named Milk with BuyPrice 3 reads "Milk -
             // 3$".
-            if (interactable is ProductItemInteractable productIteractable)
+            if (interactable is ProductItemInteractable productInteractable)
             {
-                itemNameText.text = productIteractable.ItemName + " - " + productIteractable.ItemData.BuyPrice + "$";
+                itemNameText.text = productInteractable.ItemName + " - " + productInteractable.ItemData.BuyPrice + "$";
             }
 
             itemNameText.gameObject.SetActive(true);
@@ -219,7 +219,7 @@ namespace Game
             private System.Action _blockAction;
             
             /// <summary>
-            /// Traced: value starts at 4 and shows 3, 2 and then 1, one second apart, with a scale
+            /// The value starts at 4 and shows 3, 2 and then 1, one second apart, with a scale
             /// pulse on each step. The loop exits once value reaches 1, so action runs about 3
             /// seconds after the start.
             /// </summary>

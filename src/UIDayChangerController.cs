@@ -33,8 +33,7 @@ namespace Game
             contentGO.SetActive(true);
             animation.Play();
             // GameManager.Day must already hold the new day: with Day 7 the banner reads 6 then 7.
-            var temp = GameManager.Instance.Day - 1;
-            prevDayText.text = temp.ToString();
+            prevDayText.text = (GameManager.Instance.Day - 1).ToString();
             nextDayText.text = GameManager.Instance.Day.ToString();
             // Each call schedules its own hide, so two calls within 5 s hide the banner 5 s after
             // the first one.

@@ -31,10 +31,10 @@ namespace Game
             Index = transform.GetSiblingIndex();
             if (Index > 0)
             {
-                Vector3 previusPos = transform.parent.GetChild(Index - 1).position;
+                Vector3 previousPos = transform.parent.GetChild(Index - 1).position;
 
                 Gizmos.color = Color.grey;
-                Debug.DrawLine(transform.position, previusPos, new Color(0.5f, 0.5f, 0.5f, 0.05f));
+                Debug.DrawLine(transform.position, previousPos, new Color(0.5f, 0.5f, 0.5f, 0.05f));
             }
         }
 
