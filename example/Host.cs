@@ -72,11 +72,11 @@ public static class Host
         string verb = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1);
         switch (verb)
         {
-            case "wait": Frames(Seconds(rest)); break;
+            case "wait": Frames(FrameCount(rest)); break;
             case "press": Input.SetKey(Key(rest), true); Frames(1); Input.SetKey(Key(rest), false); Frames(1); break;
             case "hold":
                 var kv = rest.Trim().Split(' ');
-                Input.SetKey(Key(kv[0]), true); Frames(Math.Max(1, Seconds(kv[1]))); Input.SetKey(Key(kv[0]), false); Frames(1);
+                Input.SetKey(Key(kv[0]), true); Frames(Math.Max(1, FrameCount(kv[1]))); Input.SetKey(Key(kv[0]), false); Frames(1);
                 break;
             case "click": Click(Obj(rest.Trim())); Frames(1); break;
             case "type": { var (go, text) = PathAnd(rest); Control<TMP_InputField>(go).text = text; Frames(1); break; }
@@ -102,7 +102,7 @@ public static class Host
         for (int i = 0; i < n && !Quit; i++) { Engine.Step(); ReportScenes(); }
     }
 
-    static int Seconds(string s) => (int)Math.Round(float.Parse(s.Trim(), CultureInfo.InvariantCulture) / Engine.FrameTime);
+    static int FrameCount(string s) => (int)Math.Round(float.Parse(s.Trim(), CultureInfo.InvariantCulture) / Engine.FrameTime);
 
     static void ReportScenes()
     {

@@ -41,7 +41,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject Ids(GameObject go, long id) { go.AddComponent<ES3Internal.ES3Prefab>().prefabId = id; return go; }
+    static GameObject PrefabId(GameObject go, long id) { go.AddComponent<ES3Internal.ES3Prefab>().prefabId = id; return go; }
 
     // The task (01..12) the object's interaction completes.
     static GameObject Hook(GameObject go, int task)
@@ -127,7 +127,7 @@ public static partial class Scenes
             Kit.Add<Preview>(p, ("Prefab", prefab), ("GoodMat", good), ("BadMat", bad), ("LayerToPlace", layer));
             return Kit.Prefab(p);
         }
-        var box = Ids(Body(Thing("Box", null, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f))), 5001);
+        var box = PrefabId(Body(Thing("Box", null, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f))), 5001);
         Kit.Add<BoxHook>(box, ("interactionButtons", InteractionButtons.Take));
         Kit.Prefab(Hook(box, 7));
 
@@ -140,12 +140,12 @@ public static partial class Scenes
                 prefab = item.Name == "Shelf" ? BuildShelf(null, Vector3.zero)
                     : item.Name == "Cashbox" ? BuildCashbox(Thing("Cashbox", null, Vector3.zero, new Vector3(0.8f, 0.6f, 0.6f)))
                     : BuildVending(null, Vector3.zero);
-                item.PreviewPrefab = Preview(item.Name, Ids(prefab, id++), "Floor");
+                item.PreviewPrefab = Preview(item.Name, PrefabId(prefab, id++), "Floor");
                 item.BoxPrefab = box;
             }
             else
             {
-                prefab = Ids(Body(Thing(item.Name, null, Vector3.zero, new Vector3(0.25f, 0.25f, 0.25f))), id++);
+                prefab = PrefabId(Body(Thing(item.Name, null, Vector3.zero, new Vector3(0.25f, 0.25f, 0.25f))), id++);
                 prefab.tag = "Item";
                 Kit.Add<InteractableItem>(prefab, ("ItemData", item), ("interactionButtons", InteractionButtons.Take));
                 if (item is ProductItem product) Kit.Add<ProductInteraction>(prefab, ("Item", product), ("interactionButtons", InteractionButtons.Eat));
@@ -269,7 +269,7 @@ public static partial class Scenes
         string[] inBoxes = { "Chips", "Soda", "Cashbox" };
         for (int i = 0; i < inBoxes.Length; i++)
         {
-            var b = Ids(Body(Thing(inBoxes[i], boxes, new Vector3(1f + i * 1.5f, 0.25f, -2f), new Vector3(0.5f, 0.5f, 0.5f))), 5001);
+            var b = PrefabId(Body(Thing(inBoxes[i], boxes, new Vector3(1f + i * 1.5f, 0.25f, -2f), new Vector3(0.5f, 0.5f, 0.5f))), 5001);
             Kit.Add<BoxHook>(b, ("interactionButtons", InteractionButtons.Take), ("ItemInBox", Kit.Data<Item>("Items/" + inBoxes[i])),
                 ("DoNotSave", true));
             Kit.Add<DeletableHook>(b, ("IsNeedToBeDeleted", true));
@@ -289,14 +289,14 @@ public static partial class Scenes
         var garbage = Kit.Obj("Garbage", root).transform;
         for (int i = 0; i < 5; i++)
         {
-            var g = Ids(Thing("Garbage " + (i + 1), garbage, new Vector3(7f, 0.15f, -1.5f * i), new Vector3(0.3f, 0.3f, 0.3f)), 5013);
+            var g = PrefabId(Thing("Garbage " + (i + 1), garbage, new Vector3(7f, 0.15f, -1.5f * i), new Vector3(0.3f, 0.3f, 0.3f)), 5013);
             Kit.Add<GarbageInteractableHook>(g, ("itemName", "Garbage"), ("interactionButtons", InteractionButtons.Take));
             Kit.Add<DeletableHook>(g, ("IsNeedToBeDeleted", true));
             Hook(g, 3);
         }
         GameObject Dirt(string name, Transform parent, Vector3 pos)
         {
-            var d = Ids(Thing(name, parent, pos, new Vector3(0.8f, 0.05f, 0.8f)), 5012);
+            var d = PrefabId(Thing(name, parent, pos, new Vector3(0.8f, 0.05f, 0.8f)), 5012);
             Kit.Add<DirtyInteractableHook>(d, ("itemName", "Dirt"), ("interactionButtons", InteractionButtons.Clean),
                 ("particleSystem", Kit.Obj("Dust", d).AddComponent<ParticleSystem>()));
             Kit.Add<DeletableHook>(d, ("IsNeedToBeDeleted", true));
@@ -327,9 +327,9 @@ public static partial class Scenes
         // The dumpster in the yard; what falls into its opening is cleared with the clear key.
         var yard = Kit.Obj("Yard").transform;
         var dump = Thing("Dumpster", yard, new Vector3(0f, 0.6f, -12f), new Vector3(2f, 1.2f, 1.2f));
-        var dc2 = Kit.Add<DumpsterController>(dump, ("itemName", "Dumpster"), ("interactionButtons", InteractionButtons.Clear),
+        var dumpsterController = Kit.Add<DumpsterController>(dump, ("itemName", "Dumpster"), ("interactionButtons", InteractionButtons.Clear),
             ("DumpsterList", new System.Collections.Generic.List<GameObject>()), ("ParticleSystem", Kit.Obj("Dust", dump).AddComponent<ParticleSystem>()));
         Kit.Add<DumpsterTrigger>(Thing("Opening", dump.transform, new Vector3(0f, 1.6f, -12f), new Vector3(1.6f, 0.8f, 1f), "Ignore Raycast", true),
-            ("DumpsterController", dc2));
+            ("DumpsterController", dumpsterController));
     }
 }

@@ -19,9 +19,9 @@ public static partial class Scenes
         var pause = Kit.UI("Pause", GameCanvas, false);
         var content = Kit.UI("Content", pause.transform);
         Kit.Text("Title", content.transform, "Pause");
-        var buttons = new[] { "Back", "Save", "Load", "Settings", "Menu", "Exit" };
-        var b = new UnityEngine.UI.Button[buttons.Length];
-        for (int i = 0; i < buttons.Length; i++) b[i] = MenuBtn(buttons[i], content.transform);
+        var labels = new[] { "Back", "Save", "Load", "Settings", "Menu", "Exit" };
+        var buttons = new UnityEngine.UI.Button[labels.Length];
+        for (int i = 0; i < labels.Length; i++) buttons[i] = MenuBtn(labels[i], content.transform);
         var confirm = Kit.UI("Confirm", pause.transform, false);
         Kit.Text("Text", confirm.transform, "Are you sure you want to exit?");
         var yes = MenuBtn("Yes", confirm.transform);
@@ -32,8 +32,8 @@ public static partial class Scenes
         ctl.AddComponent<AudioSource>().outputAudioMixerGroup = Kit.Blank<AudioMixerGroup>("SFX");
         Pause = Kit.Add<PauseController>(ctl,
             ("pauseGO", pause), ("pauseContentGO", content),
-            ("backButton", b[0]), ("saveButton", b[1]), ("loadButton", b[2]), ("settingsButton", b[3]),
-            ("menuButton", b[4]), ("exit", b[5]),
+            ("backButton", buttons[0]), ("saveButton", buttons[1]), ("loadButton", buttons[2]), ("settingsButton", buttons[3]),
+            ("menuButton", buttons[4]), ("exit", buttons[5]),
             ("confirmContentGO", confirm), ("cYesButton", yes), ("cNoButton", no));
     }
 

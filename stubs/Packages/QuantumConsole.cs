@@ -45,7 +45,7 @@ namespace QFSW.QC
         {
             if (!gameObject.activeInHierarchy || string.IsNullOrWhiteSpace(line)) return null;
             var words = Split(line);
-            var found = Commands().TryGetValue(words[0], out var methods) ? methods : null;
+            Commands().TryGetValue(words[0], out var found);
             string output;
             if (found == null) output = $"No command found with the name '{words[0]}'.";
             else

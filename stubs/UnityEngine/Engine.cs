@@ -94,7 +94,7 @@ namespace UnityEngine
         internal static SceneData building;
         internal static List<GameObject> buildCreated;
 
-        class TypeData { internal MethodInfo[] life = new MethodInfo[8]; internal int order; internal bool loops; }
+        class TypeData { internal MethodInfo[] life = new MethodInfo[LifeNames.Length]; internal int order; internal bool loops; }
         static readonly Dictionary<Type, TypeData> types = new Dictionary<Type, TypeData>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             if (types.TryGetValue(t, out var d)) return d;
             d = new TypeData();
-            for (int i = 0; i < 8; i++) d.life[i] = FindMethod(t, LifeNames[i], 0);
+            for (int i = 0; i < LifeNames.Length; i++) d.life[i] = FindMethod(t, LifeNames[i], 0);
             d.loops = d.life[Start] != null || d.life[Update] != null || d.life[FixedUpdate] != null || d.life[LateUpdate] != null;
             d.order = t.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
             return types[t] = d;

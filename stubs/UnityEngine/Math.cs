@@ -187,8 +187,8 @@ namespace UnityEngine
     {
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        static byte B(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
-        public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
+        static byte ToByte(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
+        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
@@ -220,7 +220,7 @@ namespace UnityEngine
         public Vector3 GetPoint(float d) => origin + dir * d;
     }
 
-    // Deterministic xorshift128; Engine.Reset seeds it with InitState(0).
+    // Deterministic xorshift128, seeded with InitState(0) at first use; Engine.Reset seeds it from the clock.
     public static class Random
     {
         static uint s0, s1, s2, s3;

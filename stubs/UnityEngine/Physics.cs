@@ -21,7 +21,7 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(name)) return -1;
             int i = Array.IndexOf(names, name);
             if (i >= 0) return i;
-            for (i = 6; i < 32; i++) if (names[i] == null) { names[i] = name; return i; }
+            for (i = 6; i < names.Length; i++) if (names[i] == null) { names[i] = name; return i; }
             return -1;
         }
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
@@ -95,15 +95,15 @@ namespace UnityEngine
             var now = new Dictionary<(int, int), (Collider a, Collider b, bool trigger)>();
             foreach (var a in all)
             {
-                var ra = a.attachedRigidbody;
-                if (ra == null) continue;
+                var bodyA = a.attachedRigidbody;
+                if (bodyA == null) continue;
                 var ab = a.bounds;
                 foreach (var b in all)
                 {
-                    var rbb = b.attachedRigidbody;
-                    if (a == b || rbb == ra || (rbb != null && b.id < a.id) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Overlap(ab, b.bounds, 0.01f)) continue;
+                    var bodyB = b.attachedRigidbody;
+                    if (a == b || bodyB == bodyA || (bodyB != null && b.id < a.id) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Overlap(ab, b.bounds, 0.01f)) continue;
                     bool trig = a.isTrigger || b.isTrigger;
-                    if (!trig && ra.isKinematic && (rbb == null || rbb.isKinematic)) continue;
+                    if (!trig && bodyA.isKinematic && (bodyB == null || bodyB.isKinematic)) continue;
                     now[(Math.Min(a.id, b.id), Math.Max(a.id, b.id))] = (a, b, trig);
                 }
             }
