@@ -25,7 +25,7 @@ namespace Game
         {
             if (other.gameObject.CompareTag("Player"))
             {
-                UIController.Instance.ShowBlockcedUIContent(TeleportPlayer);
+                UIController.Instance.ShowBlockedUIContent(TeleportPlayer);
             }
         }
 
@@ -33,7 +33,7 @@ namespace Game
         {
             if (other.gameObject.CompareTag("Player"))
             {
-                UIController.Instance.HideBlockcedUIContent();
+                UIController.Instance.HideBlockedUIContent();
             }
         }
 

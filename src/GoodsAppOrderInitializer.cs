@@ -80,7 +80,7 @@ namespace Game
         private void UpdateInformation()
         {
             deliveryStatusText.text = LocalizationManager.GetTranslation("GoodsApp/Delivery status") + $": {IsDeliveredGetString()}";
-            IsDelivered();
+            UpdateStatusImage();
         }
 
         private string IsDeliveredGetString()
@@ -91,7 +91,7 @@ namespace Game
                 return LocalizationManager.GetTranslation("GoodsApp/Shipping");
         }
 
-        private void IsDelivered()
+        private void UpdateStatusImage()
         {
             image.sprite = _order.IsDelivered ? orderDeliveredSprite : orderInProcessSprite;
         }

@@ -3,7 +3,7 @@
  * shop-closed banner, a money-gain popup and a blocked-zone countdown. DOTween animates the item
  * name and the banner, LeanTween animates the countdown and the overlay fades, and the money popup
  * uses legacy Animation clips. Each show method has a matching hide path. The countdown's running
- * coroutine and its callback are kept in fields, so HideBlockcedUIContent can cancel the countdown
+ * coroutine and its callback are kept in fields, so HideBlockedUIContent can cancel the countdown
  * before the callback fires.
  */
 using System.Collections;
@@ -179,7 +179,7 @@ namespace Game
 
             /// <summary>
             /// Leaves the overlay inactive and fully transparent, so the first
-            /// ShowBlockcedUIContent fades in from zero.
+            /// ShowBlockedUIContent fades in from zero.
             /// </summary>
             public void InitBlockedUIContent()
             {
@@ -191,7 +191,7 @@ namespace Game
             /// Activates the overlay, fades it to 0.8 alpha over 0.5 s and starts the countdown,
             /// which invokes action when it finishes.
             /// </summary>
-            public void ShowBlockcedUIContent(System.Action action)
+            public void ShowBlockedUIContent(System.Action action)
             {
                 _blockAction = action;
                 blockedZoneUIContent.gameObject.SetActive(true);
@@ -202,9 +202,9 @@ namespace Game
             /// <summary>
             /// Cancels the countdown so its action never runs, then fades the overlay out and
             /// deactivates it, unless a new countdown has been shown meanwhile. It expects
-            /// ShowBlockcedUIContent to have run first, because that is where _blockCoroutine is set.
+            /// ShowBlockedUIContent to have run first, because that is where _blockCoroutine is set.
             /// </summary>
-            public void HideBlockcedUIContent()
+            public void HideBlockedUIContent()
             {
                 StopCoroutine(_blockCoroutine);
                 _blockAction = null;

@@ -30,7 +30,7 @@ namespace Game
 			upgradeDescriptionText.text = LocalizationManager.GetTranslation("Upgrades/" + upgradeData.DescriptionKey);
 			buttonUpgradePrice.text = upgradeData.UpgradePrice.ToString("N0") + "$";
 			
-			IsUpgradeAvailable();
+			UpdateAvailability();
 
 			upgradeButton.interactable = GameManager.Instance.Money >= upgradeData.UpgradePrice;
 		}
@@ -43,10 +43,10 @@ namespace Game
 			GameManager.Instance.Money -= upgradeData.UpgradePrice;
 			AudioController.Instance.PlayAudioOneShot(AudioController.Instance.PlayerSFX, "SFX.Buy");
 			ActivateUpgrade(upgradeData.Upgrade);
-			IsUpgradeAvailable();
+			UpdateAvailability();
 		}
 
-		private void IsUpgradeAvailable()
+		private void UpdateAvailability()
 		{
 			// AdditionalAreaRight
 			if (upgradeData.Upgrade == UpgradeType.AdditionalAreaRight)
